@@ -1,0 +1,8 @@
+using zaltanix.ranking;
+
+namespace Zaltanix.Game
+{
+    public class RankingController : RankingController<RankingModel>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace zaltanix.game.ui
+{
+	using zaltanix.corebase;
+	using UnityEngine.UI;
+
+	public class DefaultLoadingScreen : LoadingScreen
+	{
+	}
+}

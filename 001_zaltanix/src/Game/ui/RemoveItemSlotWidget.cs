@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace zaltanix.game.ui
+{
+	public class RemoveItemSlotWidget : MonoBehaviour
+	{
+	}
+}

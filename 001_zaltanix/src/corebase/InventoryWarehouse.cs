@@ -1,0 +1,20 @@
+using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Core.Resources;
+using Newtonsoft.Json;
+using Zenject;
+using Object = System.Object;
+
+namespace zaltanix.corebase
+{
+	public class InventoryWarehouse : DataWarehouse<Inventory>
+	{
+		[Inject] protected IWarehouse<Item> itemsWarehouse;
+
+		protected override bool ResolveReferences(Inventory model)
+		{
+			bool success = true;
+
+			return success;
+		}
+	}
+}

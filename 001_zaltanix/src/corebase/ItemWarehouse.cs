@@ -1,0 +1,15 @@
+using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Core.Resources;
+using Newtonsoft.Json;
+
+namespace zaltanix.corebase
+{
+	public class ItemWarehouse : DataWarehouse<Item>
+	{
+
+        protected override bool ResolveReferences(Item model)
+        {
+            return true;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using Zaltanix.Messaging;
+
+namespace zaltanix.idlecats
+{
+    public class EventRefreshWarehouses : IMessageBusEvent
+    {
+    }
+}

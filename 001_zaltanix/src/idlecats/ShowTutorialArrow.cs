@@ -1,0 +1,16 @@
+using HutongGames.PlayMaker;
+using Zaltanix.Core.Game.Base.Math;
+
+namespace zaltanix.idlecats {
+	[ActionCategory("Tutorial")]
+	[Tooltip("Shows the tutorial game arrow")]
+	public class ShowTutorialArrow : FsmStateAction {
+		public FsmVector3 arrowPosition;
+
+		public override void OnEnter() {
+			IdleCatsTutorialController ownerReference = Owner.GetComponent<IdleCatsTutorialController>();
+			ownerReference.gameController.ShowTutorialArrow(arrowPosition.Value);
+			Finish();
+		}
+	}
+}

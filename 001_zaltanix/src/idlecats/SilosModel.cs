@@ -1,0 +1,10 @@
+using System;
+
+namespace zaltanix.idlecats
+{
+    [Serializable]
+    public class SilosModel
+    {
+        public int silos;
+    }
+}

@@ -1,0 +1,6 @@
+using Zenject;
+
+namespace Zaltanix.Core.Game.Base.Model.IncrementalSales
+{
+    public class IncrementalSaleFactory : Factory<IIncrementalSale> { }
+}

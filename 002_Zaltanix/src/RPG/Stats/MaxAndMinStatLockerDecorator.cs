@@ -1,0 +1,142 @@
+using System.Collections.Generic;
+using Zaltanix.Core.Game.Utils.ExtensionMethods;
+using UniRx;
+using System;
+
+namespace Zaltanix.RPG.Stats
+{
+    public class MaxAndMinStatLockerDecorator : IStat
+    {
+        IStat statBase;
+        Dictionary<StatModifier, List<StatModifier>> modifiers = new Dictionary<StatModifier, List<StatModifier>>();
+
+        public MaxAndMinStatLockerDecorator(IStat statToDecorate)
+        {
+            statBase = statToDecorate;
+        }
+
+        public StatType Type
+        {
+            get
+            {
+                return statBase.Type;
+            }
+        }
+
+        public void AddModifier(StatModifier modifier)
+        {
+            if(modifier.IsNull())
+            {
+                statBase.AddModifier(modifier);
+                return;
+            }
+				
+            StatModifier modifierToAdd = modifier;
+            if(modifier is AddStatModifier)
+            {
+                if(statBase.GetCurrentValue() + modifier.GetValue() > statBase.GetBaseValue())
+                {
+                    modifierToAdd = new AddStatModifier(modifier.type, modifier.ID, statBase.GetBaseValue() - statBase.GetCurrentValue(), modifier.IsPermanent, EStatValueType.Modified);
+                    if(modifiers.ContainsKey(modifier))
+                    {
+                        modifiers[modifier].Add(modifierToAdd);
+                    }
+                    else
+                    {
+                        modifiers.Add(modifier, new List<StatModifier>{ modifierToAdd });
+                    }
+                }
+                else if(statBase.GetCurrentValue() + modifier.GetValue() < 0)
+                {
+                    modifierToAdd = new AddStatModifier(modifier.type, modifier.ID, -statBase.GetCurrentValue(), modifier.IsPermanent, EStatValueType.Modified);
+                    if(modifiers.ContainsKey(modifier))
+                    {
+                        modifiers[modifier].Add(modifierToAdd);
+                    }
+                    else
+                    {
+                        modifiers.Add(modifier, new List<StatModifier>{ modifierToAdd });
+                    }
+                }
+            }
+            else if(modifier is MultiplyStatModifier)
+            {
+                var currentValue = statBase.GetCurrentValue() + (statBase.GetCurrentValue() * modifier.GetValue());
+                if(currentValue > statBase.GetBaseValue())
+                {
+                    modifierToAdd = new AddStatModifier(modifier.type, modifier.ID, statBase.GetBaseValue() - statBase.GetCurrentValue(), modifier.IsPermanent, EStatValueType.Modified);
+                    if(modifiers.ContainsKey(modifier))
+                    {
+                        modifiers[modifier].Add(modifierToAdd);
+                    }
+                    else
+                    {
+                        modifiers.Add(modifier, new List<StatModifier>{ modifierToAdd });
+                    }
+                }
+                else if(currentValue  < 0)
+                {
+                    modifierToAdd = new AddStatModifier(modifier.type, modifier.ID, -statBase.GetCurrentValue(), modifier.IsPermanent, EStatValueType.Modified);
+                    if(modifiers.ContainsKey(modifier))
+                    {
+                        modifiers[modifier].Add(modifierToAdd);
+                    }
+                    else
+                    {
+                        modifiers.Add(modifier, new List<StatModifier>{ modifierToAdd });
+                    }
+                }
+            }
+
+            statBase.AddModifier(modifierToAdd);
+        }
+
+        public void ClearModifiers()
+        {
+            statBase.ClearModifiers();
+        }
+			
+        public void DeleteModifier(StatModifier modifier)
+        {
+            List<StatModifier> mod;
+            if(modifiers.TryGetValue(modifier, out mod))
+            {
+                for(int i = 0; i < mod.Count; i++)
+                {
+                    statBase.DeleteModifier(mod[i]);
+                }
+                modifiers.Remove(modifier);
+            }
+        }
+
+        public float GetBaseValue()
+        {
+            return statBase.GetBaseValue();
+        }
+
+        public float GetCurrentValue()
+        {
+            return statBase.GetCurrentValue();
+        }
+
+        public IObservable<float> OnValueDecreased()
+        {
+            return statBase.OnValueDecreased();
+        }
+
+        public IObservable<float> SubscribeOnValueChange()
+        {
+            return statBase.SubscribeOnValueChange();
+        }
+
+        public IObservable<float> Where(Func<float, bool> predicate)
+        {
+            return statBase.Where(predicate);
+        }
+
+        public float GetValue(EStatValueType valueType)
+        {
+            return this.statBase.GetValue(valueType);
+        }
+    }
+}

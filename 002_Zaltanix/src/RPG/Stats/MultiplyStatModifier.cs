@@ -1,0 +1,30 @@
+namespace Zaltanix.RPG.Stats
+{
+    public class MultiplyStatModifier : StatModifier
+    {
+        internal MultiplyStatModifier(StatType type, string id, float value, bool permanent = false, EStatValueType valueType = EStatValueType.Modified) : base(type, id, value, permanent, valueType)
+        {
+        }
+
+        EStatValueType previousValueType {
+            get {
+                return (EStatValueType)UnityEngine.Mathf.Max((int)this.valueType - 1, 0);
+            }
+        }
+
+        float GetDeltaValue(Stat stat)
+        {
+            return stat.GetValue(previousValueType) * value;
+        }
+
+        public override void ApplyTo(Stat stat)
+        {
+            stat.InternalSetValue(this.valueType, stat.GetValue(valueType) + GetDeltaValue(stat));
+        }
+
+        public override void UnApplyFrom(Stat stat)
+        {
+            stat.InternalSetValue(this.valueType, stat.GetValue(valueType) - GetDeltaValue(stat));
+        }
+    }
+}

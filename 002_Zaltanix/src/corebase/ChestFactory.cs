@@ -1,0 +1,8 @@
+namespace zaltanix.corebase
+{
+    using Zenject;
+
+    public class ChestFactory: Factory<ChestModel>
+    {
+	}
+}

@@ -1,0 +1,14 @@
+namespace zaltanix.corebase
+{
+    public class InGameStaticModel
+    {
+        public string id;
+        public string code;
+        public string resource;
+        public int amount;
+        public string result_resource;
+        public int amount_result;
+        public string gacha;
+        public string event_name;
+    }
+}

@@ -1,0 +1,33 @@
+using Zenject;
+
+namespace zaltanix.coreserver.calls.buildingservice
+{
+    public class CallCollect : CallBuildingsBase
+    {
+        public int productionValue = default;
+        public string message = string.Empty;
+
+        [Inject]
+        public void OnInject()
+        {            
+            AddParameter("session", serverSettings.session);
+            command = "/BuildingService/Collect";
+        }
+
+        #region Events
+
+        protected override void OnTerminatedOk()
+        {
+            base.OnTerminatedOk();
+        }
+
+        protected override void OnTerminatedFail()
+        {
+            base.OnTerminatedFail();
+        }
+        #endregion
+
+        public class Factory : CallCreator<CallCollect>
+        { }
+    }
+}

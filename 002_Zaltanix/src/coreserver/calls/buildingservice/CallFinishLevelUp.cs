@@ -1,0 +1,32 @@
+using Zenject;
+
+namespace zaltanix.coreserver.calls.buildingservice
+{
+    public class CallFinishLevelUp : CallBuildingsBase
+    {
+        public string message = string.Empty;
+
+        [Inject]
+        public void OnInject()
+        {            
+            AddParameter("session", serverSettings.session);
+            command = "/BuildingService/FinishLevelUp";
+        }
+
+        #region Events
+
+        protected override void OnTerminatedOk()
+        {
+            base.OnTerminatedOk();
+        }
+
+        protected override void OnTerminatedFail()
+        {
+            base.OnTerminatedFail();
+        }
+        #endregion
+
+        public class Factory : CallCreator<CallFinishLevelUp>
+        { }
+    }
+}
