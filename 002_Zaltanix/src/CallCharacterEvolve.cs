@@ -1,7 +1,6 @@
 using zaltanix.corebase;
 using zaltanix.coreserver;
 using zaltanix.coreserver.calls;
-using Zaltanix.Kernel.Event;
 using Newtonsoft.Json;
 using Zenject;
 

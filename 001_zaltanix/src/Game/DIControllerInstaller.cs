@@ -1,11 +1,8 @@
 using zaltanix.corebase;
 using zaltanix.kernel;
 using Zaltanix.Frameworks.MVC;
-using zaltanix.gifts;
 using Zenject;
 using Zaltanix.Game;
-using Zaltanix.Game.pusher;
-using Zaltanix.Game.user;
 
 namespace zaltanix.game
 {

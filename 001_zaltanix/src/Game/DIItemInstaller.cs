@@ -1,5 +1,4 @@
 using zaltanix.corebase;
-using Zaltanix.Core.Game.Remote.Push.Presenters;
 using UnityEngine;
 using Zenject;
 

@@ -1,8 +1,5 @@
 using zaltanix.ranking;
 using Zenject;
-using zaltanix.character;
-using Zaltanix.Game.pusher;
-using Zaltanix.Game.Services.Ranking;
 
 namespace Zaltanix.Game
 {

@@ -4,7 +4,6 @@ using Zaltanix.Core.Game.Base.Model.Inbox;
 using Zaltanix.Core.Game.Base.Model.Progress;
 using Zaltanix.Core.Game.Base.Model.Quests;
 using Zaltanix.Core.Game.Base.Model.Statistics;
-using Zaltanix.Assets.Game.Scripts.Model;
 using Zaltanix.Core.Game.Base.Model.Sales;
 using zaltanix.coreserver.friends;
 using zaltanix.core.model.character;

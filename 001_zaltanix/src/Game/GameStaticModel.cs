@@ -1,7 +1,6 @@
 using zaltanix.buildings;
 using Zaltanix.Core.Game.Arenas;
 using Zaltanix.Core.Game.Base.Model.Quests;
-using Zaltanix.Assets.Game.Scripts.Model;
 using zaltanix.core.model.character;
 using zaltanix.corebase;
 using zaltanix.resources;

@@ -1,6 +1,5 @@
 using Zaltanix.Frameworks.MVC;
 using zaltanix.taskmanager;
-using zaltanix.urlscheme;
 using Zenject;
 
 namespace zaltanix.game

@@ -5,7 +5,6 @@ using zaltanix.taskmanager;
 using zaltanix.corebase;
 using zaltanix.kernel;
 using Zenject;
-using ExitGames.Client.Photon;
 using Zaltanix.Kernel;
 using Ranking;
 using Zaltanix.Kernel.Versioning;

@@ -9,13 +9,9 @@ namespace zaltanix.game
 	using zaltanix.inapp;
 	using Zaltanix.Core.Game.Arenas;
 	using Zaltanix.Core.Game.Base;
-	using Zaltanix.Core.Game.Base.Model.Errors;
 	using Zaltanix.Core.Game.Base.Model.IncrementalSales;
-	using Zaltanix.Core.Game.Base.Model.Store;
-	using Zaltanix.Core.Game.Base.Model.Store.Utils;
 	using Zaltanix.Core.Game.Base.Warehouses;
 	using Zaltanix.Messaging;
-	using zaltanix.task;
 	using zaltanix.taskmanager;
 	using Zenject;
 

@@ -10,7 +10,6 @@ namespace zaltanix.game {
     using Zaltanix.Kernel;
     using System;
     using Language = global::Language;
-    using ILoginService = zaltanix.kernel.ILoginService;
     using IMessageBus = Zaltanix.Messaging.IMessageBus;
     using Zaltanix.Core.Game.Utils;
 

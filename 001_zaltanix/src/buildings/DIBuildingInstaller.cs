@@ -3,17 +3,10 @@ using zaltanix.inapp;
 using zaltanix.kernel;
 using Zaltanix.Kernel;
 using zaltanix.taskmanager;
-using zaltanix.user;
-using zaltanix.utils;
-using Zaltanix.Chests;
 using Zaltanix.Core.Game.Utils;
-using Zaltanix.Frameworks.Analytics;
-using Zaltanix.Kernel.Storage;
-using Zaltanix.Ranking;
 using DG.Tweening;
 using UnityEngine;
 using Zenject;
-using PhotonHashtable = ExitGames.Client.Photon.Hashtable;
 using Task = zaltanix.taskmanager.Task;
 
 namespace zaltanix.buildings

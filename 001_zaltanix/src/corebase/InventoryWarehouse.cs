@@ -1,5 +1,4 @@
 using Zaltanix.Core.Game.Base.Warehouses;
-using Zaltanix.Core.Resources;
 using Newtonsoft.Json;
 using Zenject;
 using Object = System.Object;

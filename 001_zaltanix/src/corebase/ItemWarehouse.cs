@@ -1,5 +1,4 @@
 using Zaltanix.Core.Game.Base.Warehouses;
-using Zaltanix.Core.Resources;
 using Newtonsoft.Json;
 
 namespace zaltanix.corebase

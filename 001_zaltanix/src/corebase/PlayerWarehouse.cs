@@ -1,6 +1,5 @@
 using zaltanix.core.model.character;
 using Zaltanix.Core.Game.Base.Warehouses;
-using Zaltanix.Core.Resources;
 using Newtonsoft.Json;
 using Zenject;
 

@@ -1,7 +1,6 @@
 using Zaltanix.Frameworks.Statistics;
 using zaltanix.corebase;
 using Zaltanix.Core.Game.Base.Warehouses;
-using UnityEngine.Serialization;
 using Zenject;
 
 namespace zaltanix.idlecats

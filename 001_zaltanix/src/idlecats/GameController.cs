@@ -20,7 +20,6 @@ using zaltanix.advertising;
 using DG.Tweening;
 using Newtonsoft.Json;
 using UnityEngine;
-using UnityEngine.Analytics;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Zenject;

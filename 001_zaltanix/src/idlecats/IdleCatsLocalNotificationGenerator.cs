@@ -127,7 +127,7 @@ namespace zaltanix.idlecats
                                        System.TimeSpan.FromSeconds(duration).Minutes +" : "  +
                                        System.TimeSpan.FromSeconds(duration).Seconds);
             
-            return new PendingNotification(title, subtitle, ticker, trackingType, duration);
+            return new PendingNotification(title, subtitle, ticker, trackingType, duration, -1, false);
         }
     }
 }

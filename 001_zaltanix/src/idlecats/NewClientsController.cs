@@ -1,15 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
-using BayatGames.SaveGameFree;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using DG.Tweening;
-using Doozy.Engine.UI;
-using MuchDifferent;
 using UnityEngine.UI;
-using ZaltaNixPlugins.TourGuide;
-using UnityEngine.AI;
-using MoreMountains.NiceVibrations;
 
 namespace zaltanix.idlecats
 {

@@ -155,7 +155,7 @@ namespace zaltanix.idlecats
                         }
                     }
 
-                    this._analyticsProvider.SendEvent(new Zaltanix.Core.Analytics.ResourceEvent(Zaltanix.Core.Analytics.ResourceEvent.EType.SINK, "Research", researchModel.templateId, resourceAmount, resourceId));
+                    this._analyticsProvider.SendEvent(new Zaltanix.Core.Analytics.ResourceEvent(Zaltanix.Core.Analytics.ResourceEvent.EType.Substraction, "Research", researchModel.templateId, resourceAmount, resourceId));
 				}, (callObject) => 
                 {
 					Debug.LogError("ERROR LEVELING UP errorCode: " + callObject.errorCode);

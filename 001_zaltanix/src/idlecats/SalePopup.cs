@@ -10,7 +10,6 @@ using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using zaltanix.coreserver.controllers;
 using TMPro;
 using UnityEngine;
-using UX.UI;
 using Zenject;
 using UnityEngine.UI;
 using zaltanix.ui;

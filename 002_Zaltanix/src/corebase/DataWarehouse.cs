@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using zaltanix.core.model.resource;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Core.Game.Utils;
 using zaltanix.corebase.user;

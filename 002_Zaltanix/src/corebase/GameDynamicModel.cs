@@ -1,7 +1,5 @@
 using Zaltanix.Core.Game.Base.Model.Inbox;
 using Zaltanix.Core.Game.Base.Model.IncrementalSales;
-using Zaltanix.Core.Game.Base.Model.Inventory;
-using Zaltanix.Core.Game.Base.Model.Items;
 using Zaltanix.Core.Game.Base.Model.Progress;
 using Zaltanix.Core.Game.Base.Model.Quests;
 using Zaltanix.Core.Game.Base.Model.Sales;
@@ -11,7 +9,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Zenject;
 using zaltanix.buildings;
-using zaltanix.ci_models;
 using zaltanix.core.model.character;
 using zaltanix.coreserver.friends;
 using zaltanix.json;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Zaltanix.Messaging;
-using ModestTree;
 using UnityEngine.SceneManagement;
 using Zenject;
 

@@ -1,6 +1,5 @@
 using zaltanix.corebase;
 using zaltanix.chests;
-using zaltanix.gifts;
 using Zaltanix.Kernel;
 using Zenject;
 

@@ -1,4 +1,3 @@
-using Zaltanix.Assets.Game.Scripts.Model;
 using Zaltanix.Core.Game.Base.Model.Quests;
 using Zaltanix.Core.Game.Base.System;
 using Zaltanix.Core.Game.Base.Warehouses;

@@ -1,14 +1,10 @@
 using Zaltanix.Core.Game.Base.Model.IncrementalSales;
 using Zaltanix.Core.Game.Base.Model.Sales;
 using Zaltanix.Assets.Game.Scripts.Warehouses;
-using Zaltanix.Map.Model;
 using zaltanix.inapp;
-using Zaltanix.Game.Scripts.Game.Inventories;
 using Zaltanix.Core.Game.Base.Warehouses;
-using Zaltanix.Sales.Inventories;
 using TMPro;
 using UnityEngine;
-using UnityEngine.AI;
 using Zenject;
 
 namespace Zaltanix.Game.Installers

@@ -1,5 +1,4 @@
 using Zaltanix.Core.Game.Base.Warehouses;
-using Zaltanix.Core.Resources;
 using Zaltanix.Frameworks.Statistics;
 using Newtonsoft.Json;
 using zaltanix.corebase;

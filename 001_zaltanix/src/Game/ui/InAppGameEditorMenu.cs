@@ -106,7 +106,7 @@ namespace zaltanix.game.ui
 
 		private void SkusInfo() {
 			switch (_nativeInAppSystem.lastPurchaseResult) {
-				case PURCHASE_RESULT.CANCELED:
+				case PURCHASE_RESULT.CANCEL:
 					GUILayout.Label ("Native InApp canceled");
 					break;
 				case PURCHASE_RESULT.ERROR:
@@ -132,7 +132,7 @@ namespace zaltanix.game.ui
 
 		private void InAppsInfo() {
 			switch (_inAppSystem.LastPurchaseResult) {
-				case PURCHASE_RESULT.CANCELED:
+				case PURCHASE_RESULT.CANCEL:
 					GUILayout.Label ("InApp canceled");
 					break;
 				case PURCHASE_RESULT.ERROR:
@@ -160,7 +160,7 @@ namespace zaltanix.game.ui
 
 		private void InGamesInfo() {
 			switch (_inGameSystem.LastPurchaseResult) {
-				case PURCHASE_RESULT.CANCELED:
+				case PURCHASE_RESULT.CANCEL:
 					GUILayout.Label ("InGame canceled");
 					break;
 				case PURCHASE_RESULT.ERROR:

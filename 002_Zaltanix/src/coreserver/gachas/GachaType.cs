@@ -6,6 +6,7 @@ namespace zaltanix.coreserver.gachas
 		RESOURCES = 1,
 		ITEMS = 2,
 		CHARACTERS = 3,
-		SKINS = 4
+		SKINS = 4,
+		BOOSTER = 5
 	}
 }

@@ -1,12 +1,8 @@
 using zaltanix.corebase;
-using zaltanix.server;
-using Zaltanix.Assets.Game.Client.Scripts.Model;
 using Zaltanix.Assets.Game.Scripts.Warehouses;
 using Zaltanix.Core.Game.Base.Warehouses;
 using zaltanix.core.model.character;
 using zaltanix.kernel;
-using zaltanix.request;
-using zaltanix.utils;
 using Zaltanix.Core.Game.Base.Model.Progress;
 using DG.Tweening;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using Zaltanix.Core.Game.Base.Model.Seasons;
 using Zaltanix.Core.Game.Base.Warehouses;
-using Zaltanix.Core.Resources;
 using Newtonsoft.Json;
 using Zenject;
 using System;

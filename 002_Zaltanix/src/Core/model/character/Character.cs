@@ -1,8 +1,6 @@
 namespace zaltanix.core.model.character
 {
     using zaltanix.corebase;
-    using Zaltanix.Core.Event;
-    using Zaltanix.Core.Game.Model;
     using Zaltanix.Core.Game.Utils.ExtensionMethods;
     using Zaltanix.RPG.Stats;
     using Newtonsoft.Json;

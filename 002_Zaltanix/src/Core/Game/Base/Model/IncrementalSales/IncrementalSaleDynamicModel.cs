@@ -1,5 +1,3 @@
-using Zaltanix.Frameworks.Database;
-using Zaltanix.Frameworks.MVC.Events;
 using Newtonsoft.Json;
 
 namespace Zaltanix.Core.Game.Base.Model.IncrementalSales

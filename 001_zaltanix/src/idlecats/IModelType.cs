@@ -1,0 +1,8 @@
+namespace zaltanix.idlecats
+{
+    // A model kept by ModelManager under its numeric id.
+    public interface IModelType
+    {
+        int id { get; set; }
+    }
+}

@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Zaltanix.Core.Game.Audio
+{
+    /// <summary>
+    /// Plays sounds by name in categories that can be muted one by one.
+    /// </summary>
+    public class AudioSystem
+    {
+        public enum ECategory
+        {
+            None,
+            UI
+        }
+
+        public enum EPlayMode
+        {
+            OneShot
+        }
+
+        public enum EPriority
+        {
+            Low
+        }
+
+        readonly HashSet<ECategory> muted = new HashSet<ECategory>();
+
+        /// <summary>
+        /// Name of the last sound played in each category.
+        /// </summary>
+        public readonly Dictionary<ECategory, string> lastPlayed = new Dictionary<ECategory, string>();
+
+        public bool Play(string name, ECategory category, float pitch, EPlayMode playMode, EPriority priority)
+        {
+            if (IsMute(category))
+                return false;
+
+            lastPlayed[category] = name;
+            Debug.Log("#Audio# Play " + name + " (" + category + ", pitch " + pitch + ", " + playMode + ", " + priority + ")");
+            return true;
+        }
+
+        public bool IsMute(ECategory category)
+        {
+            return muted.Contains(category);
+        }
+
+        public void Mute(ECategory category)
+        {
+            muted.Add(category);
+        }
+
+        public void Unmute(ECategory category)
+        {
+            muted.Remove(category);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zaltanix.Core.Game.Base.Model.IncrementalSales
+{
+    public interface IIncrementalSale
+    {
+        void AssociateWith(IncrementalSaleDynamicModel data);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zaltanix.Core.Game.Base.Model.Seasons
+{
+    public enum ESeasonPeriod
+    {
+        DAILY,
+        WEEKLY,
+        MONTHLY,
+    }
+}

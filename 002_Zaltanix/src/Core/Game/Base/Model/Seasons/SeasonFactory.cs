@@ -1,0 +1,6 @@
+using Zenject;
+
+namespace Zaltanix.Core.Game.Base.Model.Seasons
+{
+    public class SeasonFactory : Factory<ISeason> { }
+}

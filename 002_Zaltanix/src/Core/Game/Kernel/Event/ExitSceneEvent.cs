@@ -1,0 +1,8 @@
+using Zaltanix.Messaging;
+
+namespace Zaltanix.Core.Game.Kernel.Event
+{
+    public struct ExitSceneEvent : IMessageBusEvent
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace zaltanix.taskmanager
+{
+    public interface ITaskManager
+    {
+        float startTime { get; }
+        bool bootCompleted { get; set; }
+        void StartTasks();
+        void StopTasks();
+        float GetBootProgress();
+    }
+}

@@ -1,0 +1,114 @@
+// Stand-in for Unity (UnityEngine.Resources, TextAsset, AssetBundle, Caching, Hash128). No assets came with the game:
+// Resources.Load reads text/bytes files under Resources.path (set by the host) as TextAssets; a GameObject prefab is
+// the one the host registered with Resources.RegisterPrefab, or else a blank prefab named after the path; any other
+// asset type (Sprite, Material, ScriptableObject, ...) is a blank instance named after the path. Prefabs are assets:
+// outside every scene, no messages; Instantiate makes live copies. An AssetBundle is a plain name -> asset table
+// (the networking stand-in makes them).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        public byte[] bytes { get; }
+        public string text => Encoding.UTF8.GetString(bytes);
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { bytes = Encoding.UTF8.GetBytes(text); }
+        internal TextAsset(byte[] bytes) { this.bytes = bytes; }
+    }
+
+    public static class Resources
+    {
+        public static string path { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+        internal static bool buildingAsset;
+        static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
+        static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+
+        // Builds a prefab: every GameObject made inside build is part of the asset (no messages run on it).
+        public static GameObject RegisterPrefab(string resourcePath, Action<GameObject> build)
+        {
+            var was = buildingAsset;
+            buildingAsset = true;
+            try
+            {
+                var go = new GameObject(Path.GetFileName(resourcePath));
+                build?.Invoke(go);
+                return prefabs[resourcePath] = go;
+            }
+            finally { buildingAsset = was; }
+        }
+
+        public static T Load<T>(string resourcePath) where T : Object => (T)Load(resourcePath, typeof(T));
+        public static Object Load(string resourcePath) => Load(resourcePath, typeof(Object));
+        public static Object Load(string resourcePath, Type type)
+        {
+            if (loaded.TryGetValue((resourcePath, type), out var o) && o) return o;
+            o = Find(resourcePath, type);
+            if (o != null) loaded[(resourcePath, type)] = o;
+            return o;
+        }
+
+        static Object Find(string resourcePath, Type type)
+        {
+            if (prefabs.TryGetValue(resourcePath, out var prefab))
+                return type.IsAssignableFrom(typeof(GameObject)) ? prefab : typeof(Component).IsAssignableFrom(type) ? prefab.GetComponent(type) : null;
+            if (type.IsAssignableFrom(typeof(TextAsset)))
+            {
+                var dir = Path.GetDirectoryName(Path.Combine(path, resourcePath));
+                var file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(resourcePath) + ".*").OrderBy(f => f).FirstOrDefault() : null;
+                if (file != null) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(resourcePath) };
+                if (type == typeof(TextAsset) || type == typeof(Object)) return null;
+            }
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                var go = RegisterPrefab(resourcePath, null);
+                return type == typeof(GameObject) ? go : go.AddComponent(type);
+            }
+            var blank = (Object)Activator.CreateInstance(type, true);
+            blank.name = Path.GetFileName(resourcePath);
+            return blank;
+        }
+
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            var op = new AsyncOperation();
+            op.Finish();
+            return op;
+        }
+
+        internal static void Reset() { loaded.Clear(); prefabs.Clear(); }
+    }
+
+    public class AssetBundle : Object
+    {
+        internal readonly Dictionary<string, Object> assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
+        public bool Contains(string assetName) => assets.ContainsKey(assetName);
+        public string[] GetAllAssetNames() => assets.Keys.ToArray();
+        public Object LoadAsset(string assetName) => assets.TryGetValue(assetName, out var a) ? a : null;
+        public T LoadAsset<T>(string assetName) where T : Object => LoadAsset(assetName) as T;
+        public T[] LoadAllAssets<T>() where T : Object => assets.Values.OfType<T>().ToArray();
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            if (unloadAllLoadedObjects) foreach (var a in assets.Values) a.destroyed = true;
+            assets.Clear();
+        }
+    }
+
+    public static class Caching
+    {
+        public static bool ready => true;
+    }
+
+    public struct Hash128
+    {
+        readonly string hash;
+        Hash128(string hash) { this.hash = hash; }
+        public static Hash128 Parse(string hashString) => new Hash128(hashString?.ToLowerInvariant());
+        public bool isValid => !string.IsNullOrEmpty(hash) && hash.Trim('0').Length > 0;
+        public override string ToString() => hash ?? "00000000000000000000000000000000";
+    }
+}
