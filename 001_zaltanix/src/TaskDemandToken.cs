@@ -1,5 +1,4 @@
 using zaltanix.game.remotepush;
-using zaltanix.kernel.push;
 using zaltanix.taskmanager;
 using Zaltanix.Kernel;
 using UnityEngine;

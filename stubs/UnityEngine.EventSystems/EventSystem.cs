@@ -7,8 +7,6 @@ namespace UnityEngine.EventSystems
 {
     public class UIBehaviour : MonoBehaviour
     {
-        protected virtual void OnEnable() { }
-        protected virtual void OnDisable() { }
         public virtual bool IsActive() => isActiveAndEnabled;
     }
 
@@ -18,8 +16,8 @@ namespace UnityEngine.EventSystems
         public readonly List<GameObject> hits = new List<GameObject>();
         public GameObject currentSelectedGameObject { get; private set; }
         public BaseInputModule currentInputModule => GetComponent<BaseInputModule>();
-        protected override void OnEnable() { current = this; }
-        protected override void OnDisable() { if (current == this) current = null; }
+        void OnEnable() { current = this; }
+        void OnDisable() { if (current == this) current = null; }
         protected virtual void Update()
         {
             BaseInputModule module = currentInputModule;

@@ -5,11 +5,11 @@
 // - Messages (Awake, OnEnable, Start, Update, ...) are found by name by reflection, as Unity does; an exception in one is logged.
 // - Serialized fields (DESIGN.md): when a component is added, each null field that Unity would serialize (public, or
 //   [SerializeField]; not [Inject]) gets: a GameObject/concrete Component type -> a placeholder child GameObject named
-//   after the field (holding that component); an array or List<> -> an empty one; a [Serializable] class -> a new
-//   instance. Placeholders are ordinary active objects (their messages run). Fields of placeholders and of the new
-//   [Serializable] instances are filled the same way down to FillDepth levels below the component the code added,
-//   so that recursion ends. To set fields before Awake, as a scene file would, add components to an inactive
-//   GameObject and activate it afterwards.
+//   after the field, holding that component (not for Zenject's contexts and installers: the host wires them); an array
+//   or List<> -> an empty one; a [Serializable] class -> a new instance. Placeholders are ordinary active objects
+//   (their messages run). The fields of placeholders and of the new [Serializable] instances are filled the same way,
+//   FillDepth (1) level(s) below the component the code added, so that recursion ends. To set fields before Awake, as
+//   a scene file would, add the components to an inactive GameObject and activate it afterwards.
 // - Instantiate deep-copies a GameObject, its children and their components: serialized fields are copied (arrays,
 //   lists and [Serializable] classes copied deeply), references to objects inside the copied tree point to the copies;
 //   other fields keep the values of the component's constructor, as in Unity.
@@ -203,7 +203,7 @@ namespace UnityEngine
         {
             var sent = false;
             foreach (var b in components.OfType<MonoBehaviour>().ToArray())
-                sent |= value == null ? b.Send(methodName) : b.Send(methodName, value);
+                sent |= value != null && b.Send(methodName, value) || b.Send(methodName);
             if (!sent) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
@@ -270,16 +270,22 @@ namespace UnityEngine
             Send("Awake");
         }
 
-        internal bool Send(string message, params object[] args)
+        MethodInfo Method(string name, int argc)
         {
-            var key = (GetType(), message, args.Length);
+            var key = (GetType(), name, argc);
             if (!methods.TryGetValue(key, out var mi))
             {
                 for (var t = GetType(); mi == null && t != typeof(MonoBehaviour); t = t.BaseType)
                     mi = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .FirstOrDefault(m => m.Name == message && m.GetParameters().Length == args.Length);
+                        .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == argc);
                 methods[key] = mi;
             }
+            return mi;
+        }
+
+        internal bool Send(string message, params object[] args)
+        {
+            var mi = Method(message, args.Length);
             if (mi == null) return false;
             try
             {
@@ -304,14 +310,14 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            var mi = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return StartCoroutine((IEnumerator)mi.Invoke(this, value == null ? new object[0] : new[] { value }), methodName);
+            var args = value == null ? new object[0] : new[] { value };
+            return StartCoroutine((IEnumerator)Method(methodName, args.Length).Invoke(this, args), methodName);
         }
         Coroutine StartCoroutine(IEnumerator routine, string methodName)
         {
             if (!gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
             var c = new Coroutine(this, routine, methodName);

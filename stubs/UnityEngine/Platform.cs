@@ -69,8 +69,9 @@ namespace UnityEngine
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
         public static void Save()
         {
+            var json = JsonConvert.SerializeObject(Values);
             Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.WriteAllText(file, JsonConvert.SerializeObject(Values));
+            File.WriteAllText(file, json);
         }
         internal static void Reset() => values = null;
     }

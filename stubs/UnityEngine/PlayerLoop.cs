@@ -1,6 +1,7 @@
 // Stand-in for Unity's player loop and UnityEngine.Time. The host and tests drive it: PlayerLoop.Step(frames) runs
 // frames of a fixed delta (FrameDelta seconds, deterministic; time never depends on the wall clock); PlayerLoop.Reset()
-// forgets every object, scene, coroutine, time and PlayerPrefs value held in memory.
+// forgets every object (they then compare equal to null, without messages), scene, coroutine, time and the
+// PlayerPrefs values held in memory.
 // Each frame: time advances; FixedUpdate (and WaitForFixedUpdate) for each fixed step due; Start for behaviours not
 // started yet; Update; Invoke calls due; coroutines; LateUpdate; WaitForEndOfFrame; then the destroys due.
 using System.Collections.Generic;
@@ -86,6 +87,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); destroyQueue.Clear(); nextFrame.Clear();
             Time.Reset();
             SceneManager.Reset();

@@ -20,7 +20,7 @@ namespace UnityEngine
                 var standIn = t.Assembly == typeof(Object).Assembly;
                 if (standIn && !withStandIns) continue;
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (standIn || !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
+                    if (standIn || !f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
                         yield return f;
             }
         }
@@ -28,9 +28,9 @@ namespace UnityEngine
         static bool Serialized(Type t) => t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
             || t.IsArray && t.GetArrayRank() == 1 && Serialized(t.GetElementType())
             || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && Serialized(t.GetGenericArguments()[0])
-            || t.IsValueType && t.Namespace == "UnityEngine" || IsSerializableClass(t) || t.IsValueType && t.IsSerializable && !t.IsGenericType;
+            || t.IsValueType && t.Namespace == "UnityEngine" || IsSerializableClass(t) || t.IsValueType && (t.Attributes & TypeAttributes.Serializable) != 0 && !t.IsGenericType;
 
-        static bool IsSerializableClass(Type t) => t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t)
+        static bool IsSerializableClass(Type t) => t.IsClass && !t.IsAbstract && (t.Attributes & TypeAttributes.Serializable) != 0 && !typeof(Delegate).IsAssignableFrom(t)
             && t.Namespace?.StartsWith("System") != true && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
 
         internal static void Fill(object target, GameObject owner, int depth)
@@ -41,7 +41,7 @@ namespace UnityEngine
                 if (f.GetValue(target) != null || f.GetCustomAttributes(true).Any(a => a.GetType().Name.StartsWith("Inject"))) continue;
                 var t = f.FieldType;
                 object value = null;
-                if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
+                if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t.Namespace != "Zenject")
                 {
                     var child = new GameObject(f.Name, owner.asset);
                     if (!child.asset) PlayerLoop.objects.Add(child);

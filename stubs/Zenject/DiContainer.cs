@@ -106,6 +106,8 @@ namespace Zenject
             foreach (var b in bindings.Where(b => b.NonLazy).ToList()) b.Get();
         }
 
+        public T Instantiate<T>() => (T)Instantiate(typeof(T), null, null);
+
         internal object Instantiate(Type type, List<(Type type, object value)> args, Action<object> made)
         {
             if (type.IsAbstract) throw new InvalidOperationException($"Zenject: cannot create {type}, it is abstract");

@@ -1,10 +1,8 @@
 using UnityEngine;
 using zaltanix.taskmanager;
-using zaltanix.server;
 
 using Zenject;
 
-using zaltanix.chat;
 using System;
 using zaltanix.corebase;
 using zaltanix.coreserver.calls.social;

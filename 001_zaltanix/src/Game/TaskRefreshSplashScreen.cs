@@ -1,6 +1,5 @@
 namespace zaltanix.game {
 
-    using zaltanix.task;
     using zaltanix.corebase;
     using zaltanix.game.ui;
     using UnityEngine;

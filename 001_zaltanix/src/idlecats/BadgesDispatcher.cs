@@ -29,7 +29,7 @@ namespace zaltanix.idlecats
 			});
 		}
 
-		public void IncrementAchievement(string gameBadgeID, int badgeSteps, int requiredBadgeSteps)
+		public void IncrementAchievement(string gameBadgeID, int badgeSteps, int requiredBadgeSteps = 1)
 		{
 			if (!Social.localUser.authenticated)
 				return;

@@ -1,5 +1,4 @@
 using System.Collections;
-using Zaltanix.Core.Game.Sound;
 using Zaltanix.Core.Game.Utils;
 using zaltanix.ui;
 using DG.Tweening;

@@ -2,8 +2,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
-using Zaltanix.Core.Game.WebSocket;
-using Zaltanix.Core.Game.Sound;
 using Zaltanix.Core.Game.Utils;
 using zaltanix.ui;
 

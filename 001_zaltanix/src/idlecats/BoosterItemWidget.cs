@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using Zenject;
 using Zaltanix.Frameworks.MVC;
 using Zaltanix.Core.Game.AssetsProviders;
-using Zaltanix.Core.Game.Sound;
 using Zaltanix.Core.Game.Utils;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using zaltanix.ui;

@@ -1,6 +1,5 @@
 using System;
 using Zaltanix.Core.Game.AssetsProviders;
-using Zaltanix.Core.Game.Sound;
 using Zaltanix.Core.Game.Utils;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using zaltanix.corebase;

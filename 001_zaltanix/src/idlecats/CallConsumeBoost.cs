@@ -1,4 +1,3 @@
-using zaltanix.corebase.calls;
 using zaltanix.coreserver;
 using zaltanix.coreserver.calls;
 using Newtonsoft.Json;

@@ -1,5 +1,3 @@
-using zaltanix.coreserver.farms;
-using zaltanix.coreserver.users;
 using Zaltanix.Core.Game.Bases.Model;
 using TMPro;
 using UnityEngine.UI;

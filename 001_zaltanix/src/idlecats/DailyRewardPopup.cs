@@ -6,7 +6,6 @@ using Zaltanix.Core.Game.AssetsProviders;
 using Zaltanix.Core.Game.Base.Model.Quests;
 using Zaltanix.Core.Game.Base.Systems;
 using Zaltanix.Frameworks.Quests.Warehouses;
-using Zaltanix.Localization;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

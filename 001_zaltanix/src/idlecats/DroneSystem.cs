@@ -4,7 +4,6 @@ using Zaltanix.Frameworks.MVC;
 using zaltanix.coreserver.controllers;
 using Zenject;
 using zaltanix.core;
-using zaltanix.coreserver.configs;
 using System.Collections.Generic;
 using zaltanix.ui;
 using zaltanix.corebase.user;

@@ -1,13 +1,11 @@
 using System;
 using System.Linq;
-using zaltanix.apputils;
 using zaltanix.corebase.user;
 using Zaltanix.Core.Game.AssetsProviders;
 using Zaltanix.Core.Game.Utils;
 using Zaltanix.Messaging;
 using zaltanix.ui;
 using zaltanix.ui.events;
-using zaltanix.util;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,11 +1,9 @@
 using Zaltanix.Airport;
-using zaltanix.character;
 using zaltanix.corebase.user;
 using zaltanix.coreserver.controllers;
 using zaltanix.input;
 using zaltanix.json;
 using zaltanix.kernel;
-using zaltanix.share;
 using zaltanix.ui;
 using Zaltanix.Core.Game.Audio;
 using Zaltanix.Core.Game.Base.Model.Quests;
@@ -16,7 +14,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using zaltanix.advertising;
 using DG.Tweening;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -32,6 +29,7 @@ namespace zaltanix.idlecats
     public class GameController : MonoBehaviour
     {
         public Material greyscaleUiMaterial;
+        public ReferenceLibrary referenceLibrary;
         public IdleCatsTutorialController mainTutorial;
         public IdleCatsTutorialController discoverTutorial;
         public IdleCatsTutorialController evolveTutorial;
@@ -1192,7 +1190,7 @@ namespace zaltanix.idlecats
             }
         }
 
-        public void UnlockFarmTierAchievement(FarmModel farmModel, Dictionary<int, bool> areResearchTiersCompleted, Dictionary<int, bool> areResearchTiersAlreadyAchieved)
+        public void UnlockFarmTierAchievement(FarmModel farmModel, Dictionary<int, bool> areResearchTiersCompleted, Dictionary<int, bool> areResearchTiersAlreadyAchieved = null)
         {
             var maxTier = gameStaticModel.researchTiers.Count;
             for (var i = maxTier; i > 0; i--)

@@ -8,7 +8,6 @@ using zaltanix.corebase;
 using zaltanix.resources;
 using Zaltanix.Core.Game.Arenas;
 using Zaltanix.Core.Game.Base.Model.Quests;
-using Zaltanix.Gacha;
 
 namespace zaltanix.idlecats
 {

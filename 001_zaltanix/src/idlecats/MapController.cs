@@ -7,6 +7,7 @@ namespace zaltanix.idlecats
         public CameraMovementController cameraMovementController;
         public Transform[] farmTransforms;
         public Transform silosTransform;
+        public GameObject characterContainer;
         public MapFarmModel[] farms;
         public MapSilosModel silos;
 

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 
 using DG.Tweening;
 
-using zaltanix.corebase.client;
 using zaltanix.corebase.user;
 using zaltanix.ui;
 

@@ -1,5 +1,4 @@
 using System;
-using Zaltanix.Core.Game.Format;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using UnityEngine;
 

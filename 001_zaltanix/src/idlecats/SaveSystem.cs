@@ -1,14 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Zaltanix.Core.Game.OS;
-using Zaltanix.Lib.Pooling;
-using zaltanix.corebase.bundles;
 using zaltanix.corebase.user;
 using zaltanix.coreserver;
 using zaltanix.coreserver.controllers;
 using zaltanix.coreserver.calls;
-using zaltanix.game.webview;
 using zaltanix.json;
 using UnityEngine;
 using UnityEngine.Networking;

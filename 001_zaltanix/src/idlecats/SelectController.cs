@@ -1,4 +1,3 @@
-using Zaltanix.Lib.UI;
 using UnityEngine;
 using Zenject;
 

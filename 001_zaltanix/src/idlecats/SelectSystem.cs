@@ -56,7 +56,7 @@ namespace zaltanix.idlecats {
             float oldDisabledCameraTimeLeft = _disabledCameraTimeLeft;
             _disabledCameraTimeLeft = Mathf.Max(_disabledCameraTimeLeft - deltaTime, 0);
             if (oldDisabledCameraTimeLeft > 0 && _disabledCameraTimeLeft <= 0) {
-                zaltanix.corebase.CameraMovementController cameraMovementController =
+                CameraMovementController cameraMovementController =
                     _gameController.mapController.cameraMovementController;
                 if (!_userModel.isTutorialRunning) {
                     cameraMovementController.OnEnable();
@@ -65,7 +65,7 @@ namespace zaltanix.idlecats {
             }
         }
 
-        public void Filter(SelectController.eType newType, int newFarmTypeIndex) {
+        public void Filter(SelectController.eType newType, int newFarmTypeIndex = ALL_VALID_FARM_TYPE_INDEX) {
             filterType = newType;
             filterFarmTypeIndex = newFarmTypeIndex;
         }
@@ -291,7 +291,7 @@ namespace zaltanix.idlecats {
 
         private void DisableCamera() {
             _disabledCameraTimeLeft = DISABLED_CAMERA_DURATION;
-            zaltanix.corebase.CameraMovementController cameraMovementController =
+            CameraMovementController cameraMovementController =
                 _gameController.mapController.cameraMovementController;
             cameraMovementController.OnDisable();
             cameraMovementController.cameraZoom.DisableZoom();

@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using Zaltanix.Core.Game.Base.Math;
 
 namespace zaltanix.idlecats {
 	[ActionCategory("Tutorial")]

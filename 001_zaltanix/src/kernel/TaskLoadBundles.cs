@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Zaltanix.Messaging;
-using zaltanix.task;
 using zaltanix.taskmanager;
 using zaltanix.corebase;
 using zaltanix.game.ui;

@@ -1,5 +1,16 @@
 using zaltanix.corebase;
+using zaltanix.coreserver;
+using zaltanix.coreserver.calls;
+using zaltanix.coreserver.calls.inapp;
+using zaltanix.coreserver.calls.user;
+using zaltanix.coreserver.controllers;
+using zaltanix.coreserver.downloader;
+using zaltanix.coreserver.engine;
+using zaltanix.json;
+using zaltanix.security;
 using zaltanix.taskmanager;
+using Zaltanix.Core.Game.Server.Calls.InApp.Sales;
+using Zaltanix.Frameworks.Clans.Calls;
 using Zenject;
 
 namespace zaltanix.kernel
@@ -14,6 +25,9 @@ namespace zaltanix.kernel
         public KernelSettings kernelSettings;
         public TaskManagerSettings taskManagerSettings;
         public GameSettings gameSettings;
+        public CoreServerSettings coreServerSettings;
+        public WebCallEngine webCallEngine;
+        public GenericDownloader genericDownloader;
 
         public override void InstallBindings()
         {
@@ -23,9 +37,39 @@ namespace zaltanix.kernel
             Container.BindInstance(taskManagerSettings);
             Container.BindInstance(gameSettings);
 
-            // [G] server and store services (helper "calls"): bind here IWebCallEngine, IWebCallScheduler, CallFactory,
-            // CoreServerSettings, IJsonSystem, ISecuritySigner, ServerTimeController, ICallUserController, ICallGeoIp,
-            // INativeInAppSystem, IInAppSystem, IInGameSystem, IAnalyticsProvider (each to the class implementing it).
+            // The game server: its settings, the call engine and the services around it, and the framework's calls.
+            Container.BindInstance(coreServerSettings);
+            Container.Bind<IWebCallEngine>().FromInstance(webCallEngine).AsSingle();
+            Container.Bind<IWebCallScheduler>().To<WebCallScheduler>().AsSingle();
+            Container.Bind<IGenericDownloader>().FromInstance(genericDownloader).AsSingle();
+            Container.Bind<JsonSystem>().AsSingle();
+            Container.Bind<IJsonSystem>().To<JsonSystem>().FromResolve();
+            Container.Bind<ISecuritySigner>().To<SecuritySigner>().AsSingle();
+            Container.Bind<ServerTimeController>().AsSingle();
+            Container.Bind<CallFactory>().AsSingle();
+            Container.Bind<ICallUserController>().To<CallUserController>().AsSingle();
+            Container.Bind<ICallGeoIp>().To<CallGeoIp>().AsSingle();
+            Container.BindFactory<CallUserGeoIp, CallUserGeoIp.Factory>();
+            Container.BindFactory<CallUserRegister, CallUserRegister.Factory>();
+            Container.BindFactory<CallUserLogin, CallUserLogin.Factory>();
+            Container.Bind<CallEcho>();
+            Container.Bind<CallInApp>();
+            Container.Bind<CallInGame>();
+            Container.Bind<CallTestTid>();
+            Container.BindFactory<CallTestTid, CallTestTid.Factory>();
+            Container.BindFactory<CallRefreshSales, CallRefreshSales.Factory>();
+            Container.BindFactory<CallPurchaseSale, CallPurchaseSale.Factory>();
+            Container.BindFactory<CallCreateClan, CallCreateClan.Factory>();
+            Container.BindFactory<CallFindClan, CallFindClan.Factory>();
+            Container.BindFactory<CallFindClanSuggestions, CallFindClanSuggestions.Factory>();
+            Container.BindFactory<CallGetClanInfo, CallGetClanInfo.Factory>();
+            Container.BindFactory<CallJoinClan, CallJoinClan.Factory>();
+            Container.BindFactory<CallKickPlayerFromClan, CallKickPlayerFromClan.Factory>();
+            Container.BindFactory<CallLeaveClan, CallLeaveClan.Factory>();
+            Container.BindFactory<CallUpdateClanDetails, CallUpdateClanDetails.Factory>();
+
+            // [G] store services (helper "calls"): bind here INativeInAppSystem, IInAppSystem, IInGameSystem, IAnalyticsProvider
+            // (each to the class implementing it).
         }
     }
 }

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Zaltanix.Core.Game.UI.Tooltip;
-using Zaltanix.Game.Data;
 using Zaltanix.Kernel;
 using Zaltanix.Messaging;
 using Newtonsoft.Json;

@@ -1,4 +1,3 @@
-using Zaltanix.Game.Storages;
 using zaltanix.gameeditor;
 using zaltanix.inapp;
 using zaltanix.kernel;
@@ -151,7 +150,7 @@ namespace zaltanix.game.ui
 				InAppStaticModel inApp = gameData.GetInApp (id);
 				if(GUILayout.Button(inApp.code + "(" + inApp.id + ")")) {
 					_currentInApp = inApp;
-					_inAppSystem.Purchase (_currentInApp, "STANDARD", (result) => {
+					_inAppSystem.Purchase (_currentInApp, "STANDARD", (PURCHASE_RESULT result) => {
 						Debug.Log("inapp result: " + result);
 					});
 				}

@@ -1,5 +1,4 @@
 using Zaltanix.Frameworks.MVC;
-using Zaltanix.Game.Storages;
 using zaltanix.corebase;
 using zaltanix.ui;
 using System;

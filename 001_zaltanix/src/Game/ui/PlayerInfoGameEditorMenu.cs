@@ -8,7 +8,6 @@ using UnityEngine;
 using Zenject;
 using zaltanix.coreserver.controllers;
 using zaltanix.corebase;
-using zaltanix.corebase.services;
 using Zaltanix.Game;
 using Zaltanix.Frameworks.MVC;
 using zaltanix.idlecats;

@@ -1,0 +1,7 @@
+namespace zaltanix.idlecats
+{
+    public interface IBadges
+    {
+        string GetBadgeId(string name);
+    }
+}

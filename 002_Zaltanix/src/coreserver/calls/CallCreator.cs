@@ -1,0 +1,8 @@
+using Zenject;
+
+namespace zaltanix.coreserver.calls
+{
+    public class CallCreator<T> : Factory<T> where T : CallBase
+    {
+    }
+}

@@ -1,0 +1,34 @@
+using zaltanix.corebase;
+using zaltanix.corebase.user;
+using Newtonsoft.Json;
+using Zenject;
+
+namespace zaltanix.coreserver.calls.user
+{
+    public class CallUserLogin : CallBase
+    {
+        [Inject(Id = "localplayer")]
+        public UserModel player;
+
+        [Inject(Id = "localplayer")]
+        public IGameDynamicModel dynamicData;
+
+        public string session = string.Empty;
+
+        [JsonIgnore]
+        public string UserId { set { AddParameter("id_user", value); } }
+
+        [JsonIgnore]
+        public string Device { set { AddParameter("device", value); } }
+
+        [JsonIgnore]
+        public string Country { set { AddParameter("country", value); } }
+
+        public CallUserLogin()
+        {
+            command = "/User/Login";
+        }
+
+        public class Factory : CallCreator<CallUserLogin> { }
+    }
+}

@@ -1,0 +1,452 @@
+// Stand-in for the game server: an HTTP server on 127.0.0.1 that keeps each user's record (id, session, player model with its
+// resources, dynamic data with progress and inventories, saved data, push token) in a JSON file of a data folder, and answers
+// the client's commands (a POST of {"command", "parameters"} to /Service/Method) with the reply fields the client reads:
+// result (1 ok, 2 error), errorCode (zaltanix.ErrorCodes), server_time, and the user's "player" and "dynamicData" models.
+// GET /s3/.../<userId>/<name> serves a saved data body, as the storage bucket did. In-game purchases move resources by the
+// shipped static data (Data/GameStaticModel in the Resources folder); store receipts are always refused (unpaid).
+// Served: User (GeoIp, Register, Login, SaveData, LoadData, UpdateToken, ConvertResource, ClaimVideoPrize, DroneKill, DroneClaim,
+// ConsumeBoost, ClaimInapp), Research/LevelUpPremium, InGame, InApp, Sales, Progress, Quests/Claim, Social, Ranking, Friends, Clans,
+// Echo. Any other command (buildings, items, inventory, chests, spin, inbox, chat, characters) answers an error (NotImplemented).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace Server
+{
+    public static class GameServer
+    {
+        // The game's error codes (zaltanix.ErrorCodes) used in the replies.
+        const int ResultOK = 1, ResultCallError = 2, None = 99, NotImplemented = -1, ErrorDownloadingGameData = 5, BadParameters = 11,
+            ResultSessionNotFound = 100, ItemsNoQuantity = 304, UnableToLoadUser = 400, InAppNotFound = 800, InGameNotFound = 801,
+            InGameInsufficientResources = 802, InAppInvalidReceipt = 803, UserUnknownResource = 902, UserResourcePremiumNotFound = 903,
+            UserFillWarehouseInsufficientPremium = 904, FriendsInvalidUser = 1500, FriendsUserAlreadyFriend = 1502,
+            FriendsUserNotPending = 1504, FriendsNotFriends = 1506, FriendsTodayMaxFriendsReached = 1507, SocialNetworkLinkAlreadyExists = 1901,
+            SocialNetworkLinkDoesNotExist = 1902, QuestsNotFound = 1100, QuestsAlreadyClaimed = 1103, ClanCreateNameAlreadyUsed = 1702, ClanCreateNotEnoughResources = 1704,
+            ClanUserAlreadyBelongsToAClan = 1705, ClanNotInClan = 1707, ClanNotEnoughtPermissions = 1708, ClanDoesNotExists = 1709;
+        static readonly Random random = new Random();
+
+        static readonly object gate = new object();
+        static HttpListener listener;
+        static string usersDir, resourcesDir;
+        static Dictionary<string, JObject> users;
+        static JObject clans;
+
+        public static void Start(int port, string dataDir, string resourcesFolder = null)
+        {
+            usersDir = Path.Combine(dataDir, "users");
+            Directory.CreateDirectory(usersDir);
+            resourcesDir = resourcesFolder ?? UnityEngine.Resources.path;
+            users = Directory.GetFiles(usersDir, "*.json").Select(f => JObject.Parse(File.ReadAllText(f))).ToDictionary(u => (string)u["id"]);
+            clans = File.Exists(ClansFile) ? JObject.Parse(File.ReadAllText(ClansFile)) : new JObject();
+            listener = new HttpListener();
+            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            listener.Start();
+            new Thread(Serve) { IsBackground = true, Name = "GameServer" }.Start(listener);
+        }
+
+        public static void Stop()
+        {
+            listener?.Close();
+            listener = null;
+        }
+
+        static void Serve(object state)
+        {
+            var l = (HttpListener)state;
+            while (l.IsListening)
+            {
+                HttpListenerContext context;
+                try { context = l.GetContext(); } catch (Exception) { return; }
+                int status = 200;
+                string text;
+                try
+                {
+                    lock (gate)
+                    {
+                        if (context.Request.HttpMethod == "GET") text = Download(context.Request.Url.AbsolutePath, ref status);
+                        else
+                        {
+                            var body = JObject.Parse(new StreamReader(context.Request.InputStream).ReadToEnd());
+                            var command = "/" + ((string)body["command"] ?? context.Request.Url.AbsolutePath).TrimStart('/');
+                            text = Command(command, body["parameters"] as JObject ?? new JObject(), context.Request.RemoteEndPoint).ToString(Formatting.None);
+                        }
+                    }
+                }
+                catch (Exception e) { status = 500; text = e.Message; }
+                var bytes = Encoding.UTF8.GetBytes(text);
+                context.Response.StatusCode = status;
+                context.Response.ContentType = status == 200 ? "application/json" : "text/plain";
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                context.Response.Close();
+            }
+        }
+
+        static string Download(string path, ref int status)
+        {
+            var parts = path.Split('/');
+            if (parts.Length > 2 && users.TryGetValue(parts[parts.Length - 2], out var user) && user["saves"]?[parts[parts.Length - 1]] is JObject save)
+                return (string)save["body"];
+            status = 404;
+            return "Not found";
+        }
+
+        static JObject Command(string command, JObject p, IPEndPoint from)
+        {
+            switch (command)
+            {
+                case "/User/GeoIp": return Reply(null, new JObject { ["geoData"] = new JObject { ["ip"] = from.Address.ToString(), ["country"] = "" } });
+                case "/User/Register": return Register(p);
+                case "/User/Login": return Login(p);
+            }
+            var user = users.Values.FirstOrDefault(u => (string)u["session"] == (string)p["session"] && p["session"] != null);
+            if (user == null) return Fail(ResultSessionNotFound);
+            var player = (JObject)user["player"];
+            var dynamicData = (JObject)user["dynamicData"];
+            var resources = player["resources"] as JObject ?? (JObject)(player["resources"] = new JObject());
+            switch (command)
+            {
+                case "/Echo/Echo":
+                    return Reply(null, new JObject { ["echo"] = p["voice"] });
+                case "/User/SaveData":
+                    int time = (int?)p["data_time"] ?? 0;
+                    Saves(user)[(string)p["data_name"]] = new JObject { ["body"] = p["body"], ["time"] = time };
+                    if (time > ((int?)player["data_saved_time"] ?? 0)) player["data_saved_time"] = time;
+                    return Save(user);
+                case "/User/LoadData":
+                    if (!(Saves(user)[(string)p["data_name"] ?? ""] is JObject saved)) return Fail(ErrorDownloadingGameData);
+                    return Reply(user, new JObject { ["body"] = saved["body"] });
+                case "/User/UpdateToken":
+                    user["token"] = p["token"];
+                    user["language"] = p["language"];
+                    return Save(user);
+                case "/Progress/Set":
+                    Dict(dynamicData, "progress")[(string)p["chapter"]] = new JObject { ["id"] = p["chapter"], ["currentLevel"] = p["level"] };
+                    return Save(user);
+                case "/InGame/Purchase":
+                    if (!(StaticData("inGames")?[(string)p["ingame"] ?? ""] is JObject inGame)) return Fail(InGameNotFound);
+                    if (!Spend(resources, (string)inGame["resource"], (int)inGame["amount"])) return Fail(InGameInsufficientResources);
+                    Give(user, (string)inGame["result_resource"], (int)inGame["amount_result"]);
+                    return Save(user);
+                case "/User/ConvertResource":
+                    double rate = (double?)StaticData("resources")?[(string)p["resource"] ?? ""]?["premium_conversion"] ?? 0;
+                    int amount = (int?)p["amount"] ?? 0;
+                    if (rate <= 0 || amount <= 0) return Fail(UserUnknownResource);
+                    if (PremiumId() == null) return Fail(UserResourcePremiumNotFound);
+                    if (!Spend(resources, PremiumId(), (int)Math.Ceiling(amount / rate))) return Fail(UserFillWarehouseInsufficientPremium);
+                    Give(user, (string)p["resource"], amount);
+                    return Save(user);
+                case "/User/ClaimVideoPrize":
+                    var config = StaticData("config")?["config"];
+                    int now = Now(), steps = (int?)player["video_reward_steps"] ?? 0;
+                    if (config == null || PremiumId() == null || now < ((int?)player["video_reward_time"] ?? 0) + (int)config["video_wait_time"]) return Fail(BadParameters);
+                    Give(user, PremiumId(), (int)config["video_base_amount"] + steps * (int)config["video_step_amount"]);
+                    player["video_reward_time"] = now;
+                    player["video_reward_steps"] = steps + 1;
+                    return Save(user);
+                case "/User/DroneKill":
+                    var drone = StaticData("drones")?.Properties().FirstOrDefault()?.Value;
+                    if (drone == null) return Fail(BadParameters);
+                    double roll = random.NextDouble() * 100, sum = 0;
+                    int interval = 0;
+                    while (interval < drone["probabilities"].Count() - 1 && roll >= (sum += (double)drone["probabilities"][interval])) interval++;
+                    double min = (double)drone["min_amount"][interval], max = (double)drone["max_amount"][interval];
+                    user["drone_prize"] = Math.Max(1, (int)Math.Round(min + random.NextDouble() * (max - min)));
+                    var killed = Save(user);
+                    killed["prizeGems"] = user["drone_prize"];
+                    return killed;
+                case "/User/DroneClaim":
+                    if (((int?)user["drone_prize"] ?? 0) <= 0 || PremiumId() == null) return Fail(BadParameters);
+                    Give(user, PremiumId(), (int)user["drone_prize"]);
+                    user["drone_prize"] = 0;
+                    return Save(user);
+                case "/User/ConsumeBoost":
+                    var booster = Item(user, (string)p["boostId"]);
+                    if (booster == null || (int)booster["quantity"] <= 0) return Fail(ItemsNoQuantity);
+                    booster["quantity"] = (int)booster["quantity"] - 1;
+                    return Save(user);
+                case "/Research/LevelUpPremium":
+                    string templateId = (string)p["templateId"] ?? "";
+                    if (!(StaticData("premiumResearches")?[templateId] is JObject research)) return Fail(BadParameters);
+                    var done = Dict(dynamicData, "premiumResearches")[templateId] as JObject
+                        ?? new JObject { ["id"] = Dict(dynamicData, "premiumResearches").Count + 1, ["templateId"] = templateId, ["level"] = 0 };
+                    var prices = (JArray)research["prices"][0];
+                    if (PremiumId() == null || !Spend(resources, PremiumId(), (int)prices[Math.Min((int)done["level"], prices.Count - 1)])) return Fail(InGameInsufficientResources);
+                    done["level"] = (int)done["level"] + 1;
+                    dynamicData["premiumResearches"][templateId] = done;
+                    return Save(user);
+                case "/User/ClaimInapp":
+                case "/InApp/Purchase":
+                case "/Sales/Purchase":
+                    return Fail(InAppInvalidReceipt);
+                case "/InApp/TestTid":
+                    return Fail(InAppNotFound);
+                case "/Quests/Claim":
+                    string questId = (string)p["quest_id"] ?? "", claim = (string)p["quest_group"] + "/" + questId;
+                    var dynamicQuest = Dict(dynamicData, "quests")[questId] as JObject;
+                    if (!(StaticData("quests")?[(string)dynamicQuest?["template_id"] ?? questId] is JObject quest)) return Fail(QuestsNotFound);
+                    if (Dict(user, "claimed")[claim] != null) return Fail(QuestsAlreadyClaimed);
+                    user["claimed"][claim] = Now();
+                    var rewards = quest["reward_resource"] as JArray ?? new JArray();
+                    for (int i = 0; i < rewards.Count; i++)
+                        if ((string)rewards[i] != "none") Give(user, (string)rewards[i], (int)quest["reward_amount"][i]);
+                    if (dynamicQuest != null) dynamicQuest["is_claimed"] = dynamicQuest["is_completed"] = true;
+                    var claimed = Save(user);
+                    claimed["questGachaReward"] = new JObject { ["gacha"] = new JArray() };
+                    return claimed;
+                case "/Social/CheckLink":
+                    var linked = users.Values.FirstOrDefault(u => LinkedTo(u, (string)p["id"]));
+                    return linked == null ? Fail(SocialNetworkLinkDoesNotExist) : Reply(user, null);
+                case "/Social/UpdateLink":
+                    if (users.Values.Any(u => u != user && LinkedTo(u, (string)p["id"]))) return Fail(SocialNetworkLinkAlreadyExists);
+                    Dict(player, "social_network_data")[(string)p["social_network"]] = new JObject { ["id"] = p["id"], ["social_network"] = p["social_network"] };
+                    return Save(user);
+                case "/Ranking/Refresh":
+                    var ranked = users.Values.OrderByDescending(u => (int?)u["player"]["elo"] ?? 0).ToList();
+                    return Reply(user, new JObject { ["ranking"] = new JObject { ["rankings"] = new JObject { ["elo"] = new JObject
+                    {
+                        ["position"] = ranked.IndexOf(user) + 1, ["score"] = (int?)player["elo"] ?? 0,
+                        ["ranking"] = new JArray(ranked.Select(u => new JObject { ["id_user"] = u["id"], ["nick"] = u["player"]["nick"], ["ranking_score"] = (int?)u["player"]["elo"] ?? 0 }))
+                    } } } });
+                case "/Sales/Refresh":
+                    return Reply(user, new JObject { ["noSales"] = !(dynamicData["sales"] is JObject sales && sales.Count > 0) });
+            }
+            if (command.StartsWith("/Friends/")) return Friends(command, user, p);
+            return command.StartsWith("/Clans/") ? Clans(command, user, p) : Fail(NotImplemented);
+        }
+
+        static string ClansFile => Path.Combine(usersDir, "..", "clans.json");
+
+        // Clans kept by the server; the player's clanId, clanName and clanVisuals follow its membership, and the clans the
+        // user asked about come back in the dynamic data's "clans".
+        static JObject Clans(string command, JObject user, JObject p)
+        {
+            var player = (JObject)user["player"];
+            string clanId = (string)p["clan_id"], mine = (string)player["clanId"], me = (string)user["id"];
+            var clan = clans[clanId ?? mine ?? ""] as JObject;
+            var found = new List<JObject>();
+            switch (command)
+            {
+                case "/Clans/Create":
+                    var config = StaticData("config")?["config"];
+                    string cost = (string)config?["clan_creation_resource"];
+                    if (mine != null) return Fail(ClanUserAlreadyBelongsToAClan);
+                    if (clans.Properties().Any(c => (string)c.Value["name"] == (string)p["name"])) return Fail(ClanCreateNameAlreadyUsed);
+                    if (!string.IsNullOrEmpty(cost) && !Spend(Dict(player, "resources"), cost, (int)config["clan_creation_resource_amount"])) return Fail(ClanCreateNotEnoughResources);
+                    clans[clanId] = clan = new JObject { ["id"] = clanId, ["name"] = p["name"], ["description"] = p["description"], ["visuals"] = p["visuals"], ["leader"] = me, ["members"] = new JArray() };
+                    Join(clan, user);
+                    break;
+                case "/Clans/Find":
+                    found.AddRange(clans.Properties().Select(c => (JObject)c.Value).Where(c => ((string)c["name"] ?? "").IndexOf((string)p["name"] ?? "", StringComparison.OrdinalIgnoreCase) >= 0));
+                    break;
+                case "/Clans/FindSuggestions":
+                    found.AddRange(clans.Properties().Select(c => (JObject)c.Value).Where(c => (string)c["id"] != mine).OrderBy(c => c["members"].Count()).Take(10));
+                    break;
+                case "/Clans/GetInfo":
+                    if (clan == null) return Fail(ClanDoesNotExists);
+                    break;
+                case "/Clans/Join":
+                    if (mine != null) return Fail(ClanUserAlreadyBelongsToAClan);
+                    if (clan == null) return Fail(ClanDoesNotExists);
+                    Join(clan, user);
+                    break;
+                case "/Clans/Leave":
+                case "/Clans/Kick":
+                    if (clan == null || mine != (string)clan["id"]) return Fail(ClanNotInClan);
+                    string leaving = command == "/Clans/Leave" ? me : (string)p["member_id"];
+                    if (leaving != me && (string)clan["leader"] != me) return Fail(ClanNotEnoughtPermissions);
+                    ((JArray)clan["members"]).Where(m => (string)m["id"] == leaving).ToList().ForEach(m => m.Remove());
+                    if (users.TryGetValue(leaving ?? "", out var member))
+                    {
+                        member["player"]["clanId"] = member["player"]["clanName"] = member["player"]["clanVisuals"] = null;
+                        member["player"][leaving == me ? "clanLeaveDate" : "clanExpelDate"] = Now();
+                        Save(member);
+                    }
+                    if (!clan["members"].Any()) clans.Remove((string)clan["id"]);
+                    else if ((string)clan["leader"] == leaving) clan["leader"] = clan["members"][0]["id"];
+                    break;
+                case "/Clans/UpdateDetails":
+                    if (clan == null) return Fail(ClanNotInClan);
+                    if ((string)clan["leader"] != me) return Fail(ClanNotEnoughtPermissions);
+                    if (p["description"] != null) clan["description"] = p["description"];
+                    if (p["visuals"] != null) clan["visuals"] = p["visuals"];
+                    player["clanVisuals"] = clan["visuals"];
+                    break;
+                default:
+                    return Fail(NotImplemented);
+            }
+            if (clan != null && !command.StartsWith("/Clans/Find") && clans[(string)clan["id"]] != null) found.Add(clan);
+            foreach (var c in found) Dict((JObject)user["dynamicData"], "clans")[(string)c["id"]] = c.DeepClone();
+            File.WriteAllText(ClansFile, clans.ToString());
+            var reply = Save(user);
+            reply["clanIds"] = new JArray(found.Select(c => c["id"]).Distinct());
+            return reply;
+        }
+
+        static void Join(JObject clan, JObject user)
+        {
+            ((JArray)clan["members"]).Add(new JObject { ["id"] = user["id"] });
+            user["player"]["clanId"] = clan["id"];
+            user["player"]["clanName"] = clan["name"];
+            user["player"]["clanVisuals"] = clan["visuals"];
+            Save(user);
+        }
+
+        // Friends by nick: an invitation waits in the invited user's record until accepted or cancelled.
+        static JObject Friends(string command, JObject user, JObject p)
+        {
+            string nick = (string)p["nick"], mine = (string)user["player"]["nick"];
+            var other = users.Values.FirstOrDefault(u => u != user && (string)u["player"]["nick"] == nick);
+            var friends = Dict(Dict((JObject)user["dynamicData"], "friends"), "friends");
+            switch (command)
+            {
+                case "/Friends/Invite":
+                    if (other == null) return Fail(FriendsInvalidUser);
+                    if (friends[nick] != null) return Fail(FriendsUserAlreadyFriend);
+                    Dict(other, "invitations")[mine] = user["id"];
+                    Save(other);
+                    return Save(user);
+                case "/Friends/Accept":
+                case "/Friends/Cancel":
+                    if (other == null || Dict(user, "invitations")[nick] == null) return Fail(FriendsUserNotPending);
+                    Dict(user, "invitations").Remove(nick);
+                    if (command == "/Friends/Accept")
+                    {
+                        friends[nick] = Friend(other);
+                        Dict(Dict((JObject)other["dynamicData"], "friends"), "friends")[mine] = Friend(user);
+                        Save(other);
+                    }
+                    return Save(user);
+                case "/Friends/Remove":
+                    foreach (string removed in p["nicks"] ?? new JArray())
+                    {
+                        if (!friends.Remove(removed)) return Fail(FriendsNotFriends);
+                        var gone = users.Values.FirstOrDefault(u => (string)u["player"]["nick"] == removed);
+                        if (gone != null && Dict(Dict((JObject)gone["dynamicData"], "friends"), "friends").Remove(mine)) Save(gone);
+                    }
+                    return Save(user);
+                case "/Friends/SendGift":
+                    if (!(friends[nick] is JObject friend)) return Fail(FriendsNotFriends);
+                    if ((bool?)friend["todayGifted"] == true) return Fail(FriendsTodayMaxFriendsReached);
+                    friend["todayGifted"] = true;
+                    return Save(user);
+                case "/Friends/Refresh":
+                    foreach (var f in friends.Properties().ToList())
+                    {
+                        var u = users.Values.FirstOrDefault(x => (string)x["player"]["nick"] == f.Name);
+                        if (u != null) friends[f.Name] = Friend(u, (bool?)f.Value["todayGifted"] == true);
+                    }
+                    user["dynamicData"]["friends"]["last_refresh"] = Now();
+                    user["dynamicData"]["friends"]["friendsCount"] = friends.Count;
+                    return Save(user);
+            }
+            return Fail(NotImplemented);
+        }
+
+        static JObject Friend(JObject u, bool gifted = false) => new JObject
+        {
+            ["Nick"] = u["player"]["nick"], ["Avatar"] = u["player"]["avatar"], ["Level"] = u["player"]["level"] ?? 0,
+            ["LastConnection"] = u["last_login"] ?? 0, ["todayGifted"] = gifted
+        };
+
+        static bool LinkedTo(JObject u, string socialId) =>
+            u["player"]["social_network_data"] is JObject links && links.Properties().Any(l => (string)l.Value["id"] == socialId);
+
+        static int Now() => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
+        static string PremiumId() => (string)StaticData("resources")?.Properties().FirstOrDefault(r => (bool?)r.Value["premium"] == true)?.Name;
+
+        static bool Spend(JObject resources, string id, int amount)
+        {
+            if (((int?)resources[id] ?? 0) < amount) return false;
+            resources[id] = ((int?)resources[id] ?? 0) - amount;
+            return true;
+        }
+
+        // A resource of the static data goes to the player's resources; anything else (a booster) is an item of the dynamic data.
+        static void Give(JObject user, string id, int amount)
+        {
+            if (Item(user, id) == null && StaticData("boosters")?[id] == null)
+            {
+                var resources = Dict((JObject)user["player"], "resources");
+                resources[id] = ((int?)resources[id] ?? 0) + amount;
+                return;
+            }
+            var item = Item(user, id) ?? (JObject)(Dict((JObject)user["dynamicData"], "items")[id] = new JObject { ["id"] = id, ["templateId"] = id, ["quantity"] = 0 });
+            item["quantity"] = (int)item["quantity"] + amount;
+        }
+
+        static JObject Item(JObject user, string templateId) =>
+            Dict((JObject)user["dynamicData"], "items").Properties().Select(i => i.Value as JObject).FirstOrDefault(i => (string)i?["templateId"] == templateId);
+
+        static JObject Register(JObject p)
+        {
+            string id = (string)p["id_user"] ?? Guid.NewGuid().ToString("N");
+            var player = Shipped("UserModel") ?? new JObject();
+            player["id_user"] = id;
+            var user = new JObject
+            {
+                ["id"] = id, ["device"] = p["device"], ["country"] = p["country"], ["player"] = player,
+                ["dynamicData"] = Shipped("GameDynamicModel") ?? new JObject(), ["saves"] = new JObject()
+            };
+            users[id] = user;
+            return LoggedIn(user);
+        }
+
+        static JObject Login(JObject p)
+        {
+            if (!users.TryGetValue((string)p["id_user"] ?? "", out var user)) return Fail(UnableToLoadUser);
+            user["device"] = p["device"];
+            return LoggedIn(user);
+        }
+
+        static JObject LoggedIn(JObject user)
+        {
+            user["session"] = Guid.NewGuid().ToString("N");
+            user["last_login"] = Now();
+            var reply = Save(user);
+            reply["session"] = user["session"];
+            return reply;
+        }
+
+        static JObject Saves(JObject user) => user["saves"] as JObject ?? (JObject)(user["saves"] = new JObject());
+
+        static JObject Dict(JObject model, string key) => model[key] as JObject ?? (JObject)(model[key] = new JObject());
+
+        static JObject Save(JObject user)
+        {
+            File.WriteAllText(Path.Combine(usersDir, (string)user["id"] + ".json"), user.ToString());
+            return Reply(user, null);
+        }
+
+        static JObject Reply(JObject user, JObject fields)
+        {
+            var reply = new JObject { ["result"] = ResultOK, ["errorCode"] = None, ["server_time"] = Now() };
+            if (user != null)
+            {
+                reply["player"] = user["player"];
+                reply["dynamicData"] = user["dynamicData"];
+            }
+            if (fields != null) reply.Merge(fields);
+            return reply;
+        }
+
+        static JObject Fail(int errorCode) =>
+            new JObject { ["result"] = ResultCallError, ["errorCode"] = errorCode, ["server_time"] = Now() };
+
+        // The shipped data the game loads from Resources/Data (e.g. Data/GameStaticModel.json or .bytes).
+        static JObject Shipped(string name)
+        {
+            var dir = Path.Combine(resourcesDir ?? "", "Data");
+            var file = Directory.Exists(dir) ? Directory.GetFiles(dir, name + ".*").FirstOrDefault(f => !f.EndsWith(".meta")) : null;
+            return file == null ? null : JObject.Parse(File.ReadAllText(file));
+        }
+
+        static JObject StaticData(string key) => Shipped("GameStaticModel")?[key] as JObject;
+    }
+}
