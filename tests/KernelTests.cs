@@ -33,5 +33,26 @@ namespace Tests
             Assert.All(tasks, task => Assert.True(task.completed));
             Assert.True(enterTasks.bootCompleted);
         }
+
+        [Fact]
+        public void RestartReloadsTheInitialSceneAloneAndTheKernel()
+        {
+            PlayerLoop.Reset();
+            KernelScenes.Register();
+            SceneManager.LoadScene("Boot");
+            var kernel = ProjectContext.Instance.Container.Resolve<Kernel>();
+            PlayerLoop.Step(30);
+            kernel.EnterScene(1);
+            PlayerLoop.Step(30);
+            var firstStart = kernel.startTime;
+
+            ProjectContext.Instance.Container.Resolve<RestartManager>().Restart();
+            PlayerLoop.Step(30);
+            Assert.False(SceneManager.GetSceneByName("Second").isLoaded);
+            Assert.Equal("Boot", kernel.currentScene.sceneName);
+            Assert.True(kernel.currentScene.sceneController.enterTasks.bootCompleted);
+            Assert.True(kernel.startTime > firstStart); // the boot scene's task started the kernel again
+            Assert.True(kernel.bootCompleted);
+        }
     }
 }

@@ -22,17 +22,6 @@ namespace Tests
 {
     public class ServerCallTests
     {
-        // What no installer of the program binds yet: the local user model and the analytics the static model reports to.
-        class UserAndAnalyticsInstaller : MonoInstaller
-        {
-            public override void InstallBindings()
-            {
-                Container.Bind<UserModel>().WithId("localplayer").AsSingle();
-                Container.BindInstance(ScriptableObject.CreateInstance<AnalyticsSettings>());
-                Container.Bind<IAnalyticsProvider>().To<GameAnalyticsProvider>().AsSingle();
-            }
-        }
-
         [Fact]
         public void LoginOrRegisterRegistersThenLogsInAndAFailedCallGetsTheServersErrorCode()
         {
@@ -79,8 +68,8 @@ namespace Tests
             var installer = KernelScenes.BuildProjectContext(settings);
             installer.coreServerSettings = ScriptableObject.CreateInstance<CoreServerSettings>();
             installer.coreServerSettings.serverAddress = $"http://127.0.0.1:{port}/";
+            installer.analyticsSettings = ScriptableObject.CreateInstance<AnalyticsSettings>();
             var context = installer.GetComponent<ProjectContext>();
-            context.Installers.Add(installer.gameObject.AddComponent<UserAndAnalyticsInstaller>());
             context.Installers.Add(installer.gameObject.AddComponent<DIGameDataInstaller>());
             SceneManager.LoadScene("Login");
             var kernel = ProjectContext.Instance.Container.Resolve<Kernel>();

@@ -6,7 +6,8 @@
 // shipped static data (Data/GameStaticModel in the Resources folder); store receipts are always refused (unpaid).
 // Served: User (GeoIp, Register, Login, SaveData, LoadData, UpdateToken, ConvertResource, ClaimVideoPrize, DroneKill, DroneClaim,
 // ConsumeBoost, ClaimInapp), Research/LevelUpPremium, InGame, InApp, Sales, Progress, Quests/Claim, Social, Ranking, Friends, Clans,
-// Echo. Any other command (buildings, items, inventory, chests, spin, inbox, chat, characters) answers an error (NotImplemented).
+// Echo, BuildingService, InventoryService. Any other command (items, chests, spin, inbox, chat, characters) answers an error (NotImplemented).
+// Started with a game data bundle (the template game), login replies name it with its MD5 and the static data is that bundle.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,17 +29,21 @@ namespace Server
             UserFillWarehouseInsufficientPremium = 904, FriendsInvalidUser = 1500, FriendsUserAlreadyFriend = 1502,
             FriendsUserNotPending = 1504, FriendsNotFriends = 1506, FriendsTodayMaxFriendsReached = 1507, SocialNetworkLinkAlreadyExists = 1901,
             SocialNetworkLinkDoesNotExist = 1902, QuestsNotFound = 1100, QuestsAlreadyClaimed = 1103, ClanCreateNameAlreadyUsed = 1702, ClanCreateNotEnoughResources = 1704,
-            ClanUserAlreadyBelongsToAClan = 1705, ClanNotInClan = 1707, ClanNotEnoughtPermissions = 1708, ClanDoesNotExists = 1709;
+            ClanUserAlreadyBelongsToAClan = 1705, ClanNotInClan = 1707, ClanNotEnoughtPermissions = 1708, ClanDoesNotExists = 1709,
+            InventoryInvalidSlot = 512, InventoryInvalidInstanceId = 513;
         static readonly Random random = new Random();
 
         static readonly object gate = new object();
         static HttpListener listener;
-        static string usersDir, resourcesDir;
+        static string usersDir, resourcesDir, gameData;
         static Dictionary<string, JObject> users;
         static JObject clans;
 
-        public static void Start(int port, string dataDir, string resourcesFolder = null)
+        // gameDataBundle: the game data this server hands out at login by name and MD5 (Resources/Bundles/<name>.json, the static
+        // data it computes with); new users then start from Resources/Data/<name>/UserModel and GameDynamicModel.
+        public static void Start(int port, string dataDir, string resourcesFolder = null, string gameDataBundle = null)
         {
+            gameData = gameDataBundle;
             usersDir = Path.Combine(dataDir, "users");
             Directory.CreateDirectory(usersDir);
             resourcesDir = resourcesFolder ?? UnityEngine.Resources.path;
@@ -190,12 +195,17 @@ namespace Server
                     string questId = (string)p["quest_id"] ?? "", claim = (string)p["quest_group"] + "/" + questId;
                     var dynamicQuest = Dict(dynamicData, "quests")[questId] as JObject;
                     if (!(StaticData("quests")?[(string)dynamicQuest?["template_id"] ?? questId] is JObject quest)) return Fail(QuestsNotFound);
-                    if (Dict(user, "claimed")[claim] != null) return Fail(QuestsAlreadyClaimed);
-                    user["claimed"][claim] = Now();
+                    if (dynamicQuest != null ? (bool?)dynamicQuest["is_claimed"] == true || Daily(quest) && (bool?)dynamicQuest["is_completed"] != true
+                        : Dict(user, "claimed")[claim] != null) return Fail(QuestsAlreadyClaimed);
+                    if (dynamicQuest == null) user["claimed"][claim] = Now();
                     var rewards = quest["reward_resource"] as JArray ?? new JArray();
                     for (int i = 0; i < rewards.Count; i++)
                         if ((string)rewards[i] != "none") Give(user, (string)rewards[i], (int)quest["reward_amount"][i]);
-                    if (dynamicQuest != null) dynamicQuest["is_claimed"] = dynamicQuest["is_completed"] = true;
+                    if (dynamicQuest != null)
+                    {
+                        dynamicQuest["is_claimed"] = dynamicQuest["is_completed"] = true;
+                        NextQuest(dynamicData, (string)p["quest_group"] ?? "", dynamicQuest, Daily(quest));
+                    }
                     var claimed = Save(user);
                     claimed["questGachaReward"] = new JObject { ["gacha"] = new JArray() };
                     return claimed;
@@ -216,8 +226,189 @@ namespace Server
                 case "/Sales/Refresh":
                     return Reply(user, new JObject { ["noSales"] = !(dynamicData["sales"] is JObject sales && sales.Count > 0) });
             }
+            if (command.StartsWith("/BuildingService/")) return Buildings(command, user, p);
+            if (command.StartsWith("/InventoryService/")) return Inventories(command, user, p);
             if (command.StartsWith("/Friends/")) return Friends(command, user, p);
             return command.StartsWith("/Clans/") ? Clans(command, user, p) : Fail(NotImplemented);
+        }
+
+        // Buildings by the static data's templates (as the game's BuildingsController computes): a building is created at level -1
+        // and built to level 0, each level up spends that level's build costs (refunded on cancel up to the storage capacity) and
+        // ends after its build duration, instant operations spend premium (each amount over its resource's premium_conversion,
+        // the seconds over that of "time"), production accrues per hour (boosted by boost_factor while boosted) up to the storage.
+        // The time is the request's "Time" (the client's server clock).
+        const int BuildingsNoResources = 201, BuildingsInvalidOperation = 202, BuildingsMainBuildingMissing = 204, BuildingsInvalidMainBuildingLevel = 205,
+            BuildingsMaxQuantityReached = 206, BuildingsMaxLevelReached = 207, BuildingsInvalidTemplateId = 211, BuildingsNoProduction = 212,
+            BuildingsInvalidInstanceId = 213, BuildingsUsedId = 215, BuildingsStateInvalid = 216;
+
+        static JObject Buildings(string command, JObject user, JObject p)
+        {
+            var buildings = Dict((JObject)user["dynamicData"], "buildings");
+            var resources = Dict((JObject)user["player"], "resources");
+            int t = (int?)p["Time"] ?? Now(), produced = 0;
+            bool main = command == "/BuildingService/CreateMainBuilding", create = main || command.StartsWith("/BuildingService/Create");
+            string id = main ? "MAIN_BUILDING" : (string)p["Id"] ?? "";
+            var b = buildings[id] as JObject;
+            var tp = StaticData("buildings")?[create ? (main ? id : (string)p["templateId"] ?? "") : (string)b?["templateId"] ?? ""] as JObject;
+            if (create ? b != null : b == null) return BuildingFail(create ? BuildingsUsedId : BuildingsInvalidInstanceId, id);
+            if (tp == null) return BuildingFail(BuildingsInvalidTemplateId, id);
+            int Level(string key, int level) => Math.Max(0, Math.Min(level, tp[key].Count() - 1));
+            int At(string key, int level) => (int)tp[key][Level(key, level)];
+            string Res(string key, int level) => (string)tp[key][Level(key, level)];
+            int Premium(string res, int amount) => amount <= 0 ? 0 : res == PremiumId() ? amount
+                : (double?)StaticData("resources")?[res]?["premium_conversion"] is double r && r > 0 ? (int)Math.Ceiling(amount / r) : 0;
+            bool Has(string res, int amount) => res == "none" || ((int?)resources[res] ?? 0) >= amount;
+            int BuildPremium(int level) => Premium("time", At("build_duration", level)) + Premium(Res("build_resource_1", level), At("build_cost_1", level)) + Premium(Res("build_resource_2", level), At("build_cost_2", level));
+            int lvl = b == null ? -1 : (int)b["level"], next = lvl + 1, main0 = (int?)buildings["MAIN_BUILDING"]?["level"] ?? -1;
+            if (b != null && (int)b["bIsBoosted"] == 1 && ((int)b["bIsBuilding"] == 1 || t > (int)b["boostStartTime"] + (int)tp["boost_duration"])) b["bIsBoosted"] = 0;
+            switch (command)
+            {
+                case "/BuildingService/CreateMainBuilding":
+                case "/BuildingService/Create":
+                case "/BuildingService/CreateInstantly":
+                case "/BuildingService/LevelUp":
+                case "/BuildingService/LevelUpInstantly":
+                    bool instantly = command.EndsWith("Instantly");
+                    if (!create && (int)b["bIsBuilding"] == 1) return BuildingFail(BuildingsStateInvalid, id);
+                    if (id != "MAIN_BUILDING")
+                    {
+                        if (buildings["MAIN_BUILDING"] == null) return BuildingFail(BuildingsMainBuildingMissing, id);
+                        if (create && buildings.Properties().Count(x => (string)x.Value["templateId"] == (string)tp["id"]) >= At("max_per_main_building_level", main0)) return BuildingFail(BuildingsMaxQuantityReached, id);
+                        if (tp["main_building_requeriment"] is JArray req && req.Count > 0 && main0 < (int)req[Math.Max(0, Math.Min(next, req.Count - 1))]) return BuildingFail(BuildingsInvalidMainBuildingLevel, id);
+                    }
+                    if (next > tp["build_cost_1"].Count() - 1 || next > tp["build_duration"].Count() - 1) return BuildingFail(BuildingsMaxLevelReached, id);
+                    int premium = BuildPremium(next);
+                    if (instantly ? !Has(PremiumId(), premium) : !Has(Res("build_resource_1", next), At("build_cost_1", next)) || !Has(Res("build_resource_2", next), At("build_cost_2", next)))
+                        return BuildingFail(BuildingsNoResources, id);
+                    if (instantly) Spend(resources, PremiumId(), premium);
+                    else foreach (var k in new[] { "1", "2" })
+                        if (Res("build_resource_" + k, next) != "none") Spend(resources, Res("build_resource_" + k, next), At("build_cost_" + k, next));
+                    if (b == null) buildings[id] = b = new JObject { ["id"] = id, ["templateId"] = tp["id"], ["level"] = -1, ["storedResources"] = 0, ["bIsBoosted"] = 0, ["boostStartTime"] = 0 };
+                    b["lastProductionTime"] = b["startBuildTime"] = t;
+                    b["bIsBuilding"] = 1;
+                    b["bIsBoosted"] = 0;
+                    if (instantly || At("build_duration", next) == 0) Finish(b, t);
+                    break;
+                case "/BuildingService/CancelLevelUp":
+                    if ((int)b["bIsBuilding"] == 0) return BuildingFail(BuildingsStateInvalid, id);
+                    b["bIsBuilding"] = 0;
+                    b["lastProductionTime"] = t;
+                    foreach (var k in new[] { "1", "2" })
+                    {
+                        string res = Res("build_resource_" + k, next);
+                        int has = (int?)resources[res] ?? 0, capacity = Capacity(buildings, res);
+                        if (res != "none") resources[res] = has + At("build_cost_" + k, next) > capacity ? capacity : has + At("build_cost_" + k, next);
+                    }
+                    if (lvl < 0) buildings.Remove(id);
+                    break;
+                case "/BuildingService/FinishLevelUp":
+                case "/BuildingService/FinishLevelUpInstantly":
+                    if ((int)b["bIsBuilding"] == 0) return BuildingFail(BuildingsStateInvalid, id);
+                    int left = At("build_duration", next) - (t - (int)b["startBuildTime"]);
+                    if (command.EndsWith("Instantly") && !Spend(resources, PremiumId(), Premium("time", left))) return BuildingFail(BuildingsNoResources, id);
+                    if (!command.EndsWith("Instantly") && left > 0) return BuildingFail(BuildingsInvalidOperation, id);
+                    Finish(b, t);
+                    break;
+                case "/BuildingService/Produce":
+                case "/BuildingService/Collect":
+                    string resource = Res("resource_produced", lvl);
+                    int storage = At("resource_storage", lvl), stored = (int)b["storedResources"], hourly = At("resource_production", lvl);
+                    bool whenFull = (bool?)tp["produce_when_full"] == true;
+                    if (lvl >= 0 && (int)b["bIsBuilding"] == 0 && hourly > 0)
+                    {
+                        int start = (int)b["lastProductionTime"], boostStart = (int)b["boostStartTime"], boostEnd = boostStart + (int)tp["boost_duration"];
+                        double production = (t - start) / 3600.0 * hourly + (start >= boostEnd ? 0 : Math.Max(0, Math.Min(t, boostEnd) - Math.Max(start, boostStart)) / 3600.0 * hourly * ((double)tp["boost_factor"] - 1));
+                        int amount = Math.Min((int)Math.Floor(production), storage - stored - (whenFull ? 0 : (int?)resources[resource] ?? 0));
+                        if (production > 0 && (amount > 0 || whenFull))
+                        {
+                            b["storedResources"] = stored += amount;
+                            b["lastProductionTime"] = t - (int)Math.Floor((production - amount) * Math.Ceiling(1 / (hourly / 3600.0)));
+                        }
+                    }
+                    if (command.EndsWith("Collect"))
+                    {
+                        b["storedResources"] = 0;
+                        if (stored + (whenFull ? 0 : (int?)resources[resource] ?? 0) >= storage) b["lastProductionTime"] = t;
+                        resources[resource] = ((int?)resources[resource] ?? 0) + stored;
+                        produced = stored;
+                    }
+                    break;
+                case "/BuildingService/Boost":
+                    if ((int)b["bIsBoosted"] == 1) return BuildingFail(BuildingsInvalidOperation, id);
+                    if (!Spend(resources, PremiumId(), At("boost_cost", lvl))) return BuildingFail(BuildingsNoResources, id);
+                    b["boostStartTime"] = t;
+                    b["bIsBoosted"] = 1;
+                    break;
+                default:
+                    return Fail(NotImplemented);
+            }
+            var reply = Save(user);
+            reply["buildingId"] = id;
+            reply["productionValue"] = produced;
+            return reply;
+        }
+
+        static void Finish(JObject b, int t)
+        {
+            b["bIsBuilding"] = 0;
+            b["lastProductionTime"] = t;
+            b["level"] = (int)b["level"] + 1;
+        }
+
+        // A resource's storage: what built storage buildings (no production) hold of it, at least the resource's minimum capacity.
+        static int Capacity(JObject buildings, string resource)
+        {
+            int capacity = 0;
+            foreach (var b in buildings.Properties().Select(x => (JObject)x.Value).Where(x => (int)x["level"] >= 0))
+            {
+                var tp = StaticData("buildings")?[(string)b["templateId"]];
+                int l = Math.Min((int)b["level"], tp["resource_production"].Count() - 1);
+                if ((string)tp["resource_produced"][l] == resource && (int)tp["resource_production"][l] == 0) capacity += (int)tp["resource_storage"][l];
+            }
+            return Math.Max(capacity, (int?)StaticData("resources")?[resource]?["min_warehouse_capacity"] ?? 0);
+        }
+
+        static JObject BuildingFail(int errorCode, string id)
+        {
+            var reply = Fail(errorCode);
+            reply["message"] = "Building " + id + ": error " + errorCode;
+            return reply;
+        }
+
+        // Inventories: an item moves from a slot of one inventory to a slot of another (the target's item, if any, goes back to the
+        // source slot), swaps within one inventory, or is removed by a quantity (the item and its slot go at zero).
+        static JObject Inventories(string command, JObject user, JObject p)
+        {
+            var dynamicData = (JObject)user["dynamicData"];
+            var source = Dict(dynamicData, "inventories")[(string)p["dynamicInventoryId"] ?? ""] as JObject;
+            var target = command == "/InventoryService/Move" ? Dict(dynamicData, "inventories")[(string)p["targetInventoryId"] ?? ""] as JObject : source;
+            if (source == null || target == null) return Fail(InventoryInvalidInstanceId);
+            JObject Slot(JObject inventory, int position) => (inventory["slots"] as JArray ?? new JArray()).OfType<JObject>().FirstOrDefault(s => (int)s["position"] == position);
+            void Set(JObject inventory, int position, string itemId)
+            {
+                var slots = inventory["slots"] as JArray ?? (JArray)(inventory["slots"] = new JArray());
+                Slot(inventory, position)?.Remove();
+                if (itemId != null) slots.Add(new JObject { ["position"] = position, ["itemId"] = itemId });
+            }
+            if (command == "/InventoryService/Remove")
+            {
+                string itemId = (string)p["dynamicItemId"] ?? "";
+                var slot = (source["slots"] as JArray ?? new JArray()).OfType<JObject>().FirstOrDefault(s => (string)s["itemId"] == itemId);
+                var item = Dict(dynamicData, "items")[itemId] as JObject;
+                int quantity = (int?)p["quantity"] ?? 0;
+                if (slot == null || item == null) return Fail(InventoryInvalidSlot);
+                if ((int)item["quantity"] < quantity) return Fail(ItemsNoQuantity);
+                item["quantity"] = (int)item["quantity"] - quantity;
+                if ((int)item["quantity"] == 0) { slot.Remove(); ((JObject)dynamicData["items"]).Remove(itemId); }
+                return Save(user);
+            }
+            if (command != "/InventoryService/Move" && command != "/InventoryService/Swap") return Fail(NotImplemented);
+            int from = (int?)p["sourceSlotId"] ?? -1, to = (int?)p["targetSlotId"] ?? -1;
+            string moved = (string)Slot(source, from)?["itemId"], replaced = (string)Slot(target, to)?["itemId"];
+            if (moved == null) return Fail(InventoryInvalidSlot);
+            Set(source, from, replaced);
+            Set(target, to, moved);
+            return Save(user);
         }
 
         static string ClansFile => Path.Combine(usersDir, "..", "clans.json");
@@ -405,12 +596,45 @@ namespace Server
             return LoggedIn(user);
         }
 
+        // A daily reward quest (goal DAILY_REWARD) is the server's: it is completed once its day has begun.
+        static bool Daily(JToken quest) => (string)quest?["goal_parameter"]?.FirstOrDefault() == "DAILY_REWARD";
+
+        // The claimed quest's place in its group goes to the next quest of the static group, or is left empty after the last one;
+        // a daily reward is followed by the next day's (the first again after the last), starting at the next UTC midnight.
+        static void NextQuest(JObject dynamicData, string groupId, JObject claimed, bool daily)
+        {
+            var ids = (Dict(dynamicData, "questGroups")[groupId] as JObject)?["quests"] as JArray;
+            var list = StaticData("questGroups")?[(string)dynamicData["questGroups"][groupId]?["template_id"] ?? groupId]?["quests"]?.Select(q => (string)q).ToList();
+            int at = ids?.Select(q => (string)q).ToList().IndexOf((string)claimed["id"]) ?? -1, next = (list?.IndexOf((string)claimed["template_id"]) ?? -1) + 1;
+            if (at < 0 || list == null) return;
+            if (next >= list.Count && !daily) { ids.RemoveAt(at); return; }
+            string id = list[next % list.Count];
+            ids[at] = id;
+            Dict(dynamicData, "quests")[id] = new JObject
+            {
+                ["id"] = id, ["template_id"] = id, ["start_time"] = daily ? (Now() / 86400 + 1) * 86400 : Now(), ["progress"] = new JArray(0f),
+                ["visual_progress"] = new JArray(""), ["goal_start_amount"] = new JArray(0), ["goal_completed"] = new JArray(false), ["is_completed"] = false, ["is_claimed"] = false
+            };
+        }
+
         static JObject LoggedIn(JObject user)
         {
             user["session"] = Guid.NewGuid().ToString("N");
             user["last_login"] = Now();
+            foreach (var quest in Dict((JObject)user["dynamicData"], "quests").Properties().Select(q => (JObject)q.Value))
+                if ((bool?)quest["is_completed"] != true && (int?)quest["start_time"] <= Now() && Daily(StaticData("quests")?[(string)quest["template_id"] ?? ""]))
+                {
+                    quest["is_completed"] = true;
+                    quest["goal_completed"] = new JArray(true);
+                }
             var reply = Save(user);
             reply["session"] = user["session"];
+            if (gameData != null)
+            {
+                using var md5 = System.Security.Cryptography.MD5.Create();
+                reply["gameData"] = gameData;
+                reply["gameDataCrc"] = string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes(Bundle())).Select(b => b.ToString("x2")));
+            }
             return reply;
         }
 
@@ -442,11 +666,13 @@ namespace Server
         // The shipped data the game loads from Resources/Data (e.g. Data/GameStaticModel.json or .bytes).
         static JObject Shipped(string name)
         {
-            var dir = Path.Combine(resourcesDir ?? "", "Data");
+            var dir = Path.Combine(resourcesDir ?? "", "Data", gameData ?? "");
             var file = Directory.Exists(dir) ? Directory.GetFiles(dir, name + ".*").FirstOrDefault(f => !f.EndsWith(".meta")) : null;
             return file == null ? null : JObject.Parse(File.ReadAllText(file));
         }
 
-        static JObject StaticData(string key) => Shipped("GameStaticModel")?[key] as JObject;
+        static JObject StaticData(string key) => (gameData == null ? Shipped("GameStaticModel") : JObject.Parse(Bundle()))?[key] as JObject;
+
+        static string Bundle() => File.ReadAllText(Path.Combine(resourcesDir ?? "", "Bundles", gameData + ".json"));
     }
 }

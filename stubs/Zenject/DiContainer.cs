@@ -11,6 +11,7 @@ namespace Zenject
     public class InjectAttribute : Attribute
     {
         public object Id { get; set; }
+        public bool Optional { get; set; } // left as it is when nothing is bound
     }
 
     class Binding
@@ -99,6 +100,13 @@ namespace Zenject
             throw new InvalidOperationException($"Zenject: unable to resolve {type}" + (id != null ? $" with id {id}" : "") + (into != null ? $" while injecting {into}" : ""));
         }
 
+        bool Bound(Type type, object id, Type into)
+        {
+            for (var c = this; c != null; c = c.parent)
+                if (c.bindings.Any(b => b.Contracts.Contains(type) && Equals(b.Id, id) && (b.WhenInto == null || into != null && b.WhenInto.IsAssignableFrom(into)))) return true;
+            return false;
+        }
+
         internal List<T> ResolveLocal<T>() => bindings.Where(b => b.Contracts.Contains(typeof(T)) && b.WhenInto == null).Select(b => (T)b.Get()).ToList();
 
         internal void ResolveRoots()
@@ -141,7 +149,7 @@ namespace Zenject
             foreach (var t in chain)
             {
                 foreach (var f in t.GetFields(Members))
-                    if (f.GetCustomAttribute<InjectAttribute>() is InjectAttribute a) f.SetValue(obj, Value(f.FieldType, a.Id, into, args));
+                    if (f.GetCustomAttribute<InjectAttribute>() is InjectAttribute a && (!a.Optional || Bound(f.FieldType, a.Id, into))) f.SetValue(obj, Value(f.FieldType, a.Id, into, args));
                 foreach (var p in t.GetProperties(Members))
                     if (p.GetCustomAttribute<InjectAttribute>() is InjectAttribute a) p.SetValue(obj, Value(p.PropertyType, a.Id, into, args));
             }

@@ -12,6 +12,7 @@ namespace zaltanix.game
 		public override void InstallBindings()
 		{
 			Container.Bind<PooledByTypeController>().FromInstance(pooledByTypeController);
+			Container.Bind<DiContainer>().WithId("MainContainer").FromInstance(Container); // the pools' container (Pool<T>)
 		}
 	}
 }

@@ -100,11 +100,5 @@ namespace zaltanix.idlecats
             upgradeFx.SetParentTransform(upgradeButton.transform);
             upgradeFx.effect.Play();
         }
-
-        private void OnDisable()
-        {
-            _clickCallback = null;
-            farmModel = null;
-        }
     }
 }

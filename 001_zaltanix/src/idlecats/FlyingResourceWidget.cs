@@ -18,6 +18,18 @@ namespace zaltanix.idlecats
             StartCoroutine(Fly(position, position + flyOffset));
         }
 
+        // Landed: the main menu's label of the resource, held while it flew, shows the amount again.
+        private void Land()
+        {
+            MainMenu mainMenu = FindObjectOfType<MainMenu>();
+            if (mainMenu == null)
+                return;
+            if (name.StartsWith("FlyingGems"))
+                mainMenu.UnlockGems();
+            else if (name.StartsWith("FlyingGold"))
+                mainMenu.UnlockMoney();
+        }
+
         private IEnumerator Fly(Vector3 from, Vector3 to)
         {
             for (float time = 0f; time < duration; time += Time.deltaTime)
@@ -27,6 +39,7 @@ namespace zaltanix.idlecats
                 yield return null;
             }
             canvasGroup.alpha = 1f;
+            Land();
             WidgetPool.instance.unloadObjectNow(gameObject, true);
         }
     }

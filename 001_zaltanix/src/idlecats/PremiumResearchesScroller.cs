@@ -34,6 +34,14 @@ namespace zaltanix.idlecats
             _clickCallback = null;
         }
 
+        private void Update()
+        {
+            for (int i = 0; i < enhancedScroller.activeCellViews.Count; i++)
+            {
+                ((PremiumResearchWidget) enhancedScroller.activeCellViews[i]).RefreshButton();
+            }
+        }
+
         public void RefreshResearches()
         {
             for (int i = 0; i < enhancedScroller.activeCellViews.Count; i++)

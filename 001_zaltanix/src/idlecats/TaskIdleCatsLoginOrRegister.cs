@@ -90,6 +90,7 @@ namespace zaltanix.idlecats {
 			_callUserController.Register(() =>
 			{
 				_userModel.isOffline = false;
+				_userController.Show(_userModel);
 				_messageBus.Notify(new LoginOkEvent());
 				Complete();
 			}, (result, errorCode) =>
@@ -104,6 +105,7 @@ namespace zaltanix.idlecats {
 			_callUserController.Login(() =>
 			{
 				_userModel.isOffline = false;
+				_userController.Show(_userModel);
 				_messageBus.Notify(new LoginOkEvent());
 				Complete();
 			}, (result, errorCode) =>

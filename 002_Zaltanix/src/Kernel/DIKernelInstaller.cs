@@ -1,4 +1,5 @@
 using zaltanix.corebase;
+using zaltanix.corebase.user;
 using zaltanix.coreserver;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.calls.inapp;
@@ -6,10 +7,15 @@ using zaltanix.coreserver.calls.user;
 using zaltanix.coreserver.controllers;
 using zaltanix.coreserver.downloader;
 using zaltanix.coreserver.engine;
+using zaltanix.inapp;
 using zaltanix.json;
 using zaltanix.security;
 using zaltanix.taskmanager;
+using Zaltanix.Core.Analytics;
+using Zaltanix.Core.Game.Audio;
+using Zaltanix.Core.Game.Authentication;
 using Zaltanix.Core.Game.Server.Calls.InApp.Sales;
+using Zaltanix.Frameworks.Assertion.Systems;
 using Zaltanix.Frameworks.Clans.Calls;
 using Zenject;
 
@@ -28,6 +34,10 @@ namespace zaltanix.kernel
         public CoreServerSettings coreServerSettings;
         public WebCallEngine webCallEngine;
         public GenericDownloader genericDownloader;
+        public AnalyticsSettings analyticsSettings;
+        public InAppSettings inAppSettings;
+        public InAppSystem inAppSystem;
+        public NativeInAppSystem nativeInAppSystem;
 
         public override void InstallBindings()
         {
@@ -68,8 +78,23 @@ namespace zaltanix.kernel
             Container.BindFactory<CallLeaveClan, CallLeaveClan.Factory>();
             Container.BindFactory<CallUpdateClanDetails, CallUpdateClanDetails.Factory>();
 
-            // [G] store services (helper "calls"): bind here INativeInAppSystem, IInAppSystem, IInGameSystem, IAnalyticsProvider
-            // (each to the class implementing it).
+            // The local player, analytics, the stores (the platform's native store is a component of the context), sign-in,
+            // audio and assertions: the services the game and the framework inject and no other installer binds.
+            var localPlayer = new UserModel();
+            Container.Bind<UserModel>().WithId("localplayer").FromInstance(localPlayer);
+            Container.Bind<UserModel>().FromInstance(localPlayer);
+            Container.BindInstance(analyticsSettings);
+            Container.Bind<IAnalyticsProvider>().To<GameAnalyticsProvider>().AsSingle();
+            Container.BindInstance(inAppSettings);
+            Container.Bind<INativeInAppSystem>().FromInstance(nativeInAppSystem);
+            Container.Bind<NativeInAppSystem>().FromInstance(nativeInAppSystem);
+            Container.Bind<IInAppSystem>().FromInstance(inAppSystem);
+            Container.Bind<InAppSystem>().FromInstance(inAppSystem);
+            Container.Bind<InGameSystem>().AsSingle();
+            Container.Bind<IInGameSystem>().To<InGameSystem>().FromResolve();
+            Container.Bind<IAuthenticationSystem>().To<GooglePlayAuthenticationSystem>().AsSingle();
+            Container.Bind<AudioSystem>().AsSingle();
+            Container.Bind<IAssertionSystem>().To<AssertionSystem>().AsSingle();
         }
     }
 }

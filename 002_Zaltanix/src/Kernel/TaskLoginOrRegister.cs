@@ -2,6 +2,7 @@ using zaltanix.coreserver;
 using zaltanix.coreserver.calls;
 using zaltanix.coreserver.controllers;
 using zaltanix.corebase;
+using zaltanix.corebase.user;
 using zaltanix.taskmanager;
 using Zaltanix.Kernel;
 using Zenject;
@@ -19,6 +20,8 @@ namespace zaltanix.kernel
         [Inject] private DiContainer _zenject;
         [Inject] private CoreServerSettings _serverSettings;
         [Inject] private ICallGeoIp _callGeoIp;
+        [Inject(Optional = true)] private UserController _userController;
+        [Inject(Id = "localplayer")] private UserModel _userModel;
 
         protected override void DoStart()
         {
@@ -46,6 +49,7 @@ namespace zaltanix.kernel
         {
             _callUserController.Register(delegate
                 {
+                    _userController?.Show(_userModel);
                     _messageBus.Notify<LoginOkEvent>(new LoginOkEvent());
                     Complete();
                 },
@@ -60,6 +64,7 @@ namespace zaltanix.kernel
         {
             _callUserController.Login(delegate
                 {
+                    _userController?.Show(_userModel);
                     _messageBus.Notify<LoginOkEvent>(new LoginOkEvent());
                     Complete();
                 },

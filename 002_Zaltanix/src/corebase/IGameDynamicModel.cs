@@ -20,6 +20,8 @@ namespace zaltanix.corebase
         IEnumerable<string> IncrementalSales { get; }
         IEnumerable<string> PlayerChests { get; }
         IEnumerable<string> FreeChests { get; }
+        IEnumerable<string> Quests { get; }
+        IEnumerable<string> QuestsGroups { get; }
 
         PlayerDynamicModel GetPlayer(string id);
         CharacterDynamicModel GetMainCharacter();
@@ -36,6 +38,8 @@ namespace zaltanix.corebase
         ChestDynamicModel GetPlayerChest(string id);
         ChestDynamicModel GetFreeChest(string id);
         InBoxModel GetInbox();
+        Zaltanix.Core.Game.Base.Model.Quests.QuestDynamicModel GetQuest(string id);
+        Zaltanix.Core.Game.Base.Model.Quests.QuestGroupDynamicModel GetQuestGroup(string id);
 
         void SetItem(string id, ItemDynamicModel item);
         void SetBuilding(string id, BuildingDynamicModel building);

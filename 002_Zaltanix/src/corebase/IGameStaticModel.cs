@@ -31,5 +31,8 @@ namespace zaltanix.corebase
         BundleModel GetBundleModel(string id);
         ArenaStaticModel GetArena(string id);
         ChestStaticModel GetChest(string id);
+        Zaltanix.Core.Game.Base.Model.Quests.QuestStaticModel GetQuest(string id);
+        Zaltanix.Core.Game.Base.Model.Quests.QuestGroupStaticModel GetQuestGroup(string id);
+        bool UseBundleInCache(object target, string bundleName, string crc);
     }
 }

@@ -331,7 +331,10 @@ namespace zaltanix.corebase
 
             var targetItem = inventory.GetItemBySlotPosition(targetSlotId);
 
-            inventory.AddItemAtSlot(sourceSlotId, targetItem);
+            if (targetItem != null)
+            {
+                inventory.AddItemAtSlot(sourceSlotId, targetItem);
+            }
             inventory.AddItemAtSlot(targetSlotId, sourceItem);
             var sourceItemId = sourceItem.Id;
             var targetItemId = (string)null;

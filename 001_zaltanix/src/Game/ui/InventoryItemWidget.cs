@@ -195,8 +195,8 @@ namespace zaltanix.game.ui
 					}
 					else // Atualiza os slots
 					{
-						newSlot.SetItem(this);
 						slot.SetItem(null);
+						newSlot.SetItem(this);
 					}
 				}
 			}

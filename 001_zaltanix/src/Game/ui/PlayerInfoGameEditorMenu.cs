@@ -11,6 +11,7 @@ using zaltanix.corebase;
 using Zaltanix.Game;
 using Zaltanix.Frameworks.MVC;
 using zaltanix.idlecats;
+using GameStaticModel = zaltanix.idlecats.GameStaticModel;
 
 namespace zaltanix.game.ui
 {

@@ -25,7 +25,7 @@ namespace zaltanix.coreserver.controllers
                 call.UserId = _settings.UserId;
             call.Device = SystemInfo.deviceModel;
             call.Country = geoData?.country;
-            call.Call(reply => Logged(call.player, call.session, actionRegisterCompleted), reply => actionRegisterFailed(reply.result, reply.errorCode));
+            call.Call(reply => Logged(call.player, call.session, call.gameData, call.gameDataCrc, actionRegisterCompleted, actionRegisterFailed), reply => actionRegisterFailed(reply.result, reply.errorCode));
         }
 
         public void Login(Action actionLoginCompleted, Action<int, int> actionLoginFailed, GeoIpResult geoData)
@@ -34,13 +34,19 @@ namespace zaltanix.coreserver.controllers
             call.UserId = _settings.ForceUserId ? _settings.UserId : _gameData.LocalUserId;
             call.Device = SystemInfo.deviceModel;
             call.Country = geoData?.country;
-            call.Call(reply => Logged(call.player, call.session, actionLoginCompleted), reply => actionLoginFailed(reply.result, reply.errorCode));
+            call.Call(reply => Logged(call.player, call.session, call.gameData, call.gameDataCrc, actionLoginCompleted, actionLoginFailed), reply => actionLoginFailed(reply.result, reply.errorCode));
         }
 
-        private void Logged(UserModel player, string session, Action completed)
+        // Keeps the user id and session; the game data bundle the server names is loaded (cache or Resources, checked by its MD5).
+        private void Logged(UserModel player, string session, string gameData, string gameDataCrc, Action completed, Action<int, int> failed)
         {
             _gameData.LocalUserId = player.id_user;
             _settings.session = session;
+            if (!string.IsNullOrEmpty(gameData) && !_gameData.UseBundleInCache(_gameData, gameData, gameDataCrc))
+            {
+                failed(ErrorCodes.ResultCallError, ErrorCodes.ErrorDownloadingGameData);
+                return;
+            }
             completed();
         }
     }

@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using zaltanix.task;
 using UnityEngine;
 
 namespace Zaltanix.Game.Scripts.Task 

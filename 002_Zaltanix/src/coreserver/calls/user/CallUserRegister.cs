@@ -15,6 +15,10 @@ namespace zaltanix.coreserver.calls.user
 
         public string session = string.Empty;
 
+        // The game data bundle the server hands out (Resources/Bundles/<gameData>) and its MD5, when it names one.
+        public string gameData = string.Empty;
+        public string gameDataCrc = string.Empty;
+
         [JsonIgnore]
         public string UserId { set { AddParameter("id_user", value); } }
 

@@ -1,0 +1,132 @@
+// The typed commands, the stand-in for the screen and touch:
+//   tap PATH                   a UI Button's onClick, or else an EasyTouch tap on the object (e.g. a crop)
+//   call PATH METHOD [ARG]     GameObject.SendMessage (a persistent UI listener), ARG as a number when it reads as one
+//   wait SECONDS               runs the frames of that much game time
+//   show                       prints the visible menus with their texts
+//   quit
+// PATH is a GameObject's path from its root ("MapController/Farm0/Crop0") or its end ("MainMenu/shopButton").
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Threading;
+using HedgehogTeam.EasyTouch;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using zaltanix.ui;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+    public class Commands
+    {
+        // Runs one command line; false for quit.
+        public virtual bool Run(string line)
+        {
+            var words = line.Trim().Split((char[])null, 4, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) return true;
+            try
+            {
+                return Run(words);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e); // as Unity logs an exception of a touch or UI callback and goes on
+                return true;
+            }
+        }
+
+        bool Run(string[] words)
+        {
+            switch (words[0])
+            {
+                case "quit": return false;
+                case "wait" when words.Length > 1: Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
+                case "show": Console.Write(Show()); break;
+                case "tap" when words.Length > 1: Tap(words[1]); break;
+                case "call" when words.Length > 2: Call(words[1], words[2], words.Length > 3 ? words[3] : null); break;
+                default: Console.WriteLine("? commands: tap PATH | call PATH METHOD [ARG] | wait SECONDS | show | quit"); break;
+            }
+            return true;
+        }
+
+        public static void Wait(float seconds)
+        {
+            for (int i = 0; i < seconds / PlayerLoop.FrameDelta && !Application.isQuitRequested; i++)
+            {
+                PlayerLoop.Step();
+                if (i % 10 == 0) Thread.Sleep(1); // lets the answers of the server stand-in arrive
+            }
+        }
+
+        public static GameObject Find(string path)
+        {
+            var found = GameObject.Find(path);
+            if (found != null) return found;
+            path = "/" + path.Trim('/');
+            return Object.FindObjectsOfType<Transform>().Select(t => t.root).Distinct()
+                .SelectMany(r => r.GetComponentsInChildren<Transform>(true))
+                .FirstOrDefault(t => ("/" + PathOf(t)).EndsWith(path))?.gameObject;
+        }
+
+        static bool Inside(Transform t, Transform ancestor) => t.parent != null && (t.parent == ancestor || Inside(t.parent, ancestor));
+
+        static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+
+        static void Tap(string path)
+        {
+            var go = Find(path);
+            if (go == null) { Console.WriteLine("no object " + path); return; }
+            var input = Object.FindObjectOfType<zaltanix.input.FilteredInputModule>();
+            if (input != null && input.isFilterEnabled) { FilteredTap(input, go); return; }
+            var button = go.GetComponent<Button>();
+            if (button != null) button.onClick.Invoke();
+            else EasyTouch.Tap(go);
+            PlayerLoop.Step();
+        }
+
+        // While a tutorial filters the touches, a tap is a press of the mouse button that the input module filters: over the
+        // object when it is a menu's (the module passes the touch on to it, or not), else over the map (an EasyTouch tap too).
+        static void FilteredTap(zaltanix.input.FilteredInputModule input, GameObject go)
+        {
+            var events = input.GetComponent<UnityEngine.EventSystems.EventSystem>();
+            bool ui = go.GetComponentInParent<BasicMenu>() != null;
+            events.hits.Clear();
+            if (ui) events.hits.Add(go);
+            Input.Tap(Vector2.zero);
+            PlayerLoop.Step(3);
+            events.hits.Clear();
+            if (!ui) EasyTouch.Tap(go);
+            PlayerLoop.Step();
+        }
+
+        static void Call(string path, string method, string arg)
+        {
+            var go = Find(path);
+            if (go == null) { Console.WriteLine("no object " + path); return; }
+            object value = arg == null ? null
+                : int.TryParse(arg, NumberStyles.Integer, CultureInfo.InvariantCulture, out var i) ? i
+                : float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out var f) ? f : (object)arg;
+            go.SendMessage(method, value);
+            PlayerLoop.Step();
+        }
+
+        // The visible menus, each with the texts of its active labels.
+        public static string Show()
+        {
+            var text = "";
+            var visible = Object.FindObjectsOfType<BasicMenu>().Where(m => m.isVisible).ToList();
+            foreach (var menu in visible.Where(m => !visible.Any(other => other != m && Inside(m.transform, other.transform))))
+            {
+                text += "[" + menu.name + "]\n";
+                foreach (var label in menu.GetComponentsInChildren<Component>().Where(c => c is TMP_Text || c is Text))
+                {
+                    var value = label is TMP_Text tmp ? tmp.text : ((Text)label).text;
+                    if (!string.IsNullOrEmpty(value))
+                        text += "  " + (label.transform == menu.transform ? "." : PathOf(label.transform).Substring(PathOf(menu.transform).Length + 1)) + ": " + value + "\n";
+                }
+            }
+            return text == "" ? "(no menu visible)\n" : text;
+        }
+    }
+}

@@ -1,0 +1,87 @@
+// The game scene's menus as the scene file would hold them: one GameObject per menu the game asks MenuProvider for by
+// name, carrying the menu's class (its serialized widgets are blank placeholders), under a "Menus" root; the main
+// menu's widget rows are as many as the static data's farms, sales and boosters.
+using System;
+using System.Linq;
+using UnityEngine;
+using zaltanix.idlecats;
+
+namespace Host
+{
+    public static class IdleCatsMenus
+    {
+        public static readonly string[] Names =
+        {
+            "MainMenu", "TutorialDialogMenu", "TutorialGoalMenu", "UITutorialArrowWidget", "ChallengeNotificationMenu", "CropPopup",
+            "ShippingDepotPopup", "SilosPopup", "ResearchPopup", "PremiumResearchPopup", "EvolutionPopup", "BuyFarmPopup", "PrestigePopup",
+            "QuestPopup", "ChallengesPopup", "DailyRewardPopup", "WelcomeBackPopup", "MultiplyEarningsPopup", "BirdVideoPopup", "ShopPopup",
+            "BoosterInventoryPopup", "SalePopup", "WaitPopup", "EvolutionLoadingScreen", "PrestigeLoadingScreen", "ArcaneLoadingScreen",
+            "TimeMachineLoadingScreen", "ConfirmationPopup", "LabelPopup", "QuitPopup", "ReviewPopup", "SettingsPopup",
+        };
+
+        public static void Build(GameStaticModel data)
+        {
+            var root = new GameObject("Menus").transform;
+            root.gameObject.AddComponent<MainMenuOnEnable>();
+            foreach (var name in Names)
+            {
+                var type = typeof(MainMenu).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
+                if (type == null) { Debug.LogWarning("Menu class " + name + " is missing"); continue; }
+                var menu = new GameObject(name);
+                menu.transform.SetParent(root, false);
+                var component = menu.AddComponent(type);
+                int farms = data.farms.Count, silos = data.gameConfig.Values.SelectMany(c => c.max_silos).DefaultIfEmpty(1).Max();
+                switch (component)
+                {
+                    case MainMenu main:
+                        Rows(main, "plantBarWidgets", farms);
+                        Rows(main, "tapBonusWidgets", farms);
+                        Rows(main, "fullWarningWidgets", 2 * farms);
+                        Rows(main, "saleButtonWidgets", data.sales.Count);
+                        Rows(main, "boosterBonusWidgets", Enum.GetValues(typeof(BoosterStaticModel.eBoosterId)).Length);
+                        break;
+                    case SalePopup sale: Rows(sale, "cardSaleWidgets", data.salesInfo.Values.Select(i => (i.card_ids?.Length ?? 0) + 1).DefaultIfEmpty(1).Max()); break;
+                    case WelcomeBackPopup welcome: Rows(welcome, "siloCapacityIcons", silos); break;
+                    case SilosPopup silosPopup: Rows(silosPopup, "siloCapacityIcons", silos); break;
+                    case CropPopup crop: Rows(crop, "cropWidgets", data.farms.Values.Max(f => f.max_crops)); break;
+                    case DailyRewardPopup daily: Rows(daily, "rewardWidgets", data.GetQuestGroup("DAILY_QUEST")?.quests.Length ?? 0); break;
+                    case BoosterInventoryPopup boosters: Rows(boosters, "boosterItemWidgets", data.boosters.Count); break;
+                    case EvolutionPopup evolution: Rows(evolution, "pageIcons", data.farms.Values.Max(f => f.fruit_values.Length)); break;
+                    case ShopPopup shop:
+                        Rows(shop, "shopWidgets", data.inApps.Count);
+                        Rows(shop, "boosterShopWidgets", data.inGames.Count);
+                        Rows(shop, "tabButtons", 2); // the gem and seed packs, the boosters
+                        break;
+                }
+            }
+        }
+
+        // A row of widgets of a menu's array field: as many children carrying the element's component.
+        static void Rows(Component menu, string field, int count)
+        {
+            var info = menu.GetType().GetField(field);
+            var rows = Array.CreateInstance(info.FieldType.GetElementType(), count);
+            for (int i = 0; i < count; i++)
+            {
+                var widget = new GameObject(field.TrimEnd('s') + i);
+                widget.transform.SetParent(menu.transform, false);
+                rows.SetValue(widget.AddComponent(info.FieldType.GetElementType()), i);
+            }
+            info.SetValue(menu, rows);
+        }
+
+        // The UI library's part (Doozy shows the main menu of the game scene once the game runs): the menu controller
+        // shows MainMenu as its main menu on the first frame the GameController is enabled.
+        public class MainMenuOnEnable : MonoBehaviour
+        {
+            void Update()
+            {
+                var game = FindObjectOfType<GameController>();
+                if (game == null || !game.isEnabled) return;
+                var menus = Zenject.ProjectContext.Instance.Container;
+                menus.Resolve<zaltanix.ui.MenuController>().ShowMainMenu(menus.Resolve<zaltanix.ui.MenuProvider>().GetMenuNow<MainMenu>("MainMenu"));
+                Destroy(this);
+            }
+        }
+    }
+}

@@ -1,0 +1,226 @@
+// Scene builders for Idle Cats: what the scene files and the project context prefab would hold, and no more.
+// Scenes (id = build index): 0 "Splash" (the splash screen and the kernel's boot tasks), 1 "UI" (the UI camera),
+// 2 "Game" (its scene context, GameController, MapController and its farms, NewClientsController, the pools, the menus
+// and the game's entry tasks). Art is blank placeholders; counts of map spots follow the game's static data.
+// Tests use these same builders: IdleCatsGame.Boot(serverAddress), then PlayerLoop.Step.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Zenject;
+using Zaltanix.Core.Analytics;
+using Zaltanix.Game.Installers;
+using zaltanix.buildings;
+using zaltanix.corebase.user;
+using zaltanix.coreserver;
+using zaltanix.game;
+using zaltanix.game.ui;
+using zaltanix.idlecats;
+using zaltanix.inapp;
+using zaltanix.injection;
+using zaltanix.input;
+using zaltanix.kernel;
+using zaltanix.taskmanager;
+using zaltanix.ui;
+using zaltanix.video;
+using Object = UnityEngine.Object;
+using Task = zaltanix.taskmanager.Task;
+
+namespace Host
+{
+    public static class IdleCatsGame
+    {
+        // The game data bundle the server stand-in hands out at login (Resources/Bundles/<name>.json; a new user starts
+        // from Resources/Data/<name>/).
+        public const string GameData = "IdleCats";
+
+        public static void Boot(string serverAddress)
+        {
+            Register(serverAddress);
+            SceneManager.LoadScene("Splash");
+        }
+
+        public static void Register(string serverAddress)
+        {
+            var settings = ScriptableObject.CreateInstance<KernelSettings>();
+            settings.scenes = new List<SceneModel> { Scene(0, "Splash"), Scene(1, "UI"), Scene(2, "Game") };
+            SceneManager.Register("Splash", 0, BuildSplash);
+            SceneManager.Register("UI", 1, BuildUi);
+            SceneManager.Register("Game", 2, BuildGame);
+            BuildProjectContext(settings, serverAddress);
+        }
+
+        // Runs frames until the game's entry tasks are done or a popup waits for the player (at most a minute of game time).
+        public static void RunUntilSettled()
+        {
+            for (int i = 0; i < 3000 && !Settled(); i++)
+            {
+                PlayerLoop.Step();
+                System.Threading.Thread.Sleep(1);
+            }
+            PlayerLoop.Step(5); // the menus shown on the frames after
+        }
+
+        static bool Settled()
+        {
+            var kernel = ProjectContext.Instance.Container.Resolve<Kernel>();
+            return kernel.currentScene?.id == 2 && kernel.currentScene.sceneController?.enterTasks.bootCompleted == true
+                || Object.FindObjectsOfType<BasicMenu>().Any(m => m.isVisible && !(m is zaltanix.idlecats.MainMenu) && !(m.transform.parent?.GetComponentInParent<BasicMenu>()?.isVisible ?? false));
+        }
+
+        static SceneModel Scene(int id, string name) => new SceneModel { id = id, sceneName = name, sceneControllerName = name + "SceneController" };
+
+        // The project context: the kernel's installer (kernel, restart manager, settings, server), the game's and the
+        // framework's installers, the UI root (menu controller and provider, input module, back button).
+        static void BuildProjectContext(KernelSettings kernelSettings, string serverAddress)
+        {
+            var kernel = KernelScenes.BuildProjectContext(kernelSettings);
+            kernel.coreServerSettings = ScriptableObject.CreateInstance<CoreServerSettings>();
+            kernel.coreServerSettings.serverAddress = serverAddress;
+            kernel.coreServerSettings.S3URL = serverAddress + "s3/";
+            var context = kernel.GetComponent<ProjectContext>();
+            var go = context.gameObject;
+            go.AddComponent<NativeBackButtonController>();
+            foreach (var type in new[] { typeof(DIGameProjectInstaller), typeof(DIBadgesInstaller), typeof(DIUserControllerInstaller),
+                typeof(DIQuestsSystemInstaller), typeof(DISalesInstaller), typeof(DIColorLibraryInstaller), typeof(DIBundleInstaller),
+                typeof(DIVideoAdInstaller), typeof(DIEventSystemInstaller), typeof(DIMenuInstaller), typeof(DIBuildingInstaller), typeof(Game.Scripts.Installers.DIWarehousesInstaller) })
+                context.Installers.Add((MonoInstaller)go.AddComponent(type));
+            go.GetComponent<DIEventSystemInstaller>().inputModule.gameObject.AddComponent<UnityEngine.EventSystems.EventSystem>();
+            var user = go.GetComponent<DIUserControllerInstaller>().userController;
+            user.InitialView = new GameObject("UserView").AddComponent<UserView>();
+            user.InitialView.transform.SetParent(user.transform);
+            var save = go.GetComponent<DIGameProjectInstaller>().saveSystem;
+            Set(ref save.gameController, null); // [HideInInspector]: set by the game, not by the scene
+            var debug = ScriptableObject.CreateInstance<Zaltanix.Core.Game.DebugSettings>();
+            debug.WebCallEngineSettings ??= new Zaltanix.Core.Game.Server.Engine.WebCallJsonEngineSettings();
+            debug.AssertionSystem ??= new Zaltanix.Frameworks.Assertion.Systems.AssertionSystemSettings();
+            context.ScriptableObjectInstallers.Add(debug);
+            var atlases = ScriptableObject.CreateInstance<CustomAtlasSettings>();
+            atlases.Atlases ??= new CustomAtlasSettings.Settings();
+            atlases.Atlases.BuildAtlases ??= new UnityEngine.U2D.SpriteAtlas[0];
+            atlases.Atlases.BundleAtlasesNames ??= new string[0];
+            context.ScriptableObjectInstallers.Add(atlases);
+            context.ScriptableObjectInstallers.Add(ScriptableObject.CreateInstance<Zaltanix.Core.Game.Funnel.FunnelSystemInstaller>());
+            kernel.analyticsSettings = ScriptableObject.CreateInstance<AnalyticsSettings>();
+            kernel.inAppSettings = ScriptableObject.CreateInstance<InAppSettings>();
+            kernel.nativeInAppSystem = new GameObject("NativeInAppSystem").AddComponent<NativeInAppSystemGooglePlay>(); // the Android store
+            kernel.nativeInAppSystem.transform.SetParent(go.transform);
+        }
+
+        // Sets a serialized reference the scene file holds, in place of the blank placeholder made for it.
+        static void Set<T>(ref T field, T value) where T : Component
+        {
+            if (field != null && field != value) Object.DestroyImmediate(field.gameObject);
+            field = value;
+        }
+
+        // A task under the container, after its dependencies (inactive until Activate, so that its references are set first).
+        static T Add<T>(GameObject container, params Task[] dependencies) where T : Task
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            go.transform.SetParent(container.transform);
+            var task = go.AddComponent<T>();
+            task.isBoot = true;
+            task.dependencies = dependencies;
+            return task;
+        }
+
+        static void Activate(GameObject container)
+        {
+            foreach (Transform task in container.transform) task.gameObject.SetActive(true);
+        }
+
+        static Transform Child(Transform parent, string name)
+        {
+            var child = new GameObject(name).transform;
+            child.SetParent(parent, false);
+            return child;
+        }
+
+        static SceneController Controller(string scene) => new GameObject(scene + "SceneController").AddComponent<SceneController>();
+
+        // A scene's context, inactive until its installers are added.
+        static SceneContext Context()
+        {
+            var go = new GameObject("SceneContext");
+            go.SetActive(false);
+            return go.AddComponent<SceneContext>();
+        }
+
+        // Splash: the splash screen (its login-fail and force-update popups are its children) and the boot tasks the
+        // kernel runs on entering it, each after what it needs.
+        static void BuildSplash()
+        {
+            var splash = new GameObject("SplashScreen").AddComponent<SplashScreen>();
+            splash.loginFailPopup.name = "LoginFailPopup";
+            splash.forceUpdatePopup.name = "ForceUpdatePopup";
+            var tasks = Controller("Splash").enterTasks.taskContainer;
+            var start = Add<TaskStartKernel>(tasks);
+            var graphics = Add<TaskSetupGraphics>(tasks);
+            var authenticate = Add<TaskAuthenticate>(tasks, graphics);
+            var login = Add<TaskIdleCatsLoginOrRegister>(tasks, graphics);
+            var warehouses = Add<zaltanix.idlecats.TaskInitWarehouses>(tasks, login);
+            var sale = Add<TaskCreateLocalSale>(tasks, warehouses);
+            var save = Add<TaskLoadSave>(tasks, login);
+            var inApps = Add<TaskInitNativeInApps>(tasks, warehouses);
+            var video = Add<TaskInitVideoAds>(tasks, login);
+            var analytics = Add<TaskInitAnalytics>(tasks);
+            var refresh = Add<TaskRefreshSplashScreen>(tasks, start, authenticate, sale, save, inApps, video, analytics);
+            Set(ref refresh.splashScreen, splash);
+            Add<TaskDemandToken>(tasks, login).isBoot = false; // it asks for the push token and never completes
+            Activate(tasks);
+            Context().gameObject.SetActive(true);
+        }
+
+        // UI: the camera Doozy's UI manager hands out.
+        static void BuildUi()
+        {
+            Controller("UI");
+            new GameObject("UICamera").AddComponent<Camera>();
+            Context().gameObject.SetActive(true);
+        }
+
+        static void BuildGame()
+        {
+            var data = ProjectContext.Instance.Container.Resolve<GameStaticModel>();
+            var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+            camera.transform.position = new Vector3(0, 0, -50);
+            camera.AddComponent<Camera>();
+            camera.AddComponent<CameraZoomController>();
+            var cameraMovement = camera.AddComponent<CameraMovementController>();
+            var gameController = new GameObject("GameController").AddComponent<GameController>();
+            gameController.referenceLibrary.pooledAssetReferenceModels = IdleCatsPrefabs.CharacterPrefabs();
+            foreach (var (tutorial, id) in new[] { (gameController.mainTutorial, "Main"), (gameController.discoverTutorial, "Discover"),
+                (gameController.evolveTutorial, "Evolve"), (gameController.prestigeTutorial, "Prestige"), (gameController.endPrestigeTutorial, "EndPrestige") })
+                tutorial.tutorialId = id;
+            IdleCatsPrefabs.Register(data);
+            IdleCatsTutorials.Build(gameController, IdleCatsMap.Build(data, cameraMovement)); // the tutorials' FSMs
+            var clients = new GameObject("NewClientsController").AddComponent<NewClientsController>();
+            int landingAreas = (data.farms.Values.Max(f => f.max_vehicles) + 1) / 2;
+            typeof(NewClientsController).GetField("landingAreaTransfrom", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(clients, Enumerable.Range(0, landingAreas).Select(i => Child(clients.transform, "LandingArea" + i)).ToList());
+            new GameObject("GameObjectPool").AddComponent<GameObjectPool>();
+            new GameObject("WidgetPool").AddComponent<WidgetPool>();
+            IdleCatsMenus.Build(data);
+
+            var context = Context();
+            var installer = context.gameObject.AddComponent<DIGameSceneInstaller>();
+            Set(ref installer.gameController, gameController);
+            context.Installers.Add(installer);
+            var tasks = Controller("Game").enterTasks.taskContainer;
+            var setContext = Add<TaskSetSceneContext>(tasks);
+            setContext.sceneContext = context;
+            var startGame = Add<TaskStartGame>(tasks, setContext);
+            var initTutorial = Add<zaltanix.tutorial.TaskInitTutorial>(tasks, startGame);
+            Set(ref initTutorial.tutorial, gameController.mainTutorial);
+            var welcomeBack = Add<TaskShowWelcomeBackPopup>(tasks, initTutorial);
+            var dailyReward = Add<TaskShowDailyRewardPopup>(tasks, welcomeBack);
+            Add<TaskShowSalePopup>(tasks, dailyReward);
+            Add<TaskShowQuitDialog>(tasks, startGame);
+            Activate(tasks);
+            context.gameObject.SetActive(true);
+        }
+    }
+}
