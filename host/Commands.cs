@@ -1,10 +1,14 @@
 // The typed commands, the stand-in for the screen and touch:
 //   tap PATH                   a UI Button's onClick, or else an EasyTouch tap on the object (e.g. a crop)
 //   call PATH METHOD [ARG]     GameObject.SendMessage (a persistent UI listener), ARG as a number when it reads as one
+//   hold PATH SECONDS          an EasyTouch touch held on the object (e.g. a crop) for that much game time
 //   wait SECONDS               runs the frames of that much game time
 //   show                       prints the visible menus with their texts
+//   pause, resume              the game goes to the background, and comes back (OnApplicationPause)
+//   back                       the device's back button (Escape)
 //   quit
-// PATH is a GameObject's path from its root ("MapController/Farm0/Crop0") or its end ("MainMenu/shopButton").
+// PATH is a GameObject's path from its root ("MapController/Farm0/Crop0") or its end ("MainMenu/shopButton"); quoted when a
+// name holds a space (call "enhancedScroller/Cell 0" OnButtonClick).
 using System;
 using System.Globalization;
 using System.Linq;
@@ -23,7 +27,9 @@ namespace Host
         // Runs one command line; false for quit.
         public virtual bool Run(string line)
         {
-            var words = line.Trim().Split((char[])null, 4, StringSplitOptions.RemoveEmptyEntries);
+            var words = line.Trim().StartsWith("call \"") || line.Trim().StartsWith("tap \"") // a quoted PATH (names with spaces)
+                ? System.Text.RegularExpressions.Regex.Match(line.Trim(), "^(\\S+) \"([^\"]*)\"\\s*(\\S*)\\s*(.*)$").Groups.Cast<System.Text.RegularExpressions.Group>().Skip(1).Select(g => g.Value).Where(w => w != "").ToArray()
+                : line.Trim().Split((char[])null, 4, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return true;
             try
             {
@@ -44,8 +50,15 @@ namespace Host
                 case "wait" when words.Length > 1: Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
                 case "show": Console.Write(Show()); break;
                 case "tap" when words.Length > 1: Tap(words[1]); break;
+                case "hold" when words.Length > 2 && Find(words[1]) is GameObject held:
+                    EasyTouch.Hold(held, float.Parse(words[2], CultureInfo.InvariantCulture));
+                    Wait(float.Parse(words[2], CultureInfo.InvariantCulture) + PlayerLoop.FrameDelta);
+                    break;
                 case "call" when words.Length > 2: Call(words[1], words[2], words.Length > 3 ? words[3] : null); break;
-                default: Console.WriteLine("? commands: tap PATH | call PATH METHOD [ARG] | wait SECONDS | show | quit"); break;
+                case "pause": PlayerLoop.SendToAll("OnApplicationPause", true); break; // the game goes to the background
+                case "resume": PlayerLoop.SendToAll("OnApplicationPause", false); PlayerLoop.Step(); break;
+                case "back": Input.PressKey(KeyCode.Escape); PlayerLoop.Step(2); break; // the device's back button
+                default: Console.WriteLine("? commands: tap PATH | hold PATH SECONDS | call PATH METHOD [ARG] | wait SECONDS | show | pause | resume | back | quit"); break;
             }
             return true;
         }

@@ -5,7 +5,7 @@ using UnityEngine;
 // GameObjectPool.cs
 // Pool of GameObjects made from named prefabs: the prefabs listed here or added by loadObject, or
 // else the prefab of that name in Resources. An object given back is kept, inactive, under the pool
-// and reused by the next getObject of its name.
+// and reused by the next getObject of its name. A new object is injected from the current scene's container.
 public class GameObjectPool : MonoBehaviour
 {
 	public static GameObjectPool instance { get; private set; }
@@ -30,6 +30,8 @@ public class GameObjectPool : MonoBehaviour
 			GameObject prefab = prefabs.Find(p => p != null && p.name == objectName) ?? Resources.Load<GameObject>(objectName);
 			pooledObject = Instantiate(prefab, transform);
 			pooledObject.name = objectName;
+			if (zaltanix.injection.InjectionSystem.Zenject != null)
+				zaltanix.injection.InjectionSystem.Zenject.InjectGameObject(pooledObject); // as the scrollers inject the cells they make
 		}
 		pooledObject.SetActive(active);
 		return pooledObject;

@@ -43,10 +43,15 @@ namespace Host
                     case SalePopup sale: Rows(sale, "cardSaleWidgets", data.salesInfo.Values.Select(i => (i.card_ids?.Length ?? 0) + 1).DefaultIfEmpty(1).Max()); break;
                     case WelcomeBackPopup welcome: Rows(welcome, "siloCapacityIcons", silos); break;
                     case SilosPopup silosPopup: Rows(silosPopup, "siloCapacityIcons", silos); break;
+                    case ResearchPopup research: Rows(research, "researchModeTabButtons", 2); break; // one level, as many as the money buys
                     case CropPopup crop: Rows(crop, "cropWidgets", data.farms.Values.Max(f => f.max_crops)); break;
                     case DailyRewardPopup daily: Rows(daily, "rewardWidgets", data.GetQuestGroup("DAILY_QUEST")?.quests.Length ?? 0); break;
                     case BoosterInventoryPopup boosters: Rows(boosters, "boosterItemWidgets", data.boosters.Count); break;
-                    case EvolutionPopup evolution: Rows(evolution, "pageIcons", data.farms.Values.Max(f => f.fruit_values.Length)); break;
+                    case EvolutionPopup evolution:
+                        Rows(evolution, "pageIcons", data.farms.Values.Max(f => f.fruit_values.Length));
+                        Struct(evolution, "previousFruitValue");
+                        Struct(evolution, "currentFruitValue");
+                        break;
                     case ShopPopup shop:
                         Rows(shop, "shopWidgets", data.inApps.Count);
                         Rows(shop, "boosterShopWidgets", data.inGames.Count);
@@ -54,6 +59,37 @@ namespace Host
                         break;
                 }
             }
+            foreach (var cell in root.GetComponentsInChildren<EnhancedUI.EnhancedScroller.IEnhancedScrollerCellView>(true)) CellPrefab((Component)cell);
+        }
+
+        // A [Serializable] struct of a menu (the stand-in fills classes only): its references are placeholder children of a child named after it.
+        static void Struct(Component menu, string field)
+        {
+            var info = menu.GetType().GetField(field);
+            object value = info.GetValue(menu);
+            var holder = new GameObject(field);
+            holder.transform.SetParent(menu.transform, false);
+            foreach (var f in info.FieldType.GetFields().Where(f => typeof(Component).IsAssignableFrom(f.FieldType)))
+            {
+                var child = new GameObject(f.Name);
+                child.transform.SetParent(holder.transform, false);
+                f.SetValue(value, child.AddComponent(f.FieldType));
+            }
+            info.SetValue(menu, value);
+        }
+
+        // A scroller's cell prefab as its prefab file holds it: each null reference it serializes gets a placeholder child
+        // named after the field (whose own references the stand-in fills), one level below the cell as for a menu's widgets.
+        static void CellPrefab(Component cell)
+        {
+            for (var t = cell.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.GetValue(cell) == null && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
+                    {
+                        var child = new GameObject(f.Name);
+                        child.transform.SetParent(cell.transform, false);
+                        f.SetValue(cell, f.FieldType == typeof(GameObject) ? child : (object)child.AddComponent(f.FieldType));
+                    }
         }
 
         // A row of widgets of a menu's array field: as many children carrying the element's component.

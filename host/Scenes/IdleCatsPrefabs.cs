@@ -28,7 +28,7 @@ namespace Host
             foreach (var name in new[] { "Bird_black", "Bird_gold" })
                 Resources.RegisterPrefab(name, go =>
                 {
-                    go.AddComponent<DroneController>();
+                    go.AddComponent<DroneController>().type = name == "Bird_gold" ? DroneController.eType.GOLD : DroneController.eType.BLACK;
                     var body = new GameObject("Body");
                     body.transform.SetParent(go.transform, false);
                     body.layer = LayerMask.NameToLayer("Gameplay");

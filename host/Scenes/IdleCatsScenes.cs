@@ -82,6 +82,7 @@ namespace Host
             var context = kernel.GetComponent<ProjectContext>();
             var go = context.gameObject;
             go.AddComponent<NativeBackButtonController>();
+            IdleCatsServices.Add(context); // push token, local notifications
             foreach (var type in new[] { typeof(DIGameProjectInstaller), typeof(DIBadgesInstaller), typeof(DIUserControllerInstaller),
                 typeof(DIQuestsSystemInstaller), typeof(DISalesInstaller), typeof(DIColorLibraryInstaller), typeof(DIBundleInstaller),
                 typeof(DIVideoAdInstaller), typeof(DIEventSystemInstaller), typeof(DIMenuInstaller), typeof(DIBuildingInstaller), typeof(Game.Scripts.Installers.DIWarehousesInstaller) })
@@ -106,6 +107,15 @@ namespace Host
             kernel.inAppSettings = ScriptableObject.CreateInstance<InAppSettings>();
             kernel.nativeInAppSystem = new GameObject("NativeInAppSystem").AddComponent<NativeInAppSystemGooglePlay>(); // the Android store
             kernel.nativeInAppSystem.transform.SetParent(go.transform);
+            // The store's products, as its console lists them: the shipped in-app data's skus at their prices (in dollars).
+            Prime31.IAP.Catalogue.Clear();
+            foreach (var inApp in Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(Resources.path, "Bundles", GameData + ".json")))["inApps"].Select(p => ((Newtonsoft.Json.Linq.JProperty)p).Value))
+                Prime31.IAP.Catalogue.Add(new Prime31.IAPProduct { productId = (string)inApp["sku"], title = (string)inApp["id"], description = (string)inApp["id"],
+                    price = "$" + (int)inApp["pseudoprice"], priceValue = (int)inApp["pseudoprice"], currencySymbol = "$", currencyCode = "USD" });
+            var video = go.GetComponent<DIVideoAdInstaller>(); // the rewarded video of the ads service
+            video.IronSourceSettings = ScriptableObject.CreateInstance<IronSourceSettings>();
+            video.videoAdSystem.adProviders = new VideoAdProvider[] { new GameObject("IronSourceVideoProvider").AddComponent<IronSourceVideoProvider>() };
+            video.videoAdSystem.adProviders[0].transform.SetParent(video.videoAdSystem.transform);
         }
 
         // Sets a serialized reference the scene file holds, in place of the blank placeholder made for it.

@@ -16,6 +16,7 @@ public class IronSource
     public void init(string appKey)
     {
         _initialized = true;
+        IronSourceEvents.ForgetDestroyed();
         Debug.Log("#IronSource# init " + appKey);
         IronSourceRunner.Run(Available());
     }
@@ -79,6 +80,23 @@ public static class IronSourceEvents
     public static Action<IronSourcePlacement> onRewardedVideoAdRewardedEvent;
     public static Action<IronSourceError> onRewardedVideoAdShowFailedEvent;
     public static Action<bool> onRewardedVideoAvailabilityChangedEvent;
+
+    // A new start (a test's PlayerLoop.Reset and boot) leaves the handlers of destroyed objects behind; init drops them.
+    internal static void ForgetDestroyed()
+    {
+        onRewardedVideoAdOpenedEvent = Live(onRewardedVideoAdOpenedEvent); onRewardedVideoAdStartedEvent = Live(onRewardedVideoAdStartedEvent);
+        onRewardedVideoAdEndedEvent = Live(onRewardedVideoAdEndedEvent); onRewardedVideoAdClosedEvent = Live(onRewardedVideoAdClosedEvent);
+        onRewardedVideoAdRewardedEvent = Live(onRewardedVideoAdRewardedEvent); onRewardedVideoAdShowFailedEvent = Live(onRewardedVideoAdShowFailedEvent);
+        onRewardedVideoAvailabilityChangedEvent = Live(onRewardedVideoAvailabilityChangedEvent);
+    }
+
+    static T Live<T>(T handlers) where T : Delegate
+    {
+        Delegate live = null;
+        foreach (var d in handlers?.GetInvocationList() ?? new Delegate[0])
+            if (!(d.Target is UnityEngine.Object o) || o) live = Delegate.Combine(live, d);
+        return (T)live;
+    }
 }
 
 class IronSourceRunner : MonoBehaviour

@@ -31,7 +31,11 @@ namespace Prime31
     {
         public static readonly List<IAPProduct> Catalogue = new List<IAPProduct>();
 
-        public static void init(string androidPublicKey) => Prime31Runner.Run(() => GoogleIABManager.billingSupportedEvent?.Invoke());
+        public static void init(string androidPublicKey)
+        {
+            GoogleIABManager.ForgetDestroyed();
+            Prime31Runner.Run(() => GoogleIABManager.billingSupportedEvent?.Invoke());
+        }
 
         public static void requestProductData(string[] iosProductIdentifiers, string[] androidProductSkus, Action<List<IAPProduct>> completionHandler)
         {
@@ -70,6 +74,21 @@ namespace Prime31
         public static Action<string> billingNotSupportedEvent;
         public static Action<GooglePurchase> purchaseSucceededEvent;
         public static Action<string, int> purchaseFailedEvent;
+
+        // A new start (a test's PlayerLoop.Reset and boot) leaves the handlers of destroyed objects behind; init drops them.
+        internal static void ForgetDestroyed()
+        {
+            billingSupportedEvent = Live(billingSupportedEvent); billingNotSupportedEvent = Live(billingNotSupportedEvent);
+            purchaseSucceededEvent = Live(purchaseSucceededEvent); purchaseFailedEvent = Live(purchaseFailedEvent);
+        }
+
+        static T Live<T>(T handlers) where T : Delegate
+        {
+            Delegate live = null;
+            foreach (var d in handlers?.GetInvocationList() ?? new Delegate[0])
+                if (!(d.Target is UnityEngine.Object o) || o) live = Delegate.Combine(live, d);
+            return (T)live;
+        }
     }
 
     public static class GoogleCloudMessaging

@@ -6,7 +6,7 @@
 // shipped static data (Data/GameStaticModel in the Resources folder); store receipts are always refused (unpaid).
 // Served: User (GeoIp, Register, Login, SaveData, LoadData, UpdateToken, ConvertResource, ClaimVideoPrize, DroneKill, DroneClaim,
 // ConsumeBoost, ClaimInapp), Research/LevelUpPremium, InGame, InApp, Sales, Progress, Quests/Claim, Social, Ranking, Friends, Clans,
-// Echo, BuildingService, InventoryService. Any other command (items, chests, spin, inbox, chat, characters) answers an error (NotImplemented).
+// Echo, BuildingService, InventoryService, ChestsService/FreeChestsService. Any other command (items, spin, inbox, chat, characters) answers an error (NotImplemented).
 // Started with a game data bundle (the template game), login replies name it with its MD5 and the static data is that bundle.
 using System;
 using System.Collections.Generic;
@@ -229,6 +229,7 @@ namespace Server
             if (command.StartsWith("/BuildingService/")) return Buildings(command, user, p);
             if (command.StartsWith("/InventoryService/")) return Inventories(command, user, p);
             if (command.StartsWith("/Friends/")) return Friends(command, user, p);
+            if (command.StartsWith("/ChestsService/") || command.StartsWith("/FreeChestsService/")) return Chests(command, user, p);
             return command.StartsWith("/Clans/") ? Clans(command, user, p) : Fail(NotImplemented);
         }
 
@@ -539,6 +540,71 @@ namespace Server
             return Fail(NotImplemented);
         }
 
+        // Chests of the dynamic data (playerChests; freeChests for /FreeChestsService/) by the static data's chests: opening takes
+        // the template's time_to_open from the request's "time"; opening instantly (or finishing early) spends the premium the time
+        // left is worth ("time"'s premium_conversion); the chest then goes and its prizes are drawn from the static "gachas" definition
+        // named by the template (a weighted chest of the gacha, each prize a random entry of its category), when the data has one.
+        const int ChestsNotEnoughResources = 1801, ChestsInvalidInstanceId = 1813, ChestsInvalidState = 1816, ChestsInvalidTime = 1850;
+
+        static JObject Chests(string command, JObject user, JObject p)
+        {
+            var chests = Dict((JObject)user["dynamicData"], command.StartsWith("/Free") ? "freeChests" : "playerChests");
+            string id = (string)p["id"] ?? "";
+            int time = int.TryParse((string)p["time"], out var t) ? t : Now();
+            if (!(chests[id] is JObject chest) || !(StaticData("chests")?[(string)chest["templateId"] ?? ""] is JObject template)) return Fail(ChestsInvalidInstanceId);
+            bool opening = (bool?)chest["isOpening"] == true;
+            int start = opening ? (int)((DateTime)chest["startOpenTime"] - DateTime.UnixEpoch).TotalSeconds : time;
+            int left = opening ? start + (int)template["time_to_open"] - time : (int)template["time_to_open"];
+            switch (command)
+            {
+                case "/ChestsService/StartOpen":
+                    if (opening) return Fail(ChestsInvalidState);
+                    chest["isOpening"] = true;
+                    chest["startOpenTime"] = DateTime.UnixEpoch.AddSeconds(time);
+                    chest["finishOpenTime"] = DateTime.UnixEpoch.AddSeconds(time + (int)template["time_to_open"]);
+                    return Save(user);
+                case "/ChestsService/FinishOpen":
+                case "/FreeChestsService/FinishOpen":
+                    if (!opening) return Fail(ChestsInvalidState);
+                    if (left > 0 == (command == "/ChestsService/FinishOpen") || time < start) return Fail(ChestsInvalidTime);
+                    break;
+                case "/ChestsService/OpenInstantly":
+                case "/ChestsService/FinishOpenInstantly":
+                    if (opening != (command == "/ChestsService/FinishOpenInstantly")) return Fail(ChestsInvalidState);
+                    double rate = (double?)StaticData("resources")?["time"]?["premium_conversion"] ?? 0;
+                    int price = left <= 0 || rate <= 0 ? 0 : (int)Math.Ceiling(left / rate);
+                    if (PremiumId() == null || !Spend(Dict((JObject)user["player"], "resources"), PremiumId(), price)) return Fail(ChestsNotEnoughResources);
+                    break;
+                default:
+                    return Fail(NotImplemented);
+            }
+            chests.Remove(id);
+            var prizes = Prizes((string)template["gacha"]);
+            foreach (var prize in prizes) Give(user, (string)prize["json"], (int)prize["value"]);
+            var reply = Save(user);
+            reply["prizes"] = prizes;
+            return reply;
+        }
+
+        static JArray Prizes(string gacha)
+        {
+            var prizes = new JArray();
+            var definition = StaticData("gachas");
+            if (!(definition?["gachas"]?[gacha ?? ""] is JArray chests) || chests.Count == 0) return prizes;
+            int roll = random.Next(Math.Max(1, chests.Sum(c => (int?)c["weight"] ?? 0))), sum = 0;
+            var chosen = chests.FirstOrDefault(c => (sum += (int?)c["weight"] ?? 0) > roll) ?? chests[0];
+            foreach (var prize in chosen["prizes"] ?? new JArray())
+                for (int i = 0; i < ((int?)prize["qty"] ?? 1); i++)
+                {
+                    var entries = definition["categories"]?[(string)prize["category"] ?? ""] as JArray;
+                    if (entries == null || entries.Count == 0) continue;
+                    var entry = entries[random.Next(entries.Count)];
+                    var range = ((string)prize["force_qty"] ?? "1").Split('-').Select(int.Parse).ToArray();
+                    prizes.Add(new JObject { ["type"] = entry["type"], ["json"] = entry["json"], ["value"] = random.Next(range[0], range[range.Length - 1] + 1), ["highlight"] = prize["hightlight"] ?? false });
+                }
+            return prizes;
+        }
+
         static JObject Friend(JObject u, bool gifted = false) => new JObject
         {
             ["Nick"] = u["player"]["nick"], ["Avatar"] = u["player"]["avatar"], ["Level"] = u["player"]["level"] ?? 0,
@@ -577,6 +643,7 @@ namespace Server
 
         static JObject Register(JObject p)
         {
+            if (MustUpdate(p)) return Fail(ClientVersionRequireUpdate);
             string id = (string)p["id_user"] ?? Guid.NewGuid().ToString("N");
             var player = Shipped("UserModel") ?? new JObject();
             player["id_user"] = id;
@@ -589,8 +656,18 @@ namespace Server
             return LoggedIn(user);
         }
 
+        // A client whose version is below "min_client_version" of the server's settings.json (in its data folder, when there is
+        // one) must update first.
+        const int ClientVersionRequireUpdate = 12;
+        static bool MustUpdate(JObject p)
+        {
+            string file = Path.Combine(Path.GetDirectoryName(usersDir), "settings.json");
+            return File.Exists(file) && (double?)p["version"] < (double?)JObject.Parse(File.ReadAllText(file))["min_client_version"];
+        }
+
         static JObject Login(JObject p)
         {
+            if (MustUpdate(p)) return Fail(ClientVersionRequireUpdate);
             if (!users.TryGetValue((string)p["id_user"] ?? "", out var user)) return Fail(UnableToLoadUser);
             user["device"] = p["device"];
             return LoggedIn(user);

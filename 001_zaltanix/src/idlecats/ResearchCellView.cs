@@ -340,7 +340,7 @@ namespace zaltanix.idlecats
 
         public void RefreshButton()
         {
-            if (researchModel.type == ResearchStaticModel.eResearchType.PLANTS_INCR_PER_MIN)
+            if (researchModel.type == ResearchStaticModel.eResearchType.PLANTS_INCR_PER_MIN && researchModel.templateId != FarmSystem.MANAGER_RESEARCH_ID)
             {
                 if (_requiredResearchModel == null)
                 {

@@ -21,7 +21,8 @@ namespace zaltanix.json
 			JsonConvert.PopulateObject(rawData, target);
 		}
 
-		// Merges the deserialized entries into the kept dictionary; a null entry removes its key.
+		// Merges the deserialized entries into the kept dictionary; a null entry removes its key. A kept object is populated in
+		// place (the fields the entry holds), so that references to it (warehouses, views) see the new values (see TestDeserializerJson).
 		public void PopulateDictionary<K, V>(Dictionary<K, V> _data, Dictionary<K, V> _deserialized)
 		{
 			if (_deserialized == null)
@@ -31,6 +32,8 @@ namespace zaltanix.json
 			{
 				if (pair.Value == null)
 					_data.Remove(pair.Key);
+				else if (_data.TryGetValue(pair.Key, out V kept) && kept != null && !ReferenceEquals(kept, pair.Value) && !(kept is string) && !typeof(V).IsValueType)
+					JsonConvert.PopulateObject(JsonConvert.SerializeObject(pair.Value, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore }), kept);
 				else
 					_data[pair.Key] = pair.Value;
 			}

@@ -22,7 +22,7 @@ namespace zaltanix.localpushnotification
             CancelNotifications();
             foreach (LocalPushNotificationGenerator generator in generators)
             {
-                foreach (PendingNotification notification in generator.GenerateNotifications())
+                foreach (PendingNotification notification in generator.GenerateNotifications() ?? new PendingNotification[0]) // none before the game runs
                 {
                     scheduled.Add(notification);
                     Debug.Log("#LocalPush# Scheduled " + notification);

@@ -11,7 +11,7 @@ using zaltanix.corebase;
 using Zaltanix.Game;
 using Zaltanix.Frameworks.MVC;
 using zaltanix.idlecats;
-using GameStaticModel = zaltanix.idlecats.GameStaticModel;
+using GameStaticModel = Zaltanix.Game.GameStaticModel;
 
 namespace zaltanix.game.ui
 {

@@ -83,6 +83,10 @@ namespace Zaltanix.RPG.Stats
                 }
                 modifiers.Remove(modifier);
             }
+            else
+            {
+                statBase.DeleteModifier(modifier);
+            }
         }
 
         public float GetValue(EStatValueType valueType)

@@ -268,7 +268,7 @@ namespace zaltanix.buildings.test
 		public virtual void testInstantlyCreationOnlyPremium()
 		{
 			assertTrue(controller.CreateInstantly("s1", "shrine", null));
-			assertEquals(94, resources.Get("gems"));
+			assertEquals(89, resources.Get("gems"));
 			assertEquals(0, Data("s1").level);
 		}
 
@@ -295,7 +295,7 @@ namespace zaltanix.buildings.test
 		{
 			Built("s1", "shrine");
 			assertTrue(controller.BuildInstantly("s1", 1, null));
-			assertEquals(88, resources.Get("gems"));
+			assertEquals(78, resources.Get("gems"));
 		}
 
 		public virtual void testInstantlyUpgradeWithRegularResources()

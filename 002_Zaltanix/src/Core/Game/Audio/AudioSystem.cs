@@ -24,7 +24,6 @@ namespace Zaltanix.Core.Game.Audio
             Low
         }
 
-        readonly HashSet<ECategory> muted = new HashSet<ECategory>();
 
         /// <summary>
         /// Name of the last sound played in each category.
@@ -41,19 +40,22 @@ namespace Zaltanix.Core.Game.Audio
             return true;
         }
 
+        // A muted category stays muted across starts.
+        const string MUTE_KEY = "AudioMute_";
+
         public bool IsMute(ECategory category)
         {
-            return muted.Contains(category);
+            return PlayerPrefs.GetInt(MUTE_KEY + category, 0) == 1;
         }
 
         public void Mute(ECategory category)
         {
-            muted.Add(category);
+            PlayerPrefs.SetInt(MUTE_KEY + category, 1);
         }
 
         public void Unmute(ECategory category)
         {
-            muted.Remove(category);
+            PlayerPrefs.SetInt(MUTE_KEY + category, 0);
         }
     }
 }

@@ -28,9 +28,12 @@ namespace zaltanix.coreserver.calls.user
         [JsonIgnore]
         public string Country { set { AddParameter("country", value); } }
 
-        public CallUserLogin()
+        // The client's version goes with it: the server answers ClientVersionRequireUpdate to a version it no longer takes.
+        [Inject]
+        public CallUserLogin(GameSettings settings)
         {
             command = "/User/Login";
+            AddParameter("version", settings.APP_VERSION);
         }
 
         public class Factory : CallCreator<CallUserLogin> { }

@@ -28,9 +28,12 @@ namespace zaltanix.coreserver.calls.user
         [JsonIgnore]
         public string Country { set { AddParameter("country", value); } }
 
-        public CallUserRegister()
+        // The client's version goes with it: the server answers ClientVersionRequireUpdate to a version it no longer takes.
+        [Inject]
+        public CallUserRegister(GameSettings settings)
         {
             command = "/User/Register";
+            AddParameter("version", settings.APP_VERSION);
         }
 
         public class Factory : CallCreator<CallUserRegister> { }
