@@ -159,7 +159,7 @@ namespace Tests
             var videos = Resolve<zaltanix.video.VideoAdSystem>();
             int watched = videos.watchedVideos;
             Run("tap mainMenuButton", "tap videoAdsButton", "wait 1");                               // a video of a second
-            Assert.True(videos.watchedVideos > watched); // (the IronSource stand-in's static events keep the providers of earlier boots in this process)
+            Assert.Equal(watched + 1, videos.watchedVideos);
         }
     
         [Fact]
@@ -182,11 +182,13 @@ namespace Tests
             Run("gui Player", "gui + Resources");
             Assert.Contains("ID: " + id, GUILayout.drawn);
             Assert.Contains("GOLD 1500", GUILayout.drawn);
-            Run("gui Register");                                                                  // a new account at the next start
-            Resolve<zaltanix.kernel.RestartManager>().Restart();
+            Run("gui Register");                                                                  // a new account, the game restarts
             for (int i = 0; i < 10 && Resolve<UserModel>("localplayer").id_user == id; i++) Settle();
             Assert.NotEqual(id, Resolve<UserModel>("localplayer").id_user);
             Assert.Equal(2, Directory.GetFiles(Path.Combine(data, "server", "users")).Length);
+            Run("gui Player", "type LocalUserId " + id, "gui Relogin");                           // back to the first account
+            for (int i = 0; i < 10 && Resolve<UserModel>("localplayer").id_user != id; i++) Settle();
+            Assert.Equal(id, Resolve<UserModel>("localplayer").id_user);
         }
     }
 }

@@ -60,6 +60,8 @@ namespace Host
                 }
             }
             foreach (var cell in root.GetComponentsInChildren<EnhancedUI.EnhancedScroller.IEnhancedScrollerCellView>(true)) CellPrefab((Component)cell);
+            foreach (var tier in root.GetComponentsInChildren<ResearchTierCellView>(true)) // the count of researches still needed shows in its widget
+                tier.researchRequiredLabel.transform.SetParent(tier.researchRequiredWidget.transform, false);
         }
 
         // A [Serializable] struct of a menu (the stand-in fills classes only): its references are placeholder children of a child named after it.

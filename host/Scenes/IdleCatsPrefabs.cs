@@ -20,8 +20,7 @@ namespace Host
             var farms = data.farms.Values.ToArray();
             for (int i = 0; i < 5; i++) Prefab<CarClientView>("NewCarClient" + i);
             Prefab<NewClientView>("NewClient1");
-            for (int level = 1; level <= farms.Max(f => f.vehicle_max_fruits.Length); level++) Prefab<CarAirportView>("vehiculo_" + level);
-            for (int level = 1; level <= farms.Max(f => f.fruit_values.Length); level++) Prefab<NewPlaneController>("ob_plane_" + level);
+            IdleCatsAirport.RegisterPrefabs(farms.Max(f => f.vehicle_max_fruits.Length), farms.Max(f => f.fruit_values.Length)); // cars, planes
             foreach (var fx in farms.Select(f => f.tap_fx).Append("FX_TapTomatos").Append("FX_TargetCrop").Distinct()) Prefab<ParticleSystem>(fx);
             Prefab<PooledParticle>("FX_ChargeEvolution");
             Prefab<PooledParticle>("FX_EvolutionFarmExplosion");

@@ -209,8 +209,7 @@ namespace Host
             IdleCatsTutorials.Build(gameController, IdleCatsMap.Build(data, cameraMovement)); // the tutorials' FSMs
             var clients = new GameObject("NewClientsController").AddComponent<NewClientsController>();
             int landingAreas = (data.farms.Values.Max(f => f.max_vehicles) + 1) / 2;
-            typeof(NewClientsController).GetField("landingAreaTransfrom", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .SetValue(clients, Enumerable.Range(0, landingAreas).Select(i => Child(clients.transform, "LandingArea" + i)).ToList());
+            IdleCatsAirport.Build(clients, landingAreas);
             new GameObject("GameObjectPool").AddComponent<GameObjectPool>();
             new GameObject("WidgetPool").AddComponent<WidgetPool>();
             IdleCatsMenus.Build(data);

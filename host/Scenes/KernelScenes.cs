@@ -8,7 +8,6 @@ using Zenject;
 using zaltanix.corebase;
 using zaltanix.kernel;
 using zaltanix.taskmanager;
-using Object = UnityEngine.Object;
 
 namespace Host
 {
@@ -33,7 +32,6 @@ namespace Host
         // children made by the serialized-field stand-in) and the settings assets.
         public static DIKernelInstaller BuildProjectContext(KernelSettings kernelSettings)
         {
-            Object.DestroyImmediate(ProjectContext.Instance.gameObject); // forget the one of an earlier run in this process
             var context = new GameObject("ProjectContext").AddComponent<ProjectContext>();
             var installer = context.gameObject.AddComponent<DIKernelInstaller>();
             installer.kernelSettings = kernelSettings;

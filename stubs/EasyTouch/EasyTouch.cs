@@ -30,6 +30,9 @@ namespace HedgehogTeam.EasyTouch
             return new Gesture { fingerIndex = 0, position = screen, pickedObject = picked };
         }
 
+        // Forgets the listeners (PlayerLoop.Reset).
+        internal static void Reset() { On_TouchDown = null; On_TouchUp = null; On_SimpleTap = null; }
+
         public static void Tap(GameObject picked, Camera camera = null)
         {
             var gesture = GestureOn(picked, camera);

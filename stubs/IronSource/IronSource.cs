@@ -81,7 +81,13 @@ public static class IronSourceEvents
     public static Action<IronSourceError> onRewardedVideoAdShowFailedEvent;
     public static Action<bool> onRewardedVideoAvailabilityChangedEvent;
 
-    // A new start (a test's PlayerLoop.Reset and boot) leaves the handlers of destroyed objects behind; init drops them.
+    internal static void Reset()
+    {
+        onRewardedVideoAdOpenedEvent = onRewardedVideoAdStartedEvent = onRewardedVideoAdEndedEvent = onRewardedVideoAdClosedEvent = null;
+        onRewardedVideoAdRewardedEvent = null; onRewardedVideoAdShowFailedEvent = null; onRewardedVideoAvailabilityChangedEvent = null;
+    }
+
+    // A restart leaves the handlers of destroyed objects behind (PlayerLoop.Reset clears them all); init drops them.
     internal static void ForgetDestroyed()
     {
         onRewardedVideoAdOpenedEvent = Live(onRewardedVideoAdOpenedEvent); onRewardedVideoAdStartedEvent = Live(onRewardedVideoAdStartedEvent);

@@ -6,8 +6,10 @@
 // shipped static data (Data/GameStaticModel in the Resources folder); store receipts are always refused (unpaid).
 // Served: User (GeoIp, Register, Login, SaveData, LoadData, UpdateToken, ConvertResource, ClaimVideoPrize, DroneKill, DroneClaim,
 // ConsumeBoost, ClaimInapp), Research/LevelUpPremium, InGame, InApp, Sales, Progress, Quests/Claim, Social, Ranking, Friends, Clans,
-// Echo, BuildingService, InventoryService, ChestsService/FreeChestsService. Any other command (items, spin, inbox, chat, characters) answers an error (NotImplemented).
+// Echo, BuildingService, InventoryService, ChestsService/FreeChestsService, InBox, Item/Craft, ItemService/ImproveItem, CharacterService/EvolveCharacter. Any other command (spin, chat) answers an error (NotImplemented).
 // Started with a game data bundle (the template game), login replies name it with its MD5 and the static data is that bundle.
+// Quests/Claim gives the quest's rewards once and puts the next quest of the static group in its place; a daily reward quest
+// (goal DAILY_REWARD) is followed by the next day's, which the first login of that day completes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -44,6 +46,7 @@ namespace Server
         public static void Start(int port, string dataDir, string resourcesFolder = null, string gameDataBundle = null)
         {
             gameData = gameDataBundle;
+            ClockOffset = 0;
             usersDir = Path.Combine(dataDir, "users");
             Directory.CreateDirectory(usersDir);
             resourcesDir = resourcesFolder ?? UnityEngine.Resources.path;
@@ -229,6 +232,9 @@ namespace Server
             if (command.StartsWith("/BuildingService/")) return Buildings(command, user, p);
             if (command.StartsWith("/InventoryService/")) return Inventories(command, user, p);
             if (command.StartsWith("/Friends/")) return Friends(command, user, p);
+            if (command.StartsWith("/InBox/")) return InBox(command, user, p);
+            if (command == "/Item/Craft" || command == "/ItemService/ImproveItem") return Items(command, user, p);
+            if (command == "/CharacterService/EvolveCharacter") return Evolve(user, p);
             if (command.StartsWith("/ChestsService/") || command.StartsWith("/FreeChestsService/")) return Chests(command, user, p);
             return command.StartsWith("/Clans/") ? Clans(command, user, p) : Fail(NotImplemented);
         }
@@ -501,12 +507,14 @@ namespace Server
                     if (other == null) return Fail(FriendsInvalidUser);
                     if (friends[nick] != null) return Fail(FriendsUserAlreadyFriend);
                     Dict(other, "invitations")[mine] = user["id"];
+                    Post(other, "FRIEND_REQUEST", mine, null);
                     Save(other);
                     return Save(user);
                 case "/Friends/Accept":
                 case "/Friends/Cancel":
                     if (other == null || Dict(user, "invitations")[nick] == null) return Fail(FriendsUserNotPending);
                     Dict(user, "invitations").Remove(nick);
+                    Dict(Dict((JObject)user["dynamicData"], "inbox"), "messages").Remove((string)p["message_id"] ?? "");
                     if (command == "/Friends/Accept")
                     {
                         friends[nick] = Friend(other);
@@ -605,6 +613,130 @@ namespace Server
             return prizes;
         }
 
+        // The inbox of the dynamic data: messages the server posts (a friend request on an invitation), each for a week; a claim
+        // gives the prizes of the message's gacha and removes it, as a delete does.
+        const int InBoxMessageNotFound = 1201;
+
+        static void Post(JObject user, string type, string from, string gacha)
+        {
+            var messages = Dict(Dict((JObject)user["dynamicData"], "inbox"), "messages");
+            string id = "msg" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            messages[id] = new JObject { ["id"] = id, ["from"] = from, ["type"] = type, ["expiration"] = Now() + 7 * 86400, ["gacha"] = gacha };
+        }
+
+        static JObject InBox(string command, JObject user, JObject p)
+        {
+            var inbox = Dict((JObject)user["dynamicData"], "inbox");
+            var messages = Dict(inbox, "messages");
+            foreach (var old in messages.Properties().Where(m => (int?)m.Value["expiration"] < Now()).ToList()) old.Remove();
+            var message = messages[(string)p["message_id"] ?? ""] as JObject;
+            var prizes = new JArray();
+            switch (command)
+            {
+                case "/InBox/Refresh":
+                    inbox["last_refresh"] = Now();
+                    break;
+                case "/InBox/Claim":
+                case "/InBox/Delete":
+                    if (message == null) return Fail(InBoxMessageNotFound);
+                    if (command == "/InBox/Claim")
+                        foreach (var prize in prizes = Prizes((string)message["gacha"])) Give(user, (string)prize["json"], (int)prize["value"]);
+                    messages.Remove((string)message["id"]);
+                    break;
+                default:
+                    return Fail(NotImplemented);
+            }
+            inbox["message_count"] = messages.Count;
+            var reply = Save(user);
+            reply["prizes"] = prizes;
+            return reply;
+        }
+
+        // Items by the static data's items: crafting spends the template's crafting_cost of its crafting_currency and its
+        // crafting_materials (crafting_amount of each, from the items of that template in the crafting inventory; an emptied one
+        // goes), then adds "quantity" of the item with the client's id to that inventory's first free slot; improving spends the
+        // materials from the player's items of those templates and raises the item's level.
+        const int ItemsInvalidOperation = 302, ItemsInvalidTemplateId = 311, ItemsInvalidInstanceId = 313, ItemsCraftingInsufficientItems = 351,
+            ItemsCraftingNotEnoughResources = 353;
+
+        static JObject Items(string command, JObject user, JObject p)
+        {
+            var dynamicData = (JObject)user["dynamicData"];
+            var items = Dict(dynamicData, "items");
+            bool craft = command == "/Item/Craft";
+            var item = items[(string)(craft ? p["dynamic_id"] : p["Id"]) ?? ""] as JObject;
+            var template = StaticData("items")?[(string)(craft ? p["item"] : item?["templateId"]) ?? ""] as JObject;
+            if (template == null) return craft ? Fail(ItemsInvalidTemplateId) : Fail(ItemsInvalidInstanceId);
+            string inventoryId = craft ? (string)p["craft_inventory"] : null;
+            var materials = (template["crafting_materials"] as JArray ?? new JArray()).Select(m => (string)m).ToList();
+            if (materials.Count == 0 || materials[0].ToLower().Contains("none")) return Fail(ItemsInvalidOperation);
+            var used = materials.Select((m, i) => (item: items.Properties().Select(x => x.Value as JObject)
+                .FirstOrDefault(x => (string)x["templateId"] == m && (inventoryId == null || (string)x["inventory"] == inventoryId)), amount: (int)template["crafting_amount"][i])).ToList();
+            if (used.Any(u => u.item == null || (int)u.item["quantity"] < u.amount)) return Fail(ItemsCraftingInsufficientItems);
+            if (craft && !Spend(Dict((JObject)user["player"], "resources"), (string)template["crafting_currency"], (int?)template["crafting_cost"] ?? 0))
+                return Fail(ItemsCraftingNotEnoughResources);
+            foreach (var (material, amount) in used)
+            {
+                material["quantity"] = (int)material["quantity"] - amount;
+                if ((int)material["quantity"] > 0) continue;
+                items.Remove((string)material["id"]);
+                foreach (var inventory in Dict(dynamicData, "inventories").Properties().Select(i => i.Value))
+                    (inventory["slots"] as JArray)?.OfType<JObject>().FirstOrDefault(x => (string)x["itemId"] == (string)material["id"])?.Remove();
+            }
+            if (!craft) item["level"] = ((int?)item["level"] ?? 0) + 1;
+            else if (item != null) item["quantity"] = (int)item["quantity"] + ((int?)p["quantity"] ?? 1);
+            else
+            {
+                string id = (string)p["dynamic_id"];
+                items[id] = new JObject { ["id"] = id, ["templateId"] = template["id"], ["level"] = 0, ["quantity"] = (int?)p["quantity"] ?? 1,
+                    ["stats_modified"] = new JArray(), ["stats_modified_values"] = new JArray(), ["inventory"] = inventoryId };
+                if (Dict(dynamicData, "inventories")[inventoryId ?? ""] is JObject inventory)
+                {
+                    var slots = inventory["slots"] as JArray ?? (JArray)(inventory["slots"] = new JArray());
+                    int free = Enumerable.Range(0, 1000).First(i => !slots.Any(x => (int)x["position"] == i));
+                    slots.Add(new JObject { ["position"] = free, ["itemId"] = id });
+                }
+            }
+            var reply = Save(user);
+            reply["model"] = user["player"]; // the item calls read the player as "model"
+            return reply;
+        }
+
+        // A character at its template's max_level evolves into the template's evolution_target (back to level 1), spending the
+        // template's evolution_resources (evolution_amounts) and evolution_items (evolution_quantity, from the player's items).
+        const int CharacterNoResources = 601, CharacterInvalidDefinition = 603, CharacterMaxLevelNeeded = 605, CharacterInvalidInstanceId = 613;
+
+        static JObject Evolve(JObject user, JObject p)
+        {
+            var dynamicData = (JObject)user["dynamicData"];
+            var resources = Dict((JObject)user["player"], "resources");
+            var items = Dict(dynamicData, "items");
+            if (!(Dict(dynamicData, "characters")[(string)p["id"] ?? ""] is JObject character)) return Fail(CharacterInvalidInstanceId);
+            var template = StaticData("characters")?[(string)character["templateId"] ?? ""] as JObject;
+            string target = (string)template?["evolution_target"];
+            if (string.IsNullOrEmpty(target) || StaticData("characters")[target] == null) return Fail(CharacterInvalidDefinition);
+            if (((int?)character["level"] ?? 0) < (int)template["max_level"]) return Fail(CharacterMaxLevelNeeded);
+            var costs = (template["evolution_resources"] as JArray ?? new JArray()).Select((r, i) => ((string)r, (int)template["evolution_amounts"][i])).ToList();
+            var used = (template["evolution_items"] as JArray ?? new JArray()).Select((t, i) => (item: items.Properties().Select(x => x.Value as JObject)
+                .FirstOrDefault(x => (string)x["templateId"] == (string)t), amount: (int)template["evolution_quantity"][i])).ToList();
+            if (costs.Any(c => ((int?)resources[c.Item1] ?? 0) < c.Item2) || used.Any(u => u.item == null || (int)u.item["quantity"] < u.amount)) return Fail(CharacterNoResources);
+            foreach (var (resource, amount) in costs) Spend(resources, resource, amount);
+            foreach (var (item, amount) in used)
+            {
+                item["quantity"] = (int)item["quantity"] - amount;
+                if ((int)item["quantity"] > 0) continue;
+                items.Remove((string)item["id"]);
+                foreach (var inventory in Dict(dynamicData, "inventories").Properties().Select(i => i.Value))
+                    (inventory["slots"] as JArray)?.OfType<JObject>().FirstOrDefault(x => (string)x["itemId"] == (string)item["id"])?.Remove();
+            }
+            character["templateId"] = target;
+            character["level"] = 1;
+            character["xp"] = 0;
+            var reply = Save(user);
+            reply["id"] = character["id"];
+            return reply;
+        }
+
         static JObject Friend(JObject u, bool gifted = false) => new JObject
         {
             ["Nick"] = u["player"]["nick"], ["Avatar"] = u["player"]["avatar"], ["Level"] = u["player"]["level"] ?? 0,
@@ -614,7 +746,10 @@ namespace Server
         static bool LinkedTo(JObject u, string socialId) =>
             u["player"]["social_network_data"] is JObject links && links.Properties().Any(l => (string)l.Value["id"] == socialId);
 
-        static int Now() => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        // Seconds the server's clock runs ahead of the real one (a test's setting: "the time is up"); Start sets it back to 0.
+        public static int ClockOffset;
+
+        static int Now() => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ClockOffset;
 
         static string PremiumId() => (string)StaticData("resources")?.Properties().FirstOrDefault(r => (bool?)r.Value["premium"] == true)?.Name;
 

@@ -1,5 +1,6 @@
 // Stand-in for Unity (UnityEngine animation and particles: Animator, Animation, AnimationClip, AnimationState, ParticleSystem):
-// they keep their state (state played, parameters, triggers, speed, playing or not); nothing moves.
+// they keep their state (state played, parameters, triggers, speed, playing or not); nothing moves. An Animation playing its
+// clip runs the clip's time from frame to frame and sends the clip's events (AnimationEvent) by name to its GameObject.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,9 +18,17 @@ namespace UnityEngine
         public bool GetBool(string name) => trueBools.Contains(name);
     }
 
+    public class AnimationEvent
+    {
+        public float time { get; set; }
+        public string functionName { get; set; }
+    }
+
     public class AnimationClip : Object
     {
         public float length { get; set; }
+        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+        public void AddEvent(AnimationEvent evt) => events = new List<AnimationEvent>(events) { evt }.ToArray();
     }
 
     [System.Serializable]
@@ -45,7 +54,19 @@ namespace UnityEngine
             }
         }
         public bool Play() => Play(clip.name);
-        public bool Play(string animation) { playing = animation; return true; }
+        float time;
+        int plays;
+        public bool Play(string animation) { playing = animation; time = 0; Run(++plays); return true; }
+
+        // The clip's time goes on each frame while it plays (on an active object), its events sent as their time comes.
+        void Run(int play) => PlayerLoop.nextFrame.Add(() =>
+        {
+            if (play != plays || playing == null || destroyed || !gameObject.activeInHierarchy || clip == null || clip.name != playing) return;
+            float from = time;
+            time += Time.deltaTime;
+            foreach (AnimationEvent e in clip.events) if (e.time >= from && e.time < time) SendMessage(e.functionName);
+            if (time < clip.length) Run(play);
+        });
         public void Stop() => playing = null;
     }
 

@@ -26,5 +26,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => GetKeyDown(key);
         public static bool GetMouseButtonDown(int button) => button == 0 && tapFrame == Time.frameCount;
         public static bool GetMouseButtonUp(int button) => button == 0 && tapFrame + 1 == Time.frameCount;
+        internal static void Reset() { keyFrames.Clear(); tapFrame = int.MinValue; mousePosition = default; }
     }
 }

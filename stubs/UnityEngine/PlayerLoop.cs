@@ -1,7 +1,8 @@
 // Stand-in for Unity's player loop and UnityEngine.Time. The host and tests drive it: PlayerLoop.Step(frames) runs
 // frames of a fixed delta (FrameDelta seconds, deterministic; time never depends on the wall clock); PlayerLoop.Reset()
-// forgets every object (they then compare equal to null, without messages), scene, coroutine, time and the
-// PlayerPrefs values held in memory.
+// forgets every object (they then compare equal to null, without messages), scene, coroutine, time, the
+// PlayerPrefs values held in memory, and the other stand-ins' static state (keys pressed, the current event system,
+// the project context, the IronSource and EasyTouch events).
 // Each frame: time advances; FixedUpdate (and WaitForFixedUpdate) for each fixed step due; Start for behaviours not
 // started yet; Update; Invoke calls due; coroutines; LateUpdate; WaitForEndOfFrame; then the destroys due.
 using System.Collections.Generic;
@@ -95,6 +96,8 @@ namespace UnityEngine
             PlayerPrefs.Reset();
             Random.InitState(0);
             Application.Reset();
+            Input.Reset(); EventSystems.EventSystem.current = null; Zenject.ProjectContext.Forget(); IronSourceEvents.Reset();
+            HedgehogTeam.EasyTouch.EasyTouch.Reset();
         }
     }
 

@@ -56,6 +56,8 @@ namespace Zenject
             }
         }
 
+        internal static void Forget() => instance = null;
+
         void Awake()
         {
             if (instance == null) instance = this;

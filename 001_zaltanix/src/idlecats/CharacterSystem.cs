@@ -658,7 +658,19 @@ namespace zaltanix.idlecats
 		private Transform GetFreeFarmerSpot(CharacterController characterController)
 		{
 			GameCropModel gameCropModel = characterController.currentCrop;
-			int index = UnityEngine.Random.Range(0, gameCropModel.freeFarmerSpotTransforms.Count);
+			List<int> freeIndexes = new List<int>(); // a null spot is one a farmer was placed on (CreateFarmer): not free
+			for (int i = 0; i < gameCropModel.freeFarmerSpotTransforms.Count; i++)
+			{
+				if (gameCropModel.freeFarmerSpotTransforms[i] != null)
+				{
+					freeIndexes.Add(i);
+				}
+			}
+			if (freeIndexes.Count == 0)
+			{
+				return characterController.targetSpot;
+			}
+			int index = freeIndexes[UnityEngine.Random.Range(0, freeIndexes.Count)];
 			Transform spotTransform = gameCropModel.freeFarmerSpotTransforms[index];
 			gameCropModel.freeFarmerSpotTransforms.RemoveAt(index);
 			return spotTransform;
@@ -721,6 +733,7 @@ namespace zaltanix.idlecats
 			GameCropModel gameCropModel = gameFarmModel.crops[cropIndex];
 			characterController.currentCrop = gameCropModel;
 			characterController.farmModel = farmModel;
+			farmModel.mayor = characterController;
 			characterController.cachedTransform.SetParent(_gameController.mapController.characterContainer.transform);
 			characterController.cachedTransform.position = gameFarmModel.mayorSpotTransforms[1].position;
 			characterController.cachedTransform.LookAt(gameFarmModel.mayorSpotTransforms[0].position);
@@ -739,6 +752,7 @@ namespace zaltanix.idlecats
 			GameFarmModel gameFarmModel = _gameFarmModels[farmModel.staticModel.type_index];
 			characterController.currentFarm = gameFarmModel;
 			characterController.farmModel = farmModel;
+			farmModel.mechanic = characterController;
 			characterController.cachedTransform.SetParent(_gameController.mapController.characterContainer.transform);
 			InitializeTransform(characterController.cachedTransform, gameFarmModel.mechanicSpotTransform);
 			characterController.targetSpot = characterController.cachedTransform;
@@ -756,6 +770,7 @@ namespace zaltanix.idlecats
 			GameFarmModel gameFarmModel = _gameFarmModels[farmModel.staticModel.type_index];
 			characterController.currentFarm = gameFarmModel;
 			characterController.farmModel = farmModel;
+			farmModel.scientist = characterController;
 			characterController.cachedTransform.SetParent(_gameController.mapController.characterContainer.transform);
 			InitializeTransform(characterController.cachedTransform, gameFarmModel.scientistSpotTransform);
 			characterController.targetSpot = characterController.cachedTransform;

@@ -1,10 +1,13 @@
 using UnityEngine;
+using Zaltanix.Messaging;
 using Zenject;
+using zaltanix.corebase;
 
 namespace zaltanix.kernel
 {
     /// <summary>
-    /// Restarts the game (initial scene and kernel) on demand, after a long time minimized or without any touch.
+    /// Restarts the game (initial scene and kernel) on demand, on a SyncErrorEvent (the game left the server's state, or
+    /// the user id changed), after a long time minimized or without any touch.
     /// The checks are disabled while the store is in front (purchases).
     /// </summary>
     public class RestartManager : MonoBehaviour
@@ -19,6 +22,12 @@ namespace zaltanix.kernel
         [Inject] private Kernel _kernel;
         private float _lastInputTime;
         private float _pauseTime;
+
+        [Inject]
+        private void SubscribeSyncErrors(IMessageBus bus)
+        {
+            bus.Subscribe<SyncErrorEvent>(e => Restart());
+        }
 
         public void Restart()
         {

@@ -13,10 +13,13 @@ namespace zaltanix.gameeditor
 			return GUILayout.Toggle(value, label);
 		}
 
-		// Shows the value: the GUILayout stand-in has no text entry yet (GUILayout.TextField), so it stays as it is.
+		// The label, then a text field beside it holding the value (edited there).
 		public static string TextField(string label, string value)
 		{
-			GUILayout.Label(label + ": " + value);
+			GUILayout.BeginHorizontal();
+			GUILayout.Label(label);
+			value = GUILayout.TextField(value);
+			GUILayout.EndHorizontal();
 			return value;
 		}
 

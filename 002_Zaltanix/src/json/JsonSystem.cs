@@ -33,7 +33,8 @@ namespace zaltanix.json
 				if (pair.Value == null)
 					_data.Remove(pair.Key);
 				else if (_data.TryGetValue(pair.Key, out V kept) && kept != null && !ReferenceEquals(kept, pair.Value) && !(kept is string) && !typeof(V).IsValueType)
-					JsonConvert.PopulateObject(JsonConvert.SerializeObject(pair.Value, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore }), kept);
+					JsonConvert.PopulateObject(JsonConvert.SerializeObject(pair.Value, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore }), kept,
+						new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
 				else
 					_data[pair.Key] = pair.Value;
 			}

@@ -50,7 +50,7 @@ namespace Zaltanix.Core.Game.Base.Systems
         private void RefreshGroup(QuestGroup group)
         {
             QuestGroupDynamicModel data = _gameDynamicModel.GetQuestGroup(group.Id);
-            if (data == null || data == group.Data)
+            if (data == null)
                 return;
             group.Data.quests = data.quests;
             group.Quests.Clear();

@@ -1,0 +1,223 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Host;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+using Zaltanix.Core.Game.Audio;
+using Zenject;
+using zaltanix.corebase;
+using zaltanix.idlecats;
+using zaltanix.localpushnotification;
+using Object = UnityEngine.Object;
+
+namespace Tests
+{
+    // Idle Cats' tutorials, dialogs, notifications, settings, achievements and ambience, played with the host's commands on
+    // the host's scene builders (a fresh data folder each; a second start on the same folder is a restart).
+    public class ExtrasTests : IDisposable
+    {
+        readonly string data = Path.Combine(Path.GetTempPath(), "zx-extras-" + Guid.NewGuid().ToString("N"));
+        readonly Commands commands = new Commands();
+        readonly StringWriter log = new StringWriter();
+
+        public void Dispose() { Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true }); Directory.Delete(data, true); }
+
+        // Starts the game on the data folder (its main tutorial skipped by the game's debug setting unless asked), plays, stops.
+        void Play(Action play, bool tutorial = false)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            PlayerLoop.Reset();
+            Application.persistentDataPath = Path.Combine(data, "persistent");
+            Server.GameServer.Start(port, Path.Combine(data, "server"), Resources.path, IdleCatsGame.GameData);
+            Console.SetOut(log);
+            try
+            {
+                IdleCatsGame.Boot($"http://127.0.0.1:{port}/");
+                ProjectContext.Instance.Container.Resolve<GameSettings>().TUTORIAL_DISABLED = !tutorial;
+                IdleCatsGame.RunUntilSettled();
+                play();
+                Application.Quit();
+                for (int i = 0; i < 50; i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(5); } // the saves on quit
+            }
+            finally
+            {
+                Server.GameServer.Stop();
+                PlayerLoop.Reset();
+            }
+        }
+
+        void Run(params string[] lines) { foreach (var line in lines) commands.Run(line); }
+
+        void WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 300 && !condition(); i++) { Run("wait 0.1"); System.Threading.Thread.Sleep(10); }
+        }
+
+        // The first day's reward claimed and the sale offer that follows closed: the main menu on top.
+        void ToMainMenu()
+        {
+            Run("call DailyRewardPopup OnClaimQuestClick");
+            WaitFor(() => Menu<SalePopup>().isVisible); // the server's answer, then the sale offer
+            Run("call SalePopup OnCloseButtonClick", "wait 0.1");
+        }
+
+        static T Menu<T>() where T : Component => Object.FindObjectsOfType<T>().Single();
+
+        static GameController Game => Object.FindObjectOfType<GameController>();
+
+        [Fact] // I22
+        public void MainTutorialStepsFollowThePlayerAndResumeAfterARestart()
+        {
+            Play(() =>
+            {
+                Assert.Equal("MAIN_WELCOME", Menu<TutorialDialogMenu>().dialogLabel.text);
+                Run("tap TutorialDialogMenu", "tap Farm0/Laboratory"); // a goal on the crop: the laboratory is filtered out
+                Assert.False(Menu<ResearchPopup>().isVisible);
+                for (int i = 0; i < 10; i++) Run("tap Farm0/Crop0");
+                Assert.Equal("MAIN_BUILD_CROP", Menu<TutorialDialogMenu>().dialogLabel.text);
+                Assert.Equal(1, Game.model.GetTutorialProgress("tutorial_Main"));
+            }, tutorial: true);
+            Play(() =>
+            {
+                Assert.True(Game.mainTutorial.isRunning);
+                Assert.True(Menu<TutorialDialogMenu>().isVisible);
+                Assert.Equal("MAIN_BUILD_CROP", Menu<TutorialDialogMenu>().dialogLabel.text);
+            }, tutorial: true);
+        }
+
+        [Fact] // I18
+        public void AfterTheLastQuestTheChallengeIsShownCompletedAndClaimed()
+        {
+            Play(ToMainMenu);
+            // The server's record once the last quest of the default group is claimed: none left in it.
+            string file = Directory.GetFiles(Path.Combine(data, "server", "users")).Single();
+            var user = JObject.Parse(File.ReadAllText(file));
+            user["dynamicData"]["questGroups"]["DEFAULT_QUEST"]["quests"] = new JArray();
+            File.WriteAllText(file, user.ToString());
+            Play(() =>
+            {
+                WaitFor(() => Menu<SalePopup>().isVisible);
+                Run("call SalePopup OnCloseButtonClick", "call MainMenu OnQuestButtonClick");
+                Assert.True(Menu<ChallengesPopup>().isVisible);
+                Run("call ChallengesPopup OnCloseButtonClick");
+                var menus = ProjectContext.Instance.Container.Resolve<zaltanix.ui.MenuController>();
+                for (int farm = 1; farm < Game.gameStaticModel.farms.Count; farm++) // the other farms bought (their price given)
+                {
+                    Game.model.AddMoney(Game.gameStaticModel.GetFarmByTypeIndex(farm).farm_price);
+                    Run("call ReviewPopup OnLaterButtonClick", $"tap Farm{farm}/Laboratory", "call BuyFarmPopup OnBuyButtonClick"); // (the review asked once on the way)
+                    WaitFor(() => Game.isEnabled && Game.farmSystem.modelManager.models.Count == farm + 1 && menus.PeekTopPopup() == null);
+                }
+                Game.model.AddMoney(1e6); // on each farm the first crop field upgraded and a second one built (room for the 50 plants)
+                for (int farm = 0; farm < Game.gameStaticModel.farms.Count; farm++)
+                {
+                    Run("call ReviewPopup OnLaterButtonClick", $"tap Farm{farm}/CropHut");
+                    Run("call CropPopup/cropWidget0 OnButtonClick", "call CropPopup/cropWidget1 OnButtonClick", "call CropPopup OnCloseButtonClick");
+                }
+                Assert.Equal("CHALLENGE_1", Game.model.currentChallenge.Template.id);
+                double seeds = Game.model.infinitySeeds;
+                foreach (var farm in Game.farmSystem.modelManager.models) farm.plants = farm.maxPlants; // planted full (over the 50 asked)
+                Run("wait 0.1");
+                Assert.True(Menu<ChallengeNotificationMenu>().isVisible);
+                Run("call MainMenu OnQuestButtonClick", "call ChallengesPopup/challengesScroller OnClaimButtonClick");
+                Assert.Equal(seeds + 10, Game.model.infinitySeeds);
+                Assert.False(Menu<ChallengesPopup>().isVisible);
+            });
+        }
+
+        [Fact] // I20
+        public void PlantsAchievementReachesPlayGamesAndTheGooglePlayButtonShowsIt()
+        {
+            Play(() =>
+            {
+                ToMainMenu();
+                Game.model.AddMoney(100); // the second crop's price
+                Run("tap Farm0/CropHut", "call CropPopup/cropWidget1 OnButtonClick", "call CropPopup OnCloseButtonClick");
+                for (int i = 0; i < 40 && Game.farmSystem.GetModel(0).plants < FarmSystem.achievement_farm_plants[0]; i++) Run("tap Farm0/Crop0", "wait 0.2");
+                Assert.Equal(100, Social.progress["ANDROID_ACHIEVEMENT_ID_FARM_PLANTS_1"]);
+                Run("call MainMenu OnGooglePlayButtonClick");
+                Assert.True(PlayerPrefsX.GetBool("HasBeenAuthenticated"));
+            });
+            Assert.Contains("#PlayGames# achievement ANDROID_ACHIEVEMENT_ID_FARM_PLANTS_1 100%", log.ToString());
+        }
+
+        [Fact] // I23
+        public void ForceUpdateReviewOnceAndQuitByTheBackButton()
+        {
+            Directory.CreateDirectory(Path.Combine(data, "server"));
+            File.WriteAllText(Path.Combine(data, "server", "settings.json"), "{\"min_client_version\": 1}");
+            Play(() => Assert.True(Menu<ForceUpdatePopup>().isVisible));
+            File.Delete(Path.Combine(data, "server", "settings.json"));
+            Play(() =>
+            {
+                ToMainMenu();
+                Game.model.AddMoney(Game.gameStaticModel.GetGameConfig().app_review_total_money);
+                Run("call MainMenu OnSettingsButtonClick", "wait 0.1");
+                Assert.True(Menu<ReviewPopup>().isVisible);
+                Run("call ReviewPopup OnLaterButtonClick", "call SettingsPopup OnCloseButtonClick", "call MainMenu OnSettingsButtonClick", "wait 0.1");
+                Assert.False(Menu<ReviewPopup>().isVisible);
+                Run("call SettingsPopup OnCloseButtonClick");
+                Run("back");
+                Assert.True(Menu<QuitPopup>().isVisible);
+                Run("call QuitPopup OnAcceptButtonClick");
+                Assert.True(Application.isQuitRequested);
+            });
+        }
+
+        [Fact] // I24
+        public void PushTokenAfterLoginAndNotificationsInTheBackground()
+        {
+            Play(() =>
+            {
+                Run("wait 1", "pause");
+                var notifications = Object.FindObjectOfType<LocalPushNotificationApi>().scheduled;
+                Assert.Contains(notifications, n => n.trackingType == "DAILY_REWARD");
+                Assert.Contains(notifications, n => n.trackingType == "SILOS");
+                Run("resume");
+                Assert.Empty(notifications);
+            });
+            Assert.StartsWith("local-", (string)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Directory.GetFiles(Path.Combine(data, "server", "users")).Single()))["token"]);
+        }
+
+        [Fact] // I25
+        public void SoundMutedInTheSettingsStaysMutedAfterARestart()
+        {
+            Play(() => Run("call MainMenu OnSettingsButtonClick", "call SettingsPopup OnSoundButtonClick"));
+            Play(() =>
+            {
+                var audio = ProjectContext.Instance.Container.Resolve<AudioSystem>();
+                Assert.True(audio.IsMute(AudioSystem.ECategory.UI));
+                Assert.Empty(audio.lastPlayed);
+                Run("call MainMenu OnSettingsButtonClick", "call SettingsPopup OnSoundButtonClick", "wait 0.1");
+                Assert.Equal(MusicSystem.GAME_THEME, audio.lastPlayed[AudioSystem.ECategory.UI]);
+            });
+        }
+
+        [Fact] // I26
+        public void CarsPlanesPassengersAndWorkersRunForMinutesWithoutErrors()
+        {
+            Play(() =>
+            {
+                ToMainMenu();
+                var seen = new System.Collections.Generic.HashSet<Type>();
+                for (int i = 0; i < 600; i++)
+                {
+                    if (i % 20 == 0) Run("tap Farm0/Crop0");
+                    PlayerLoop.Step();
+                    foreach (var type in new[] { typeof(CarClientView), typeof(NewClientView), typeof(CarAirportView), typeof(NewPlaneController), typeof(zaltanix.idlecats.CharacterController) })
+                        if (Object.FindObjectsOfType(type).Length > 0) seen.Add(type);
+                }
+                Assert.Equal(5, seen.Count);
+                Run("wait 300");
+                Assert.True(Game.isEnabled);
+            });
+            Assert.DoesNotContain("[Exception]", log.ToString());
+        }
+    }
+}
