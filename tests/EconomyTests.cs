@@ -298,6 +298,10 @@ namespace Tests
             Run("resume", "wait 0.2");
             Assert.InRange(game.model.currentMoney - money, 0.99 * 600 * 10 * 5 / 60.0, 1.01 * 600 * 10 * 5 / 60.0); // the 10 minutes away
             Assert.False(Visible("WelcomeBackPopup"));
+            Dispose();
+            Start(s => { s.money = 100; s.farms[0].plants = 10; s.timestamp = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60; });
+            Assert.False(Visible("WelcomeBackPopup")); // back after a minute only: the earnings without the popup
+            Assert.InRange(game.model.currentMoney, 100 + 59 * 10 * 5 / 60.0, 100 + 65 * 10 * 5 / 60.0);
         }
     }
 }

@@ -77,18 +77,18 @@ namespace Tests
         {
             Play(() =>
             {
-                Assert.Equal("MAIN_WELCOME", Menu<TutorialDialogMenu>().dialogLabel.text);
+                Assert.Equal(Language.Get("MAIN_WELCOME", "TUTORIAL"), Menu<TutorialDialogMenu>().dialogLabel.text);
                 Run("tap TutorialDialogMenu", "tap Farm0/Laboratory"); // a goal on the crop: the laboratory is filtered out
                 Assert.False(Menu<ResearchPopup>().isVisible);
                 for (int i = 0; i < 10; i++) Run("tap Farm0/Crop0");
-                Assert.Equal("MAIN_BUILD_CROP", Menu<TutorialDialogMenu>().dialogLabel.text);
+                Assert.Equal(Language.Get("MAIN_BUILD_CROP", "TUTORIAL"), Menu<TutorialDialogMenu>().dialogLabel.text);
                 Assert.Equal(1, Game.model.GetTutorialProgress("tutorial_Main"));
             }, tutorial: true);
             Play(() =>
             {
                 Assert.True(Game.mainTutorial.isRunning);
                 Assert.True(Menu<TutorialDialogMenu>().isVisible);
-                Assert.Equal("MAIN_BUILD_CROP", Menu<TutorialDialogMenu>().dialogLabel.text);
+                Assert.Equal(Language.Get("MAIN_BUILD_CROP", "TUTORIAL"), Menu<TutorialDialogMenu>().dialogLabel.text);
             }, tutorial: true);
         }
 

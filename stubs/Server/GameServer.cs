@@ -6,7 +6,7 @@
 // shipped static data (Data/GameStaticModel in the Resources folder); store receipts are always refused (unpaid).
 // Served: User (GeoIp, Register, Login, SaveData, LoadData, UpdateToken, ConvertResource, ClaimVideoPrize, DroneKill, DroneClaim,
 // ConsumeBoost, ClaimInapp), Research/LevelUpPremium, InGame, InApp, Sales, Progress, Quests/Claim, Social, Ranking, Friends, Clans,
-// Echo, BuildingService, InventoryService, ChestsService/FreeChestsService, InBox, Item/Craft, ItemService/ImproveItem, CharacterService/EvolveCharacter. Any other command (spin, chat) answers an error (NotImplemented).
+// Echo, BuildingService, InventoryService, ChestsService/FreeChestsService, InBox, Item/Craft, ItemService/ImproveItem, CharacterService/EvolveCharacter, Spin/Launch. Any other command (chat) answers an error (NotImplemented).
 // Started with a game data bundle (the template game), login replies name it with its MD5 and the static data is that bundle.
 // Quests/Claim gives the quest's rewards once and puts the next quest of the static group in its place; a daily reward quest
 // (goal DAILY_REWARD) is followed by the next day's, which the first login of that day completes.
@@ -88,10 +88,14 @@ namespace Server
                 }
                 catch (Exception e) { status = 500; text = e.Message; }
                 var bytes = Encoding.UTF8.GetBytes(text);
-                context.Response.StatusCode = status;
-                context.Response.ContentType = status == 200 ? "application/json" : "text/plain";
-                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                context.Response.Close();
+                try
+                {
+                    context.Response.StatusCode = status;
+                    context.Response.ContentType = status == 200 ? "application/json" : "text/plain";
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                }
+                catch (Exception) { } // stopped meanwhile (Stop closes the listener and its pending replies)
             }
         }
 
@@ -235,6 +239,7 @@ namespace Server
             if (command.StartsWith("/InBox/")) return InBox(command, user, p);
             if (command == "/Item/Craft" || command == "/ItemService/ImproveItem") return Items(command, user, p);
             if (command == "/CharacterService/EvolveCharacter") return Evolve(user, p);
+            if (command == "/Spin/Launch") return Spin(user, p);
             if (command.StartsWith("/ChestsService/") || command.StartsWith("/FreeChestsService/")) return Chests(command, user, p);
             return command.StartsWith("/Clans/") ? Clans(command, user, p) : Fail(NotImplemented);
         }
@@ -551,7 +556,8 @@ namespace Server
         // Chests of the dynamic data (playerChests; freeChests for /FreeChestsService/) by the static data's chests: opening takes
         // the template's time_to_open from the request's "time"; opening instantly (or finishing early) spends the premium the time
         // left is worth ("time"'s premium_conversion); the chest then goes and its prizes are drawn from the static "gachas" definition
-        // named by the template (a weighted chest of the gacha, each prize a random entry of its category), when the data has one.
+        // named by the template (a weighted chest of the gacha, each prize a random entry of its category, "%a,b" one of a and b,
+        // a value in its force_qty range), when the data has one (the definition GachaParser imports: categories and gachas).
         const int ChestsNotEnoughResources = 1801, ChestsInvalidInstanceId = 1813, ChestsInvalidState = 1816, ChestsInvalidTime = 1850;
 
         static JObject Chests(string command, JObject user, JObject p)
@@ -606,7 +612,9 @@ namespace Server
                 {
                     var entries = definition["categories"]?[(string)prize["category"] ?? ""] as JArray;
                     if (entries == null || entries.Count == 0) continue;
-                    var entry = entries[random.Next(entries.Count)];
+                    var entry = (JObject)entries[random.Next(entries.Count)].DeepClone();
+                    var choices = ((string)entry["json"] ?? "").TrimStart('%').Split(',');  // "%a,b": one of them
+                    entry["json"] = choices[random.Next(choices.Length)];
                     var range = ((string)prize["force_qty"] ?? "1").Split('-').Select(int.Parse).ToArray();
                     prizes.Add(new JObject { ["type"] = entry["type"], ["json"] = entry["json"], ["value"] = random.Next(range[0], range[range.Length - 1] + 1), ["highlight"] = prize["hightlight"] ?? false });
                 }
@@ -734,6 +742,27 @@ namespace Server
             character["xp"] = 0;
             var reply = Save(user);
             reply["id"] = character["id"];
+            return reply;
+        }
+
+        // A spin of the static data's "spins": active and within its dates, free once every free_every_minutes, else paid with its
+        // resource amount; its prizes are drawn from its gacha (see Prizes) and given.
+        const int SpinNotFound = 703, SpinNotEnoughResources = 704, SpinNotActive = 705, SpinInvalidDate = 706;
+
+        static JObject Spin(JObject user, JObject p)
+        {
+            string id = (string)p["spin"] ?? "";
+            if (!(StaticData("spins")?[id] is JObject spin)) return Fail(SpinNotFound);
+            if ((bool?)spin["active"] != true) return Fail(SpinNotActive);
+            var now = DateTime.UnixEpoch.AddSeconds(Now());
+            if (spin["start_date"] != null && now < (DateTime)spin["start_date"] || spin["end_date"] != null && now > (DateTime)spin["end_date"]) return Fail(SpinInvalidDate);
+            int every = (int?)spin["free_every_minutes"] ?? 0;
+            if (every > 0 && Now() >= ((int?)Dict(user, "free_spins")[id] ?? 0)) user["free_spins"][id] = Now() + every * 60;
+            else if (!Spend(Dict((JObject)user["player"], "resources"), (string)spin["resource"], (int?)spin["amount"] ?? 0)) return Fail(SpinNotEnoughResources);
+            var prizes = Prizes((string)spin["gacha"]);
+            foreach (var prize in prizes) Give(user, (string)prize["json"], (int)prize["value"]);
+            var reply = Save(user);
+            reply["prizes"] = prizes;
             return reply;
         }
 
