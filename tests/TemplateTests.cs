@@ -72,7 +72,7 @@ namespace Tests
             Assert.Single(Resolve<IWarehouse<Building>>());                              // the starter town hall
             Assert.Equal(new[] { "BASE", "EQUIP" }, Resolve<IWarehouse<Inventory>>().Select(i => i.Id).OrderBy(i => i));
             Assert.Equal(4, Resolve<IWarehouse<Item>>().Count());
-            Assert.Equal("HERO", Resolve<IWarehouse<zaltanix.core.model.character.Character>>().Find("MAIN_PLAYER").TemplateId);
+            Assert.Equal("HERO", Resolve<IWarehouse<zaltanix.core.model.character.Character>>().Find("MAIN_PLAYER-" + user.id_user).TemplateId);
             Assert.Single(Resolve<IWarehouse<ChestModel>>());
             Settle();
             var record = File.ReadAllText(Directory.GetFiles(Path.Combine(data, "server", "users")).Single());

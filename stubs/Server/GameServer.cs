@@ -719,7 +719,8 @@ namespace Server
             var dynamicData = (JObject)user["dynamicData"];
             var resources = Dict((JObject)user["player"], "resources");
             var items = Dict(dynamicData, "items");
-            if (!(Dict(dynamicData, "characters")[(string)p["id"] ?? ""] is JObject character)) return Fail(CharacterInvalidInstanceId);
+            if (!(Dict(dynamicData, "characters").Properties().Select(c => c.Value).FirstOrDefault(c => (string)c["id"] == (string)p["id"]) is JObject character))
+                return Fail(CharacterInvalidInstanceId);
             var template = StaticData("characters")?[(string)character["templateId"] ?? ""] as JObject;
             string target = (string)template?["evolution_target"];
             if (string.IsNullOrEmpty(target) || StaticData("characters")[target] == null) return Fail(CharacterInvalidDefinition);
@@ -816,6 +817,7 @@ namespace Server
                 ["id"] = id, ["device"] = p["device"], ["country"] = p["country"], ["player"] = player,
                 ["dynamicData"] = Shipped("GameDynamicModel") ?? new JObject(), ["saves"] = new JObject()
             };
+            if (user["dynamicData"]["characters"]?["MAIN_PLAYER"] is JObject main) main["id"] = "MAIN_PLAYER-" + id; // the main character's id names its user
             users[id] = user;
             return LoggedIn(user);
         }

@@ -1,0 +1,10 @@
+using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Frameworks.Clans.Model;
+using zaltanix.corebase;
+
+namespace Zaltanix.Game.Scripts.Warehouses
+{
+	public class ClansWarehouse : DataWarehouse<IClan>
+	{
+	}
+}
