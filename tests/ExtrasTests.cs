@@ -151,7 +151,7 @@ namespace Tests
         public void ForceUpdateReviewOnceAndQuitByTheBackButton()
         {
             Directory.CreateDirectory(Path.Combine(data, "server"));
-            File.WriteAllText(Path.Combine(data, "server", "settings.json"), "{\"min_client_version\": 1}");
+            File.WriteAllText(Path.Combine(data, "server", "settings.json"), "{\"min_client_version\": 2}");
             Play(() => Assert.True(Menu<ForceUpdatePopup>().isVisible));
             File.Delete(Path.Combine(data, "server", "settings.json"));
             Play(() =>

@@ -75,7 +75,7 @@ namespace Host
         // framework's installers, the UI root (menu controller and provider, input module, back button).
         static void BuildProjectContext(KernelSettings kernelSettings, string serverAddress)
         {
-            var kernel = KernelScenes.BuildProjectContext(kernelSettings);
+            var kernel = KernelScenes.BuildProjectContext(kernelSettings, GameData);
             kernel.coreServerSettings = ScriptableObject.CreateInstance<CoreServerSettings>();
             kernel.coreServerSettings.serverAddress = serverAddress;
             kernel.coreServerSettings.S3URL = serverAddress + "s3/";
@@ -102,7 +102,10 @@ namespace Host
             atlases.Atlases.BuildAtlases ??= new UnityEngine.U2D.SpriteAtlas[0];
             atlases.Atlases.BundleAtlasesNames ??= new string[0];
             context.ScriptableObjectInstallers.Add(atlases);
-            context.ScriptableObjectInstallers.Add(ScriptableObject.CreateInstance<Zaltanix.Core.Game.Funnel.FunnelSystemInstaller>());
+            var funnel = ScriptableObject.CreateInstance<Zaltanix.Core.Game.Funnel.FunnelSystemInstaller>();  // its settings asset: no funnels named
+            funnel.GetType().GetField("_settings", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(funnel, new Zaltanix.Core.Game.Funnel.FunnelSettings { funnelNames = new string[0] });
+            context.ScriptableObjectInstallers.Add(funnel);
             kernel.analyticsSettings = ScriptableObject.CreateInstance<AnalyticsSettings>();
             kernel.inAppSettings = ScriptableObject.CreateInstance<InAppSettings>();
             kernel.nativeInAppSystem = new GameObject("NativeInAppSystem").AddComponent<NativeInAppSystemGooglePlay>(); // the Android store

@@ -29,14 +29,16 @@ namespace Host
         }
 
         // The project context: its installers bind the message bus, the kernel and restart manager (placeholder
-        // children made by the serialized-field stand-in) and the settings assets.
-        public static DIKernelInstaller BuildProjectContext(KernelSettings kernelSettings)
+        // children made by the serialized-field stand-in) and the settings assets (a game's GameSettings from Resources/Settings).
+        public static DIKernelInstaller BuildProjectContext(KernelSettings kernelSettings, string game = null)
         {
             var context = new GameObject("ProjectContext").AddComponent<ProjectContext>();
             var installer = context.gameObject.AddComponent<DIKernelInstaller>();
             installer.kernelSettings = kernelSettings;
             installer.taskManagerSettings = ScriptableObject.CreateInstance<TaskManagerSettings>();
             installer.gameSettings = ScriptableObject.CreateInstance<GameSettings>();
+            if (game != null) // the game's settings asset
+                Newtonsoft.Json.JsonConvert.PopulateObject(Resources.Load<TextAsset>("Settings/" + game + "/GameSettings").text, installer.gameSettings);
             context.Installers.Add(context.gameObject.AddComponent<DIMessageBusInstaller>());
             context.Installers.Add(installer);
             return installer;

@@ -4,8 +4,8 @@ using UnityEngine;
 
 namespace GameAnalyticsSDK
 {
-    public enum GAErrorSeverity { Undefined, Debug, Info, Warning, Error, Critical }
-    public enum GAResourceFlowType { Undefined, Source, Sink }
+    public enum GAErrorSeverity { Debug = 1, Info, Warning, Error, Critical }
+    public enum GAResourceFlowType { Source = 1, Sink }
 
     public class Settings
     {

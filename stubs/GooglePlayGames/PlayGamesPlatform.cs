@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace GooglePlayGames.BasicApi
 {
-    public enum UIStatus { Valid = 1, InternalError = -2, NotAuthorized = -3, UserClosedUI = -6 }
+    public enum UIStatus { Valid = 1, NotAuthorized = -3 }
 }
 
 namespace GooglePlayGames

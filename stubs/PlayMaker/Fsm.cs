@@ -67,8 +67,6 @@ namespace HutongGames.PlayMaker
         public void AddTransition(FsmState from, string eventName, FsmState to) =>
             from.Transitions = from.Transitions.Append(new FsmTransition { EventName = eventName, ToState = to }).ToArray();
 
-        public FsmState GetState(string name) => _states.FirstOrDefault(s => s.Name == name);
-
         public void Start() { if (StartState != null) SwitchState(StartState); }
 
         public void Stop()
@@ -122,7 +120,6 @@ public class PlayMakerFSM : MonoBehaviour
 {
     Fsm _fsm;
     public Fsm Fsm => _fsm ??= new Fsm(gameObject);
-    public string FsmName { get => Fsm.Name; set => Fsm.Name = value; }
     public string ActiveStateName => Fsm.ActiveStateName;
     public void SendEvent(string eventName) => Fsm.Event(eventName);
     void Update() => Fsm.Update();

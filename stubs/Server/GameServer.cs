@@ -250,7 +250,7 @@ namespace Server
         // the seconds over that of "time"), production accrues per hour (boosted by boost_factor while boosted) up to the storage.
         // The time is the request's "Time" (the client's server clock).
         const int BuildingsNoResources = 201, BuildingsInvalidOperation = 202, BuildingsMainBuildingMissing = 204, BuildingsInvalidMainBuildingLevel = 205,
-            BuildingsMaxQuantityReached = 206, BuildingsMaxLevelReached = 207, BuildingsInvalidTemplateId = 211, BuildingsNoProduction = 212,
+            BuildingsMaxQuantityReached = 206, BuildingsMaxLevelReached = 207, BuildingsInvalidTemplateId = 211,
             BuildingsInvalidInstanceId = 213, BuildingsUsedId = 215, BuildingsStateInvalid = 216;
 
         static JObject Buildings(string command, JObject user, JObject p)

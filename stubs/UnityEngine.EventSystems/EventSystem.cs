@@ -14,7 +14,6 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current { get; set; }
         public readonly List<GameObject> hits = new List<GameObject>();
-        public GameObject currentSelectedGameObject { get; private set; }
         public BaseInputModule currentInputModule => GetComponent<BaseInputModule>();
         void OnEnable() { current = this; }
         void OnDisable() { if (current == this) current = null; }
@@ -23,8 +22,6 @@ namespace UnityEngine.EventSystems
             BaseInputModule module = currentInputModule;
             if (current == this && module != null && module.IsActive()) module.Process();
         }
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
-        public bool IsPointerOverGameObject() => hits.Exists(h => h != null && h.activeInHierarchy);
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
@@ -77,7 +74,7 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left, Right, Middle }
+        public enum InputButton { Left }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public InputButton button { get; set; }
         public Vector2 position { get; set; }
@@ -106,8 +103,6 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerClickHandler> pointerClickHandler => (h, d) => h.OnPointerClick((PointerEventData)d);
         public static EventFunction<IPointerDownHandler> pointerDownHandler => (h, d) => h.OnPointerDown((PointerEventData)d);
         public static EventFunction<IPointerUpHandler> pointerUpHandler => (h, d) => h.OnPointerUp((PointerEventData)d);
-        public static EventFunction<IDragHandler> dragHandler => (h, d) => h.OnDrag((PointerEventData)d);
-        public static EventFunction<IEndDragHandler> endDragHandler => (h, d) => h.OnEndDrag((PointerEventData)d);
 
         static bool Handles<T>(GameObject go) where T : IEventSystemHandler
         {

@@ -16,8 +16,6 @@ namespace UnityEngine
     {
         public byte[] bytes { get; }
         public string text => Encoding.UTF8.GetString(bytes);
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { bytes = Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] bytes) { this.bytes = bytes; }
     }
 
@@ -108,7 +106,6 @@ namespace UnityEngine
         readonly string hash;
         Hash128(string hash) { this.hash = hash; }
         public static Hash128 Parse(string hashString) => new Hash128(hashString?.ToLowerInvariant());
-        public bool isValid => !string.IsNullOrEmpty(hash) && hash.Trim('0').Length > 0;
         public override string ToString() => hash ?? "00000000000000000000000000000000";
     }
 }

@@ -44,15 +44,11 @@ namespace UnityEngine
             if (go) go.transform.root.gameObject.sceneData = SceneManager.dontDestroyOnLoad;
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object => (T)Clone(original, parent, instantiateInWorldSpace, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, false, (position, rotation));
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, false, (position, rotation));
-        public static Object Instantiate(Object original) => Clone(original, null, false, null);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false);
+        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object => (T)Clone(original, parent, instantiateInWorldSpace);
 
-        static Object Clone(Object original, Transform parent, bool worldStays, (Vector3, Quaternion)? pose)
+        static Object Clone(Object original, Transform parent, bool worldStays)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             var srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -78,7 +74,6 @@ namespace UnityEngine
                 if (worldStays) { t.position = st.position; t.rotation = st.rotation; }
             }
             else { t.localPosition = st.position; t.localRotation = st.rotation; }
-            if (pose != null) { t.position = pose.Value.Item1; t.rotation = pose.Value.Item2; }
             PlayerLoop.Refresh(root);
             return (Object)map[original];
         }
@@ -119,7 +114,6 @@ namespace UnityEngine
         internal bool live, asset;
         internal SceneManager.SceneData sceneData;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components) : this(name, Resources.buildingAsset)
         {
             if (!asset) { PlayerLoop.objects.Add(this); sceneData = SceneManager.activeScene; PlayerLoop.Refresh(this); }
@@ -133,7 +127,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
         public bool activeSelf { get; internal set; } = true;
         public bool activeInHierarchy => activeSelf && !asset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public string tag { get; set; } = "Untagged";
@@ -151,7 +144,6 @@ namespace UnityEngine
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type t) => components.FirstOrDefault(t.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.components.OfType<T>()).ToArray();
         public T GetComponentInParent<T>()
         {
@@ -224,16 +216,12 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public bool CompareTag(string t) => gameObject.CompareTag(t);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type t) => gameObject.GetComponent(t);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
         public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
         internal override void DestroyNow()
         {
             if (destroyed) return;
@@ -301,40 +289,31 @@ namespace UnityEngine
             if (awoken && enabled && gameObject.live) Send("OnDisable");
             if (awoken) Send("OnDestroy");
             StopAllCoroutines();
-            CancelInvoke();
             PlayerLoop.behaviours.Remove(this);
             base.DestroyNow();
         }
 
-        public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
         {
             var args = value == null ? new object[0] : new[] { value };
-            return StartCoroutine((IEnumerator)Method(methodName, args.Length).Invoke(this, args), methodName);
+            return StartCoroutine((IEnumerator)Method(methodName, args.Length).Invoke(this, args));
         }
-        Coroutine StartCoroutine(IEnumerator routine, string methodName)
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (!gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine(this, routine, methodName);
+            var c = new Coroutine(this, routine);
             PlayerLoop.routines.Add(c);
             c.Resume();
             return c;
         }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in PlayerLoop.routines) if (c.owner == this && c.first == routine) c.done = true; }
-        public void StopCoroutine(string methodName) { foreach (var c in PlayerLoop.routines) if (c.owner == this && c.methodName == methodName) c.done = true; }
         public void StopAllCoroutines() { foreach (var c in PlayerLoop.routines) if (c.owner == this) c.done = true; }
 
-        public void Invoke(string methodName, float time) => PlayerLoop.invokes.Add(new PlayerLoop.Invocation { owner = this, method = methodName, at = Time.time + time, repeat = -1 });
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => PlayerLoop.invokes.Add(new PlayerLoop.Invocation { owner = this, method = methodName, at = Time.time + time, repeat = repeatRate });
-        public void CancelInvoke() => PlayerLoop.invokes.RemoveAll(i => i.owner == this);
-        public void CancelInvoke(string methodName) => PlayerLoop.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object

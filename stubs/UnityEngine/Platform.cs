@@ -10,8 +10,8 @@ using Newtonsoft.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
-    public enum SystemLanguage { English, Spanish }
+    public enum RuntimePlatform { Android, LinuxPlayer }
+    public enum SystemLanguage { English }
 
     public static class Application
     {

@@ -4,7 +4,7 @@
 // PlayerPrefs values held in memory, and the other stand-ins' static state (keys pressed, the current event system,
 // the project context, the IronSource and EasyTouch events).
 // Each frame: time advances; FixedUpdate (and WaitForFixedUpdate) for each fixed step due; Start for behaviours not
-// started yet; Update; Invoke calls due; coroutines; LateUpdate; WaitForEndOfFrame; then the destroys due.
+// started yet; Update; coroutines; LateUpdate; WaitForEndOfFrame; then the destroys due.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.SceneManagement;
@@ -15,12 +15,10 @@ namespace UnityEngine
     {
         public const float FrameDelta = 0.02f;
         internal enum Phase { Fixed, Update, EndOfFrame }
-        internal class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
-        internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
         internal static readonly List<System.Action> nextFrame = new List<System.Action>();
 
@@ -45,12 +43,6 @@ namespace UnityEngine
             foreach (var b in behaviours.ToArray())
                 if (!b.started && b.awoken && b.enabled && b.gameObject.live && !b.destroyed) { b.started = true; b.Send("Start"); }
             foreach (var b in Running()) b.Send("Update");
-            foreach (var inv in invokes.ToArray())
-                if (inv.at <= Time.time + 1e-5f && !inv.owner.destroyed)
-                {
-                    if (inv.repeat < 0) invokes.Remove(inv); else inv.at += inv.repeat;
-                    inv.owner.Send(inv.method);
-                }
             RunRoutines(Phase.Update);
             foreach (var b in Running()) b.Send("LateUpdate");
             RunRoutines(Phase.EndOfFrame);
@@ -89,7 +81,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
-            objects.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); destroyQueue.Clear(); nextFrame.Clear();
+            objects.Clear(); behaviours.Clear(); routines.Clear(); destroyQueue.Clear(); nextFrame.Clear();
             Time.Reset();
             SceneManager.Reset();
             Resources.Reset();
@@ -111,7 +103,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float deltaTime => inFixed ? fixedDeltaTime : unscaledDeltaTime * timeScale;
         public static float time => (float)total;
-        public static float unscaledTime => (float)unscaledTotal;
         public static float realtimeSinceStartup => (float)unscaledTotal;
         public static int frameCount { get; private set; }
 

@@ -61,10 +61,7 @@ namespace UnityEngine
         public bool ignoreParentGroups { get; set; }
     }
 
-    public class Renderer : Component
-    {
-        public bool enabled { get; set; } = true;
-    }
+    public class Renderer : Component { }
 
     public class SpriteRenderer : Renderer
     {

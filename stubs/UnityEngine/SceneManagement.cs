@@ -14,7 +14,6 @@ namespace UnityEngine.SceneManagement
         readonly SceneManager.SceneData data;
         internal Scene(SceneManager.SceneData data) { this.data = data; }
         public string name => data?.name;
-        public int buildIndex => data?.buildIndex ?? -1;
         public bool isLoaded => data != null && data.loaded;
         public GameObject[] GetRootGameObjects() { var d = data; return PlayerLoop.objects.Where(g => g.transform.parent == null && g.sceneData == d).ToArray(); }
         public static bool operator ==(Scene a, Scene b) => a.data == b.data;
@@ -46,7 +45,6 @@ namespace UnityEngine.SceneManagement
         public static void Register(string name, int buildIndex, Action build) => registered.Add(new SceneData { name = name, buildIndex = buildIndex, build = build });
 
         static SceneData Named(string name) => registered.FirstOrDefault(s => s.name == name) ?? throw new ArgumentException("Scene '" + name + "' is not registered");
-        static SceneData Indexed(int index) => registered.FirstOrDefault(s => s.buildIndex == index) ?? throw new ArgumentException("No scene with build index " + index);
 
         public static Scene GetActiveScene() => new Scene(activeScene);
         public static Scene GetSceneByName(string name) => new Scene(scenes.FirstOrDefault(s => s.loaded && s.name == name));
@@ -59,11 +57,8 @@ namespace UnityEngine.SceneManagement
         }
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Load(Named(sceneName), mode);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Load(Indexed(sceneBuildIndex), mode);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Later(Named(sceneName), s => Load(s, mode));
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Later(Indexed(sceneBuildIndex), s => Load(s, mode));
         public static AsyncOperation UnloadSceneAsync(string sceneName) => Later(scenes.FirstOrDefault(s => s.loaded && s.name == sceneName), Unload);
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => Later(scenes.FirstOrDefault(s => s.loaded && s.buildIndex == sceneBuildIndex), Unload);
         public static AsyncOperation UnloadSceneAsync(Scene scene) => Later(scenes.FirstOrDefault(s => s.loaded && new Scene(s) == scene), Unload);
 
         static AsyncOperation Later(SceneData scene, Action<SceneData> act)
