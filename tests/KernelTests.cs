@@ -22,7 +22,7 @@ namespace Tests
             Assert.True(kernel.bootCompleted);
 
             kernel.EnterScene(1);
-            PlayerLoop.Step(2);
+            PlayerLoop.Step(8); // the boot scene's exit tasks, then the load
             Assert.Equal("Second", kernel.currentScene.sceneName);
             Assert.True(SceneManager.GetSceneByName("Second").isLoaded);
             var enterTasks = kernel.currentScene.sceneController.enterTasks;
@@ -45,9 +45,15 @@ namespace Tests
             kernel.EnterScene(1);
             PlayerLoop.Step(30);
             var firstStart = kernel.startTime;
+            var exitTask = new GameObject("ExitTask").AddComponent<Task>(); // the scene's exit tasks run when the kernel leaves it
+            exitTask.transform.SetParent(kernel.currentScene.sceneController.exitTasks.taskContainer.transform);
+            exitTask.isBoot = true;
+            exitTask.dependencies = new Task[0];
+            ProjectContext.Instance.Container.Inject(exitTask);
 
             ProjectContext.Instance.Container.Resolve<RestartManager>().Restart();
             PlayerLoop.Step(30);
+            Assert.True(exitTask.completed);
             Assert.False(SceneManager.GetSceneByName("Second").isLoaded);
             Assert.Equal("Boot", kernel.currentScene.sceneName);
             Assert.True(kernel.currentScene.sceneController.enterTasks.bootCompleted);

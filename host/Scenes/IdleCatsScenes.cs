@@ -221,7 +221,8 @@ namespace Host
             var installer = context.gameObject.AddComponent<DIGameSceneInstaller>();
             Set(ref installer.gameController, gameController);
             context.Installers.Add(installer);
-            var tasks = Controller("Game").enterTasks.taskContainer;
+            var controller = Controller("Game");
+            var tasks = controller.enterTasks.taskContainer;
             var setContext = Add<TaskSetSceneContext>(tasks);
             setContext.sceneContext = context;
             var startGame = Add<TaskStartGame>(tasks, setContext);
@@ -232,6 +233,9 @@ namespace Host
             Add<TaskShowSalePopup>(tasks, dailyReward);
             Add<TaskShowQuitDialog>(tasks, startGame);
             Activate(tasks);
+            var exitTasks = controller.exitTasks.taskContainer; // run when the kernel leaves the scene (a restart)
+            Add<TaskEndGame>(exitTasks, Add<zaltanix.tutorial.TaskStopAllTutorials>(exitTasks));
+            Activate(exitTasks);
             context.gameObject.SetActive(true);
         }
     }

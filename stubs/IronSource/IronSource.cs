@@ -90,18 +90,10 @@ public static class IronSourceEvents
     // A restart leaves the handlers of destroyed objects behind (PlayerLoop.Reset clears them all); init drops them.
     internal static void ForgetDestroyed()
     {
-        onRewardedVideoAdOpenedEvent = Live(onRewardedVideoAdOpenedEvent); onRewardedVideoAdStartedEvent = Live(onRewardedVideoAdStartedEvent);
-        onRewardedVideoAdEndedEvent = Live(onRewardedVideoAdEndedEvent); onRewardedVideoAdClosedEvent = Live(onRewardedVideoAdClosedEvent);
-        onRewardedVideoAdRewardedEvent = Live(onRewardedVideoAdRewardedEvent); onRewardedVideoAdShowFailedEvent = Live(onRewardedVideoAdShowFailedEvent);
-        onRewardedVideoAvailabilityChangedEvent = Live(onRewardedVideoAvailabilityChangedEvent);
-    }
-
-    static T Live<T>(T handlers) where T : Delegate
-    {
-        Delegate live = null;
-        foreach (var d in handlers?.GetInvocationList() ?? new Delegate[0])
-            if (!(d.Target is UnityEngine.Object o) || o) live = Delegate.Combine(live, d);
-        return (T)live;
+        onRewardedVideoAdOpenedEvent = UnityEngine.Object.Live(onRewardedVideoAdOpenedEvent); onRewardedVideoAdStartedEvent = UnityEngine.Object.Live(onRewardedVideoAdStartedEvent);
+        onRewardedVideoAdEndedEvent = UnityEngine.Object.Live(onRewardedVideoAdEndedEvent); onRewardedVideoAdClosedEvent = UnityEngine.Object.Live(onRewardedVideoAdClosedEvent);
+        onRewardedVideoAdRewardedEvent = UnityEngine.Object.Live(onRewardedVideoAdRewardedEvent); onRewardedVideoAdShowFailedEvent = UnityEngine.Object.Live(onRewardedVideoAdShowFailedEvent);
+        onRewardedVideoAvailabilityChangedEvent = UnityEngine.Object.Live(onRewardedVideoAvailabilityChangedEvent);
     }
 }
 

@@ -1,9 +1,8 @@
-using System;
-
-// NativeAlert.cs
-// Stand-in for the device's native alert dialog (a native plugin): there is no OS dialog here. The
+// Stand-in for the device's native alert dialog (NativeAlert.cs, a native plugin): there is no OS dialog here. The
 // alert shown is kept (title, message, buttons) and Press(button) stands for the player's press,
 // which tells the callbacks the text of the button pressed.
+using System;
+
 public static class NativeAlert
 {
 	private static Action<string> _callbacks;

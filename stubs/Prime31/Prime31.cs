@@ -78,16 +78,8 @@ namespace Prime31
         // A new start (a test's PlayerLoop.Reset and boot) leaves the handlers of destroyed objects behind; init drops them.
         internal static void ForgetDestroyed()
         {
-            billingSupportedEvent = Live(billingSupportedEvent); billingNotSupportedEvent = Live(billingNotSupportedEvent);
-            purchaseSucceededEvent = Live(purchaseSucceededEvent); purchaseFailedEvent = Live(purchaseFailedEvent);
-        }
-
-        static T Live<T>(T handlers) where T : Delegate
-        {
-            Delegate live = null;
-            foreach (var d in handlers?.GetInvocationList() ?? new Delegate[0])
-                if (!(d.Target is UnityEngine.Object o) || o) live = Delegate.Combine(live, d);
-            return (T)live;
+            billingSupportedEvent = UnityEngine.Object.Live(billingSupportedEvent); billingNotSupportedEvent = UnityEngine.Object.Live(billingNotSupportedEvent);
+            purchaseSucceededEvent = UnityEngine.Object.Live(purchaseSucceededEvent); purchaseFailedEvent = UnityEngine.Object.Live(purchaseFailedEvent);
         }
     }
 

@@ -593,7 +593,13 @@ namespace Server
                     return Fail(NotImplemented);
             }
             chests.Remove(id);
-            var prizes = Prizes((string)template["gacha"]);
+            return PrizesGiven(user, (string)template["gacha"]);
+        }
+
+        // Draws the gacha's prizes, gives them to the user and answers them with the saved user.
+        static JObject PrizesGiven(JObject user, string gacha)
+        {
+            var prizes = Prizes(gacha);
             foreach (var prize in prizes) Give(user, (string)prize["json"], (int)prize["value"]);
             var reply = Save(user);
             reply["prizes"] = prizes;
@@ -683,14 +689,7 @@ namespace Server
             if (used.Any(u => u.item == null || (int)u.item["quantity"] < u.amount)) return Fail(ItemsCraftingInsufficientItems);
             if (craft && !Spend(Dict((JObject)user["player"], "resources"), (string)template["crafting_currency"], (int?)template["crafting_cost"] ?? 0))
                 return Fail(ItemsCraftingNotEnoughResources);
-            foreach (var (material, amount) in used)
-            {
-                material["quantity"] = (int)material["quantity"] - amount;
-                if ((int)material["quantity"] > 0) continue;
-                items.Remove((string)material["id"]);
-                foreach (var inventory in Dict(dynamicData, "inventories").Properties().Select(i => i.Value))
-                    (inventory["slots"] as JArray)?.OfType<JObject>().FirstOrDefault(x => (string)x["itemId"] == (string)material["id"])?.Remove();
-            }
+            UseUp(dynamicData, used);
             if (!craft) item["level"] = ((int?)item["level"] ?? 0) + 1;
             else if (item != null) item["quantity"] = (int)item["quantity"] + ((int?)p["quantity"] ?? 1);
             else
@@ -708,6 +707,19 @@ namespace Server
             var reply = Save(user);
             reply["model"] = user["player"]; // the item calls read the player as "model"
             return reply;
+        }
+
+        // Takes each amount from its item; an item used up leaves the items and its inventory slot.
+        static void UseUp(JObject dynamicData, IEnumerable<(JObject item, int amount)> used)
+        {
+            foreach (var (item, amount) in used)
+            {
+                item["quantity"] = (int)item["quantity"] - amount;
+                if ((int)item["quantity"] > 0) continue;
+                Dict(dynamicData, "items").Remove((string)item["id"]);
+                foreach (var inventory in Dict(dynamicData, "inventories").Properties().Select(i => i.Value))
+                    (inventory["slots"] as JArray)?.OfType<JObject>().FirstOrDefault(x => (string)x["itemId"] == (string)item["id"])?.Remove();
+            }
         }
 
         // A character at its template's max_level evolves into the template's evolution_target (back to level 1), spending the
@@ -730,14 +742,7 @@ namespace Server
                 .FirstOrDefault(x => (string)x["templateId"] == (string)t), amount: (int)template["evolution_quantity"][i])).ToList();
             if (costs.Any(c => ((int?)resources[c.Item1] ?? 0) < c.Item2) || used.Any(u => u.item == null || (int)u.item["quantity"] < u.amount)) return Fail(CharacterNoResources);
             foreach (var (resource, amount) in costs) Spend(resources, resource, amount);
-            foreach (var (item, amount) in used)
-            {
-                item["quantity"] = (int)item["quantity"] - amount;
-                if ((int)item["quantity"] > 0) continue;
-                items.Remove((string)item["id"]);
-                foreach (var inventory in Dict(dynamicData, "inventories").Properties().Select(i => i.Value))
-                    (inventory["slots"] as JArray)?.OfType<JObject>().FirstOrDefault(x => (string)x["itemId"] == (string)item["id"])?.Remove();
-            }
+            UseUp(dynamicData, used);
             character["templateId"] = target;
             character["level"] = 1;
             character["xp"] = 0;
@@ -760,11 +765,7 @@ namespace Server
             int every = (int?)spin["free_every_minutes"] ?? 0;
             if (every > 0 && Now() >= ((int?)Dict(user, "free_spins")[id] ?? 0)) user["free_spins"][id] = Now() + every * 60;
             else if (!Spend(Dict((JObject)user["player"], "resources"), (string)spin["resource"], (int?)spin["amount"] ?? 0)) return Fail(SpinNotEnoughResources);
-            var prizes = Prizes((string)spin["gacha"]);
-            foreach (var prize in prizes) Give(user, (string)prize["json"], (int)prize["value"]);
-            var reply = Save(user);
-            reply["prizes"] = prizes;
-            return reply;
+            return PrizesGiven(user, (string)spin["gacha"]);
         }
 
         static JObject Friend(JObject u, bool gifted = false) => new JObject

@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine.Coroutine, YieldInstruction, WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate,
+// Stand-in for Unity (UnityEngine.Coroutine, YieldInstruction, WaitForSeconds, WaitForEndOfFrame,
 // AsyncOperation): run by PlayerLoop.
 using System;
 using System.Collections;
@@ -15,7 +15,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     // The networking stand-in finishes its own operations with Finish(); scene loads finish on a later frame.
     public class AsyncOperation : YieldInstruction
@@ -48,11 +47,7 @@ namespace UnityEngine
         internal bool Ready(PlayerLoop.Phase phase)
         {
             if (done) return false;
-            switch (wait)
-            {
-                case WaitForEndOfFrame _: return phase == PlayerLoop.Phase.EndOfFrame;
-                case WaitForFixedUpdate _: return phase == PlayerLoop.Phase.Fixed;
-            }
+            if (wait is WaitForEndOfFrame) return phase == PlayerLoop.Phase.EndOfFrame;
             if (phase != PlayerLoop.Phase.Update || Time.frameCount <= frame) return false;
             switch (wait)
             {

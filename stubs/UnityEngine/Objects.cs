@@ -38,6 +38,14 @@ namespace UnityEngine
         public static void Destroy(Object o) => Destroy(o, 0);
         public static void Destroy(Object o, float t) { if (o) PlayerLoop.destroyQueue.Add((o, Time.time + t)); }
         public static void DestroyImmediate(Object o) { if (o) o.DestroyNow(); }
+        // The handlers whose target is not a destroyed Object (the SDK stand-ins drop the others when the game inits them again).
+        internal static T Live<T>(T handlers) where T : Delegate
+        {
+            Delegate live = null;
+            foreach (var d in handlers?.GetInvocationList() ?? new Delegate[0])
+                if (!(d.Target is Object o) || o) live = Delegate.Combine(live, d);
+            return (T)live;
+        }
         public static void DontDestroyOnLoad(Object o)
         {
             var go = o as GameObject ?? (o as Component)?.gameObject;

@@ -1,5 +1,5 @@
-// Stand-in for Unity (UnityEngine physics: Collider, BoxCollider, SphereCollider, Physics.Raycast, RaycastHit, LayerMask):
-// a ray is tested against the active colliders' boxes/spheres (axis-aligned, unscaled); the host names its layers in LayerMask.layerNames.
+// Stand-in for Unity (UnityEngine physics: Collider, BoxCollider, Physics.Raycast, RaycastHit, LayerMask):
+// a ray is tested against the active colliders' boxes (axis-aligned, unscaled); the host names its layers in LayerMask.layerNames.
 using System;
 
 namespace UnityEngine
@@ -28,19 +28,6 @@ namespace UnityEngine
             }
             distance = near;
             return near <= far;
-        }
-    }
-
-    public class SphereCollider : Collider
-    {
-        public float radius { get; set; } = 0.5f;
-        internal override bool Intersect(Ray ray, out float distance)
-        {
-            Vector3 oc = ray.origin - (transform.position + center);
-            float b = Vector3.Dot(oc, ray.direction), disc = b * b - (oc.sqrMagnitude - radius * radius);
-            distance = disc < 0 ? 0 : -b - (float)Math.Sqrt(disc);
-            if (distance < 0 && disc >= 0) distance = -b + (float)Math.Sqrt(disc);
-            return disc >= 0 && distance >= 0;
         }
     }
 

@@ -3,7 +3,7 @@
 // forgets every object (they then compare equal to null, without messages), scene, coroutine, time, the
 // PlayerPrefs values held in memory, and the other stand-ins' static state (keys pressed, the current event system,
 // the project context, the IronSource and EasyTouch events).
-// Each frame: time advances; FixedUpdate (and WaitForFixedUpdate) for each fixed step due; Start for behaviours not
+// Each frame: time advances; FixedUpdate for each fixed step due; Start for behaviours not
 // started yet; Update; coroutines; LateUpdate; WaitForEndOfFrame; then the destroys due.
 using System.Collections.Generic;
 using System.Linq;
@@ -14,7 +14,7 @@ namespace UnityEngine
     public static class PlayerLoop
     {
         public const float FrameDelta = 0.02f;
-        internal enum Phase { Fixed, Update, EndOfFrame }
+        internal enum Phase { Update, EndOfFrame }
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -37,7 +37,6 @@ namespace UnityEngine
                 Time.fixedTime += Time.fixedDeltaTime;
                 Time.inFixed = true;
                 foreach (var b in Running()) b.Send("FixedUpdate");
-                RunRoutines(Phase.Fixed);
                 Time.inFixed = false;
             }
             foreach (var b in behaviours.ToArray())

@@ -61,6 +61,15 @@ namespace zaltanix.kernel
             if (currentScene != null)
             {
                 _bus.Notify(new ExitSceneEvent());
+                TaskManager exitTasks = currentScene.sceneController != null ? currentScene.sceneController.exitTasks : null;
+                if (exitTasks != null)
+                {
+                    exitTasks.StartTasks();
+                    while (!exitTasks.bootCompleted)
+                    {
+                        yield return null;
+                    }
+                }
             }
             currentScene = scene;
             isLoadingScreenShown = false;

@@ -12,10 +12,6 @@ namespace zaltanix.resources
     /// </summary>
     public class ResourcesWarehouse : HxObject
     {
-        public ResourcesWarehouse(EmptyObject empty)
-        {
-        }
-
         public ResourcesWarehouse()
         {
             zaltanix.resources.ResourcesWarehouse.__hx_ctor_zaltanix_resources_ResourcesWarehouse(this);

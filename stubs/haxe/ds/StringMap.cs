@@ -15,8 +15,6 @@ namespace haxe.ds
 		public void set(string key, object value) { h[key] = value; }
 		public bool exists(string key) => h.ContainsKey(key);
 		public bool remove(string key) => h.Remove(key);
-		public object keys() => new _StringMap.StringMapKeyIterator(this);
-		public object iterator() => new _StringMap.StringMapValueIterator(this);
 	}
 
 	public class IntMap : HxObject

@@ -26,8 +26,6 @@ namespace Zaltanix.Frameworks.Clans.Model
 		public string Id { get { return Data.id; } set { Data.id = value; } }
 		public ClanDynamicModel Data { get; private set; }
 
-		public string Name { get { return Data.name; } }
-		public string Description { get { return Data.description; } }
 		public string LeaderId { get { return Data.leader; } }
 		public IClanMember Leader { get { return Data.members.FirstOrDefault( member => member.id == Data.leader ); } }
 		public IEnumerable<IClanMember> Members { get { return Data.members; } }

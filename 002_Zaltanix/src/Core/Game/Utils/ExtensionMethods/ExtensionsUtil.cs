@@ -24,11 +24,6 @@ public static class ExtensionsUtil
         return InUnits(value, ShortUnits, 1, "0.##", "0.##", out unit);
     }
 
-    public static string ToShortUnit(this float value, out string unit)
-    {
-        return ToShortUnit((double) value, out unit);
-    }
-
     public static string ToShortNoDecimalsUnit(this double value, out string unit)
     {
         return InUnits(value, ShortUnits, 1, "0", "0", out unit);

@@ -8,7 +8,6 @@ namespace Zaltanix.Core.Game.Utils.ExtensionMethods
         HOURS = 2,
         DAYS = 3,
         SECOND = SECONDS,
-        MINUTE = MINUTES,
         HOUR = HOURS,
         DAY = DAYS,
     }

@@ -9,7 +9,6 @@ namespace Zaltanix.Core.Game.Base.Model.Seasons
         public int MaxElo => Data.max_elo;
         public int Position => Data.position;
         public float Percentage => Data.percentage;
-        public string Prize => Data.prize;
 
         public virtual void AssociateWith(SeasonRewardStaticModel data)
         {
