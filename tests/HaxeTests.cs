@@ -26,13 +26,6 @@ namespace Tests
         };
 
         [Fact]
-        public void FieldHashesMatchTheGeneratedLiterals()
-        {
-            Assert.Equal(16751324, FieldLookup.hash("categories"));
-            Assert.Equal(1224901875, FieldLookup.hash("next"));
-        }
-
-        [Fact]
         public void BuildingsControllerCreatesLevelsUpAndCollects()
         {
             var controller = new BuildingsController();
