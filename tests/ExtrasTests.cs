@@ -92,6 +92,32 @@ namespace Tests
             }, tutorial: true);
         }
 
+        [Fact] // I22
+        public void EvolvePrestigeAndEndPrestigeTutorialsStartAtTheirMoments()
+        {
+            // A local save of an earlier session: main and discover tutorials done, the next fruit discovered, the money to
+            // evolve (5000) and a lifetime's earnings worth 14 infinity seeds (the prestige tutorial asks 10).
+            var save = SaveModel.CreateStarterSave();
+            save.tutorialProgress["tutorial_Main"] = save.tutorialProgress["tutorial_Discover"] = 100000;
+            save.farms[0].fruitLevelDiscovered = 1;
+            save.money = 6000;
+            save.totalMoneyEarned = 200000;
+            Directory.CreateDirectory(Path.Combine(data, "persistent", "Save"));
+            File.WriteAllText(Path.Combine(data, "persistent", "Save", "Save.bytes"), Newtonsoft.Json.JsonConvert.SerializeObject(save));
+            Play(() =>
+            {
+                string Dialog() => Menu<TutorialDialogMenu>().dialogLabel.text;
+                Assert.Equal(Language.Get("EVOLVE", "TUTORIAL"), Dialog());
+                Run("tap TutorialDialogMenu", "tap plantBarWidget0/button", "call EvolutionPopup OnEvolveButtonClick", "wait 10");
+                Assert.Equal(Language.Get("EVOLVE_DONE", "TUTORIAL"), Dialog());
+                Run("tap TutorialDialogMenu", "wait 0.5");
+                Assert.Equal(Language.Get("PRESTIGE", "TUTORIAL"), Dialog());
+                Run("tap TutorialDialogMenu", "call MainMenu OnPrestigeButtonClick", "call PrestigePopup OnPrestigeButtonClick", "call ConfirmationPopup OnAcceptButtonClick", "wait 10");
+                Assert.Equal(Language.Get("END_PRESTIGE", "TUTORIAL"), Dialog());
+                Assert.True(Game.endPrestigeTutorial.isRunning);
+            }, tutorial: true);
+        }
+
         [Fact] // I18
         public void AfterTheLastQuestTheChallengeIsShownCompletedAndClaimed()
         {
