@@ -25,7 +25,7 @@ namespace Host
     public class Commands
     {
         // Runs one command line; false for quit.
-        public virtual bool Run(string line)
+        public bool Run(string line)
         {
             var words = line.Trim().StartsWith("call \"") || line.Trim().StartsWith("tap \"") // a quoted PATH (names with spaces)
                 ? System.Text.RegularExpressions.Regex.Match(line.Trim(), "^(\\S+) \"([^\"]*)\"\\s*(\\S*)\\s*(.*)$").Groups.Cast<System.Text.RegularExpressions.Group>().Skip(1).Select(g => g.Value).Where(w => w != "").ToArray()
@@ -33,7 +33,7 @@ namespace Host
             if (words.Length == 0) return true;
             try
             {
-                return Run(words);
+                return Run(words, line);
             }
             catch (Exception e)
             {
@@ -42,7 +42,8 @@ namespace Host
             }
         }
 
-        bool Run(string[] words)
+        // WORDS: the line's first four words (PATH unquoted).
+        protected virtual bool Run(string[] words, string line)
         {
             switch (words[0])
             {
@@ -63,7 +64,7 @@ namespace Host
             return true;
         }
 
-        public static void Wait(float seconds)
+        static void Wait(float seconds)
         {
             for (int i = 0; i < seconds / PlayerLoop.FrameDelta && !Application.isQuitRequested; i++)
             {
@@ -125,7 +126,7 @@ namespace Host
         }
 
         // The visible menus, each with the texts of its active labels.
-        public static string Show()
+        protected static string Show()
         {
             var text = "";
             var visible = Object.FindObjectsOfType<BasicMenu>().Where(m => m.isVisible).ToList();

@@ -1,10 +1,6 @@
-using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Host;
-using UnityEngine;
 using Xunit;
 using zaltanix.idlecats;
 
@@ -15,18 +11,10 @@ namespace Tests
         [Fact]
         public void FirstStartRegistersAndShowsTheMainMenuWithTheStarterMoney()
         {
-            string data = Path.Combine(Path.GetTempPath(), "zx-boot-" + Guid.NewGuid().ToString("N"));
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            PlayerLoop.Reset();
-            Application.persistentDataPath = Path.Combine(data, "persistent");
-            Server.GameServer.Start(port, Path.Combine(data, "server"), Resources.path, IdleCatsGame.GameData);
+            string data = Games.Folder("boot");
             try
             {
-                IdleCatsGame.Boot($"http://127.0.0.1:{port}/");
-                IdleCatsGame.RunUntilSettled();
+                Games.IdleCats(data);
 
                 Assert.Single(Directory.GetFiles(Path.Combine(data, "server", "users")));  // registered
                 var main = UnityEngine.Object.FindObjectsOfType<MainMenu>().Single();
@@ -36,8 +24,7 @@ namespace Tests
             }
             finally
             {
-                Server.GameServer.Stop();
-                PlayerLoop.Reset();
+                Games.Stop();
                 Directory.Delete(data, true);
             }
         }

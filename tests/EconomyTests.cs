@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Host;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -16,7 +14,7 @@ namespace Tests
     // session (tutorials done) and played with the host's typed commands.
     public class EconomyTests : IDisposable
     {
-        readonly string data = Path.Combine(Path.GetTempPath(), "zx-economy-" + Guid.NewGuid().ToString("N"));
+        readonly string data = Games.Folder("economy");
         readonly Commands input = new Commands();
         GameController game;
         FarmModel farm => game.farmSystem.GetModel(0);
@@ -30,17 +28,8 @@ namespace Tests
             edit(save);
             foreach (var e in new[] { "On_TouchDown", "On_TouchUp", "On_SimpleTap" }) // a new process: no touch handlers of an earlier test's game
                 typeof(HedgehogTeam.EasyTouch.EasyTouch).GetField(e, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
-            Directory.CreateDirectory(Path.Combine(data, "persistent", "Save"));
-            File.WriteAllText(Path.Combine(data, "persistent", "Save", "Save.bytes"), JsonConvert.SerializeObject(save));
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            PlayerLoop.Reset();
-            Application.persistentDataPath = Path.Combine(data, "persistent");
-            Server.GameServer.Start(port, Path.Combine(data, "server"), Resources.path, IdleCatsGame.GameData);
-            IdleCatsGame.Boot($"http://127.0.0.1:{port}/");
-            IdleCatsGame.RunUntilSettled();
+            Games.WriteSave(data, save);
+            Games.IdleCats(data);
             game = UnityEngine.Object.FindObjectOfType<GameController>();
         }
 
@@ -68,8 +57,7 @@ namespace Tests
         {
             if (game != null) game.Disable(); // the game's end (TaskEndGame): its touch handlers leave EasyTouch's events
             game = null;
-            Server.GameServer.Stop();
-            PlayerLoop.Reset();
+            Games.Stop();
             if (Directory.Exists(data)) Directory.Delete(data, true);
         }
 
@@ -217,7 +205,7 @@ namespace Tests
             Assert.False(Visible("EvolutionLoadingScreen"));
         }
 
-        SaveModel Saved() => JsonConvert.DeserializeObject<SaveModel>(File.ReadAllText(Path.Combine(data, "persistent", "Save", "Save.bytes")));
+        SaveModel Saved() => JsonConvert.DeserializeObject<SaveModel>(File.ReadAllText(Games.SaveFile(data)));
 
         [Fact] // I8
         public void PrestigeThroughTheConfirmationResetsTheFarmsForInfinitySeeds()

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Host;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -18,59 +16,13 @@ namespace Tests
 {
     // Idle Cats' tutorials, dialogs, notifications, settings, achievements and ambience, played with the host's commands on
     // the host's scene builders (a fresh data folder each; a second start on the same folder is a restart).
-    public class ExtrasTests : IDisposable
+    public class ExtrasTests : IdleCatsPlay
     {
-        readonly string data = Path.Combine(Path.GetTempPath(), "zx-extras-" + Guid.NewGuid().ToString("N"));
-        readonly Commands commands = new Commands();
         readonly StringWriter log = new StringWriter();
 
-        public void Dispose() { Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true }); Directory.Delete(data, true); }
+        public ExtrasTests() : base("extras") { Console.SetOut(log); }
 
-        // Starts the game on the data folder (its main tutorial skipped by the game's debug setting unless asked), plays, stops.
-        void Play(Action play, bool tutorial = false)
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            PlayerLoop.Reset();
-            Application.persistentDataPath = Path.Combine(data, "persistent");
-            Server.GameServer.Start(port, Path.Combine(data, "server"), Resources.path, IdleCatsGame.GameData);
-            Console.SetOut(log);
-            try
-            {
-                IdleCatsGame.Boot($"http://127.0.0.1:{port}/");
-                ProjectContext.Instance.Container.Resolve<GameSettings>().TUTORIAL_DISABLED = !tutorial;
-                IdleCatsGame.RunUntilSettled();
-                play();
-                Application.Quit();
-                for (int i = 0; i < 50; i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(5); } // the saves on quit
-            }
-            finally
-            {
-                Server.GameServer.Stop();
-                PlayerLoop.Reset();
-            }
-        }
-
-        void Run(params string[] lines) { foreach (var line in lines) commands.Run(line); }
-
-        void WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 300 && !condition(); i++) { Run("wait 0.1"); System.Threading.Thread.Sleep(10); }
-        }
-
-        // The first day's reward claimed and the sale offer that follows closed: the main menu on top.
-        void ToMainMenu()
-        {
-            Run("call DailyRewardPopup OnClaimQuestClick");
-            WaitFor(() => Menu<SalePopup>().isVisible); // the server's answer, then the sale offer
-            Run("call SalePopup OnCloseButtonClick", "wait 0.1");
-        }
-
-        static T Menu<T>() where T : Component => Object.FindObjectsOfType<T>().Single();
-
-        static GameController Game => Object.FindObjectOfType<GameController>();
+        public override void Dispose() { Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true }); base.Dispose(); }
 
         [Fact] // I22
         public void MainTutorialStepsFollowThePlayerAndResumeAfterARestart()
@@ -102,8 +54,7 @@ namespace Tests
             save.farms[0].fruitLevelDiscovered = 1;
             save.money = 6000;
             save.totalMoneyEarned = 200000;
-            Directory.CreateDirectory(Path.Combine(data, "persistent", "Save"));
-            File.WriteAllText(Path.Combine(data, "persistent", "Save", "Save.bytes"), Newtonsoft.Json.JsonConvert.SerializeObject(save));
+            Games.WriteSave(data, save);
             Play(() =>
             {
                 string Dialog() => Menu<TutorialDialogMenu>().dialogLabel.text;
@@ -123,13 +74,13 @@ namespace Tests
         {
             Play(ToMainMenu);
             // The server's record once the last quest of the default group is claimed: none left in it.
-            string file = Directory.GetFiles(Path.Combine(data, "server", "users")).Single();
+            string file = Games.UserFile(data);
             var user = JObject.Parse(File.ReadAllText(file));
             user["dynamicData"]["questGroups"]["DEFAULT_QUEST"]["quests"] = new JArray();
             File.WriteAllText(file, user.ToString());
             Play(() =>
             {
-                WaitFor(() => Menu<SalePopup>().isVisible);
+                Until(() => Menu<SalePopup>().isVisible);
                 Run("call SalePopup OnCloseButtonClick", "call MainMenu OnQuestButtonClick");
                 Assert.True(Menu<ChallengesPopup>().isVisible);
                 Run("call ChallengesPopup OnCloseButtonClick");
@@ -138,7 +89,7 @@ namespace Tests
                 {
                     Game.model.AddMoney(Game.gameStaticModel.GetFarmByTypeIndex(farm).farm_price);
                     Run("call ReviewPopup OnLaterButtonClick", $"tap Farm{farm}/Laboratory", "call BuyFarmPopup OnBuyButtonClick"); // (the review asked once on the way)
-                    WaitFor(() => Game.isEnabled && Game.farmSystem.modelManager.models.Count == farm + 1 && menus.PeekTopPopup() == null);
+                    Until(() => Game.isEnabled && Game.farmSystem.modelManager.models.Count == farm + 1 && menus.PeekTopPopup() == null);
                 }
                 Game.model.AddMoney(1e6); // on each farm the first crop field upgraded and a second one built (room for the 50 plants)
                 for (int farm = 0; farm < Game.gameStaticModel.farms.Count; farm++)
@@ -208,7 +159,7 @@ namespace Tests
                 Run("resume");
                 Assert.Empty(notifications);
             });
-            Assert.StartsWith("local-", (string)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Directory.GetFiles(Path.Combine(data, "server", "users")).Single()))["token"]);
+            Assert.StartsWith("local-", (string)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Games.UserFile(data)))["token"]);
         }
 
         [Fact] // I25

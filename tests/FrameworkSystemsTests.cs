@@ -35,52 +35,23 @@ namespace Tests
 {
     // The template game booted through its scene builders against the server stand-in, for the framework systems (jobs F1-F17)
     // its installers join.
-    public abstract class TemplateFixture : IDisposable
+    public class FrameworkSystemsTests : TemplateFixture
     {
-        protected readonly string data = Path.Combine(Path.GetTempPath(), "zx-systems-" + Guid.NewGuid().ToString("N"));
-        protected readonly string address;
-
-        protected TemplateFixture()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            address = $"http://127.0.0.1:{port}/";
-            PlayerLoop.Reset();
-            Application.persistentDataPath = Path.Combine(data, "persistent");
-            Server.GameServer.Start(port, Path.Combine(data, "server"), Resources.path, TemplateGame.GameData);
-            TemplateGame.Boot(address);
-            TemplateGame.RunUntilSettled();
-        }
-
-        public void Dispose()
-        {
-            Server.GameServer.Stop();
-            PlayerLoop.Reset();
-            Directory.Delete(data, true);
-        }
-
-        protected static T Resolve<T>(string id = null) => ProjectContext.Instance.Container.Resolve<T>(id);
-
         // Runs frames until the condition holds (the server stand-in answers on its own thread).
-        protected static void Until(Func<bool> done)
+        static void Until(Func<bool> done)
         {
             for (int i = 0; i < 2000 && !done(); i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(1); }
             Assert.True(done());
         }
 
         // A command sent straight to the server stand-in, as another player's client would.
-        protected JObject Post(string command, JObject parameters)
+        JObject Post(string command, JObject parameters)
         {
             using var client = new HttpClient();
             var body = new JObject { ["command"] = command, ["parameters"] = parameters }.ToString();
             return JObject.Parse(client.PostAsync(address + command.TrimStart('/'), new StringContent(body, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result);
         }
-    }
 
-    public class FrameworkSystemsTests : TemplateFixture
-    {
         [Fact] // F4
         public void FriendsAcceptGiftRemoveInviteAndCancel()
         {
@@ -424,25 +395,13 @@ namespace Tests
     // F11 and F17 in the program that holds them (Idle Cats: the asset manager and the local notifications API on its project context).
     public class IdleCatsSystemsTests : IDisposable
     {
-        readonly string data = Path.Combine(Path.GetTempPath(), "zx-notify-" + Guid.NewGuid().ToString("N"));
+        readonly string data = Games.Folder("notify");
 
-        public IdleCatsSystemsTests()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            PlayerLoop.Reset();
-            Application.persistentDataPath = Path.Combine(data, "persistent");
-            Server.GameServer.Start(port, Path.Combine(data, "server"), Resources.path, IdleCatsGame.GameData);
-            IdleCatsGame.Boot($"http://127.0.0.1:{port}/");
-            IdleCatsGame.RunUntilSettled();
-        }
+        public IdleCatsSystemsTests() { Games.IdleCats(data); }
 
         public void Dispose()
         {
-            Server.GameServer.Stop();
-            PlayerLoop.Reset();
+            Games.Stop();
             Directory.Delete(data, true);
         }
 

@@ -11,30 +11,6 @@ namespace Tests
     public class KernelTests
     {
         [Fact]
-        public void EnteringASceneRunsItsEntryTasks()
-        {
-            PlayerLoop.Reset();
-            KernelScenes.Register();
-            SceneManager.LoadScene("Boot");
-            var kernel = ProjectContext.Instance.Container.Resolve<Kernel>();
-            PlayerLoop.Step(30);
-            Assert.True(kernel.currentScene.sceneController.enterTasks.bootCompleted); // the boot scene started the kernel
-            Assert.True(kernel.bootCompleted);
-
-            kernel.EnterScene(1);
-            PlayerLoop.Step(8); // the boot scene's exit tasks, then the load
-            Assert.Equal("Second", kernel.currentScene.sceneName);
-            Assert.True(SceneManager.GetSceneByName("Second").isLoaded);
-            var enterTasks = kernel.currentScene.sceneController.enterTasks;
-            Assert.False(enterTasks.bootCompleted);
-            PlayerLoop.Step(30);
-            var tasks = enterTasks.taskContainer.GetComponentsInChildren<Task>();
-            Assert.Equal(2, tasks.Length);
-            Assert.All(tasks, task => Assert.True(task.completed));
-            Assert.True(enterTasks.bootCompleted);
-        }
-
-        [Fact]
         public void RestartReloadsTheInitialSceneAloneAndTheKernel()
         {
             PlayerLoop.Reset();

@@ -13,7 +13,6 @@ using Xunit;
 
 namespace Tests
 {
-    // Pending (rename to .cs) until SeasonSystem is in the build (it waits for ServerTimeController, issue 8).
     public class SeasonSystemTests
     {
         // The rankings the season's rewards are picked from (the server's refresh is not part of this test).

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using Host;
 using Newtonsoft.Json.Linq;
@@ -20,57 +18,14 @@ namespace Tests
     // Idle Cats' jobs that reach the server stand-in, the store and the ads, played with the host's commands on the host's
     // scene builders (the main tutorial skipped by the game's debug setting; a fresh data folder each, a second start on it
     // is the next start). Every answer is computed by the server stand-in from the request; the store answers unpaid.
-    public class ServerJobsTests : IDisposable
+    public class ServerJobsTests : IdleCatsPlay
     {
-        readonly string data = Path.Combine(Path.GetTempPath(), "zx-serverjobs-" + Guid.NewGuid().ToString("N"));
-        readonly Commands commands = new Commands();
+        public ServerJobsTests() : base("serverjobs") { }
 
-        public void Dispose() { if (Directory.Exists(data)) Directory.Delete(data, true); }
-
-        void Play(Action play)
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            PlayerLoop.Reset();
-            Application.persistentDataPath = Path.Combine(data, "persistent");
-            Server.GameServer.Start(port, Path.Combine(data, "server"), Resources.path, IdleCatsGame.GameData);
-            try
-            {
-                IdleCatsGame.Boot($"http://127.0.0.1:{port}/");
-                ProjectContext.Instance.Container.Resolve<GameSettings>().TUTORIAL_DISABLED = true;
-                IdleCatsGame.RunUntilSettled();
-                play();
-                Application.Quit();
-                for (int i = 0; i < 50; i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(5); } // the saves on quit
-            }
-            finally
-            {
-                Server.GameServer.Stop();
-                PlayerLoop.Reset();
-            }
-        }
-
-        void Run(params string[] lines) { foreach (var line in lines) commands.Run(line); }
-
-        // Frames until the condition holds (the server's answers arrive meanwhile).
-        void Until(Func<bool> done) { for (int i = 0; i < 300 && !done(); i++) { Run("wait 0.1"); System.Threading.Thread.Sleep(5); } }
-
-        // The first day's reward claimed and the sale offer that follows closed: the main menu on top.
-        void ToMainMenu()
-        {
-            Run("call DailyRewardPopup OnClaimQuestClick");
-            Until(() => Menu<SalePopup>().isVisible);
-            Run("call SalePopup OnCloseButtonClick", "wait 0.5");
-        }
-
-        static T Menu<T>() where T : Component => Object.FindObjectsOfType<T>().Single();
-        static GameController Game => Object.FindObjectOfType<GameController>();
         static int Gems => ProjectContext.Instance.Container.Resolve<UserController>().GetResourceAmount("gems");
         static int Now => ProjectContext.Instance.Container.Resolve<ServerTimeController>().GetServerTimestamp();
 
-        string UserFile => Directory.GetFiles(Path.Combine(data, "server", "users")).Single();
+        string UserFile => Games.UserFile(data);
         JObject User => JObject.Parse(File.ReadAllText(UserFile));
         void EditUser(Action<JObject> edit) { var user = User; edit(user); File.WriteAllText(UserFile, user.ToString()); }
 
@@ -320,11 +275,11 @@ namespace Tests
             });
             var remote = JObject.Parse((string)User["saves"]["Save"]["body"]);
             Assert.Equal(10, (double)remote["farms"][0]["plants"]);
-            Assert.True(File.Exists(Path.Combine(data, "persistent", "Save", "Save.bytes")));
-            var local = JObject.Parse(File.ReadAllText(Path.Combine(data, "persistent", "Save", "Save.bytes")));
+            Assert.True(File.Exists(Games.SaveFile(data)));
+            var local = JObject.Parse(File.ReadAllText(Games.SaveFile(data)));
             local["money"] = 1; // an older local save
             local["timestamp"] = (int)remote["timestamp"] - 100;
-            File.WriteAllText(Path.Combine(data, "persistent", "Save", "Save.bytes"), local.ToString());
+            File.WriteAllText(Games.SaveFile(data), local.ToString());
             Play(() =>
             {
                 Assert.Equal(10, Game.farmSystem.modelManager.models[0].dynamicModel.plants, 0);

@@ -1,8 +1,5 @@
-using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -18,32 +15,9 @@ using zaltanix.gameeditor;
 namespace Tests
 {
     // The template game (--game template) through its scene builders and typed commands, against the server stand-in.
-    public class TemplateTests : IDisposable
+    public class TemplateTests : TemplateFixture
     {
-        readonly string data = Path.Combine(Path.GetTempPath(), "zx-template-" + Guid.NewGuid().ToString("N"));
         readonly TemplateCommands commands = new TemplateCommands();
-
-        public TemplateTests()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            PlayerLoop.Reset();
-            Application.persistentDataPath = Path.Combine(data, "persistent");
-            Server.GameServer.Start(port, Path.Combine(data, "server"), Resources.path, TemplateGame.GameData);
-            TemplateGame.Boot($"http://127.0.0.1:{port}/");
-            TemplateGame.RunUntilSettled();
-        }
-
-        public void Dispose()
-        {
-            Server.GameServer.Stop();
-            PlayerLoop.Reset();
-            Directory.Delete(data, true);
-        }
-
-        static T Resolve<T>(string id = null) => id == null ? ProjectContext.Instance.Container.Resolve<T>() : ProjectContext.Instance.Container.Resolve<T>(id);
 
         // Runs typed commands, each followed by frames until the server stand-in has answered.
         void Run(params string[] lines)
@@ -75,7 +49,7 @@ namespace Tests
             Assert.Equal("HERO", Resolve<IWarehouse<zaltanix.core.model.character.Character>>().Find("MAIN_PLAYER-" + user.id_user).TemplateId);
             Assert.Single(Resolve<IWarehouse<ChestModel>>());
             Settle();
-            var record = File.ReadAllText(Directory.GetFiles(Path.Combine(data, "server", "users")).Single());
+            var record = File.ReadAllText(Games.UserFile(data));
             Assert.Contains("social_network_data", record);                              // CallCheckLink failed, CallUpdateLink linked
         }
     
@@ -112,7 +86,7 @@ namespace Tests
             Run("tap buildInstantlyButton", "select buildingsScroller 0");                        // for 5+8+10 gems
             Assert.Equal(16, Resource("GEMS"));
             Assert.Contains("level: 2", menu.statsLabel.text);
-            var record = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Directory.GetFiles(Path.Combine(data, "server", "users")).Single()));
+            var record = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Games.UserFile(data)));
             Assert.Equal(Resource("GOLD"), (int)record["player"]["resources"]["GOLD"]);          // the server computed the same
             Assert.Equal(3, ((Newtonsoft.Json.Linq.JObject)record["dynamicData"]["buildings"]).Count);
         }
@@ -131,7 +105,7 @@ namespace Tests
             Assert.Null(menu.equipmentWidget.slotWidgets[1].itemWidget);
             Assert.Equal("SHIELD_1", menu.inventoryWidget.slotWidgets[3].itemWidget.item.Id);
             Assert.True(menu.inventoryWidget.slotWidgets.Take(3).All(w => w.itemWidget == null));
-            var inventories = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Directory.GetFiles(Path.Combine(data, "server", "users")).Single()))["dynamicData"];
+            var inventories = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Games.UserFile(data)))["dynamicData"];
             Assert.Equal("[{\"position\":2,\"itemId\":\"HELMET_1\"},{\"position\":0,\"itemId\":\"SWORD_1\"}]", inventories["inventories"]["EQUIP"]["slots"].ToString(Newtonsoft.Json.Formatting.None));
             Assert.Equal("[{\"position\":3,\"itemId\":\"SHIELD_1\"}]", inventories["inventories"]["BASE"]["slots"].ToString(Newtonsoft.Json.Formatting.None));
             Assert.Null(inventories["items"]["POTION_1"]);

@@ -7,7 +7,6 @@ using Xunit;
 
 namespace Tests
 {
-    // Pending (rename to .cs) until DataWarehouse, QuestsWarehouse and QuestsGroupsWarehouse are in the build.
     public class WarehouseTests
     {
         static Quest NewQuest(string id) =>

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using zaltanix.idlecats;
+using static Host.KernelScenes;
 
 namespace Host
 {
@@ -62,13 +63,6 @@ namespace Host
             var field = Field(target, name);
             if (field.GetValue(target) is Component placeholder && placeholder != value) Object.DestroyImmediate(placeholder.gameObject);
             field.SetValue(target, value);
-        }
-
-        static Transform Child(Transform parent, string name)
-        {
-            var child = new GameObject(name).transform;
-            child.SetParent(parent, false);
-            return child;
         }
     }
 }

@@ -5,6 +5,7 @@
 using System.Linq;
 using UnityEngine;
 using zaltanix.idlecats;
+using static Host.KernelScenes;
 
 namespace Host
 {
@@ -79,13 +80,5 @@ namespace Host
 
         static Transform[] Spots(Transform parent, string name, int count) =>
             Enumerable.Range(0, count).Select(i => Child(parent, name + i)).ToArray();
-
-        static Transform Child(Transform parent, string name, Vector3 position = default)
-        {
-            var child = new GameObject(name).transform;
-            child.SetParent(parent, false);
-            child.localPosition = position;
-            return child;
-        }
     }
 }

@@ -5,12 +5,13 @@ using System;
 using System.Linq;
 using UnityEngine;
 using zaltanix.idlecats;
+using static Host.KernelScenes;
 
 namespace Host
 {
     public static class IdleCatsMenus
     {
-        public static readonly string[] Names =
+        static readonly string[] Names =
         {
             "MainMenu", "TutorialDialogMenu", "TutorialGoalMenu", "UITutorialArrowWidget", "ChallengeNotificationMenu", "CropPopup",
             "ShippingDepotPopup", "SilosPopup", "ResearchPopup", "PremiumResearchPopup", "EvolutionPopup", "BuyFarmPopup", "PrestigePopup",
@@ -23,14 +24,12 @@ namespace Host
         {
             var root = new GameObject("Menus").transform;
             root.gameObject.AddComponent<MainMenuOnEnable>();
+            int farms = data.farms.Count, silos = data.gameConfig.Values.SelectMany(c => c.max_silos).DefaultIfEmpty(1).Max();
             foreach (var name in Names)
             {
                 var type = typeof(MainMenu).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
                 if (type == null) { Debug.LogWarning("Menu class " + name + " is missing"); continue; }
-                var menu = new GameObject(name);
-                menu.transform.SetParent(root, false);
-                var component = menu.AddComponent(type);
-                int farms = data.farms.Count, silos = data.gameConfig.Values.SelectMany(c => c.max_silos).DefaultIfEmpty(1).Max();
+                var component = Child(root, name).gameObject.AddComponent(type);
                 switch (component)
                 {
                     case MainMenu main:
@@ -69,14 +68,9 @@ namespace Host
         {
             var info = menu.GetType().GetField(field);
             object value = info.GetValue(menu);
-            var holder = new GameObject(field);
-            holder.transform.SetParent(menu.transform, false);
+            var holder = Child(menu.transform, field);
             foreach (var f in info.FieldType.GetFields().Where(f => typeof(Component).IsAssignableFrom(f.FieldType)))
-            {
-                var child = new GameObject(f.Name);
-                child.transform.SetParent(holder.transform, false);
-                f.SetValue(value, child.AddComponent(f.FieldType));
-            }
+                f.SetValue(value, Child(holder, f.Name).gameObject.AddComponent(f.FieldType));
             info.SetValue(menu, value);
         }
 
@@ -88,8 +82,7 @@ namespace Host
                 foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
                     if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.GetValue(cell) == null && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType)))
                     {
-                        var child = new GameObject(f.Name);
-                        child.transform.SetParent(cell.transform, false);
+                        var child = Child(cell.transform, f.Name).gameObject;
                         f.SetValue(cell, f.FieldType == typeof(GameObject) ? child : (object)child.AddComponent(f.FieldType));
                     }
         }
@@ -100,11 +93,7 @@ namespace Host
             var info = menu.GetType().GetField(field);
             var rows = Array.CreateInstance(info.FieldType.GetElementType(), count);
             for (int i = 0; i < count; i++)
-            {
-                var widget = new GameObject(field.TrimEnd('s') + i);
-                widget.transform.SetParent(menu.transform, false);
-                rows.SetValue(widget.AddComponent(info.FieldType.GetElementType()), i);
-            }
+                rows.SetValue(Child(menu.transform, field.TrimEnd('s') + i).gameObject.AddComponent(info.FieldType.GetElementType()), i);
             info.SetValue(menu, rows);
         }
 

@@ -1,11 +1,11 @@
 // The named prefabs the game's pools and libraries ask for, as blank placeholders carrying the component the code takes
 // from them (prefabs of other names are blank objects made by the Resources stand-in). Counts follow the static data.
-using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using zaltanix.idlecats;
 using CharacterController = zaltanix.idlecats.CharacterController;
+using static Host.KernelScenes;
 
 namespace Host
 {
@@ -28,8 +28,7 @@ namespace Host
                 Resources.RegisterPrefab(name, go =>
                 {
                     go.AddComponent<DroneController>().type = name == "Bird_gold" ? DroneController.eType.GOLD : DroneController.eType.BLACK;
-                    var body = new GameObject("Body");
-                    body.transform.SetParent(go.transform, false);
+                    var body = Child(go.transform, "Body").gameObject;
                     body.layer = LayerMask.NameToLayer("Gameplay");
                     body.AddComponent<BoxCollider>();
                     body.AddComponent<SelectController>().type = SelectController.eType.BIRD;

@@ -2,8 +2,7 @@
 // Scenes (id = build index): 0 "Splash" (the splash screen and the kernel's boot tasks), 1 "UI" (the UI camera),
 // 2 "Game" (its scene context, GameController, MapController and its farms, NewClientsController, the pools, the menus
 // and the game's entry tasks). Art is blank placeholders; counts of map spots follow the game's static data.
-// Tests use these same builders: IdleCatsGame.Boot(serverAddress), then PlayerLoop.Step.
-using System;
+// Tests use these same builders: IdleCatsGame.Boot(serverAddress), then IdleCatsGame.RunUntilSettled().
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -13,7 +12,6 @@ using Zaltanix.Core.Analytics;
 using Zaltanix.Game.Installers;
 using zaltanix.buildings;
 using zaltanix.corebase.user;
-using zaltanix.coreserver;
 using zaltanix.game;
 using zaltanix.game.ui;
 using zaltanix.idlecats;
@@ -21,11 +19,9 @@ using zaltanix.inapp;
 using zaltanix.injection;
 using zaltanix.input;
 using zaltanix.kernel;
-using zaltanix.taskmanager;
 using zaltanix.ui;
 using zaltanix.video;
-using Object = UnityEngine.Object;
-using Task = zaltanix.taskmanager.Task;
+using static Host.KernelScenes;
 
 namespace Host
 {
@@ -54,11 +50,7 @@ namespace Host
         // Runs frames until the game's entry tasks are done or a popup waits for the player (at most a minute of game time).
         public static void RunUntilSettled()
         {
-            for (int i = 0; i < 3000 && !Settled(); i++)
-            {
-                PlayerLoop.Step();
-                System.Threading.Thread.Sleep(1);
-            }
+            RunUntil(Settled);
             PlayerLoop.Step(5); // the menus shown on the frames after
         }
 
@@ -69,97 +61,30 @@ namespace Host
                 || Object.FindObjectsOfType<BasicMenu>().Any(m => m.isVisible && !(m is zaltanix.idlecats.MainMenu) && !(m.transform.parent?.GetComponentInParent<BasicMenu>()?.isVisible ?? false));
         }
 
-        static SceneModel Scene(int id, string name) => new SceneModel { id = id, sceneName = name, sceneControllerName = name + "SceneController" };
-
-        // The project context: the kernel's installer (kernel, restart manager, settings, server), the game's and the
-        // framework's installers, the UI root (menu controller and provider, input module, back button).
+        // The project context: the game's (KernelScenes.BuildGameProjectContext), the game's and the framework's installers, the
+        // UI root (menu controller and provider, input module, back button), the atlases and the store's products.
         static void BuildProjectContext(KernelSettings kernelSettings, string serverAddress)
         {
-            var kernel = KernelScenes.BuildProjectContext(kernelSettings, GameData);
-            kernel.coreServerSettings = ScriptableObject.CreateInstance<CoreServerSettings>();
-            kernel.coreServerSettings.serverAddress = serverAddress;
-            kernel.coreServerSettings.S3URL = serverAddress + "s3/";
-            var context = kernel.GetComponent<ProjectContext>();
+            var context = BuildGameProjectContext(kernelSettings, GameData, serverAddress).GetComponent<ProjectContext>();
             var go = context.gameObject;
             go.AddComponent<NativeBackButtonController>();
             IdleCatsServices.Add(context); // push token, local notifications
-            foreach (var type in new[] { typeof(DIGameProjectInstaller), typeof(DIBadgesInstaller), typeof(DIUserControllerInstaller),
+            AddInstallers(context, typeof(DIGameProjectInstaller), typeof(DIBadgesInstaller), typeof(DIUserControllerInstaller),
                 typeof(DIQuestsSystemInstaller), typeof(DISalesInstaller), typeof(DIColorLibraryInstaller), typeof(DIBundleInstaller),
-                typeof(DIVideoAdInstaller), typeof(DIEventSystemInstaller), typeof(DIMenuInstaller), typeof(DIBuildingInstaller), typeof(Game.Scripts.Installers.DIWarehousesInstaller) })
-                context.Installers.Add((MonoInstaller)go.AddComponent(type));
+                typeof(DIVideoAdInstaller), typeof(DIEventSystemInstaller), typeof(DIMenuInstaller), typeof(DIBuildingInstaller), typeof(Game.Scripts.Installers.DIWarehousesInstaller));
             go.GetComponent<DIEventSystemInstaller>().inputModule.gameObject.AddComponent<UnityEngine.EventSystems.EventSystem>();
-            var user = go.GetComponent<DIUserControllerInstaller>().userController;
-            user.InitialView = new GameObject("UserView").AddComponent<UserView>();
-            user.InitialView.transform.SetParent(user.transform);
             var save = go.GetComponent<DIGameProjectInstaller>().saveSystem;
             Set(ref save.gameController, null); // [HideInInspector]: set by the game, not by the scene
-            var debug = ScriptableObject.CreateInstance<Zaltanix.Core.Game.DebugSettings>();
-            debug.WebCallEngineSettings ??= new Zaltanix.Core.Game.Server.Engine.WebCallJsonEngineSettings();
-            debug.AssertionSystem ??= new Zaltanix.Frameworks.Assertion.Systems.AssertionSystemSettings();
-            context.ScriptableObjectInstallers.Add(debug);
             var atlases = ScriptableObject.CreateInstance<CustomAtlasSettings>();
             atlases.Atlases ??= new CustomAtlasSettings.Settings();
             atlases.Atlases.BuildAtlases ??= new UnityEngine.U2D.SpriteAtlas[0];
             atlases.Atlases.BundleAtlasesNames ??= new string[0];
             context.ScriptableObjectInstallers.Add(atlases);
-            var funnel = ScriptableObject.CreateInstance<Zaltanix.Core.Game.Funnel.FunnelSystemInstaller>();  // its settings asset: no funnels named
-            funnel.GetType().GetField("_settings", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .SetValue(funnel, new Zaltanix.Core.Game.Funnel.FunnelSettings { funnelNames = new string[0] });
-            context.ScriptableObjectInstallers.Add(funnel);
-            kernel.analyticsSettings = ScriptableObject.CreateInstance<AnalyticsSettings>();
-            kernel.inAppSettings = ScriptableObject.CreateInstance<InAppSettings>();
-            kernel.nativeInAppSystem = new GameObject("NativeInAppSystem").AddComponent<NativeInAppSystemGooglePlay>(); // the Android store
-            kernel.nativeInAppSystem.transform.SetParent(go.transform);
             // The store's products, as its console lists them: the shipped in-app data's skus at their prices (in dollars).
             Prime31.IAP.Catalogue.Clear();
             foreach (var inApp in Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(Resources.path, "Bundles", GameData + ".json")))["inApps"].Select(p => ((Newtonsoft.Json.Linq.JProperty)p).Value))
                 Prime31.IAP.Catalogue.Add(new Prime31.IAPProduct { productId = (string)inApp["sku"], title = (string)inApp["id"], description = (string)inApp["id"],
                     price = "$" + (int)inApp["pseudoprice"], priceValue = (int)inApp["pseudoprice"], currencySymbol = "$", currencyCode = "USD" });
-            var video = go.GetComponent<DIVideoAdInstaller>(); // the rewarded video of the ads service
-            video.IronSourceSettings = ScriptableObject.CreateInstance<IronSourceSettings>();
-            video.videoAdSystem.adProviders = new VideoAdProvider[] { new GameObject("IronSourceVideoProvider").AddComponent<IronSourceVideoProvider>() };
-            video.videoAdSystem.adProviders[0].transform.SetParent(video.videoAdSystem.transform);
-        }
-
-        // Sets a serialized reference the scene file holds, in place of the blank placeholder made for it.
-        static void Set<T>(ref T field, T value) where T : Component
-        {
-            if (field != null && field != value) Object.DestroyImmediate(field.gameObject);
-            field = value;
-        }
-
-        // A task under the container, after its dependencies (inactive until Activate, so that its references are set first).
-        static T Add<T>(GameObject container, params Task[] dependencies) where T : Task
-        {
-            var go = new GameObject(typeof(T).Name);
-            go.SetActive(false);
-            go.transform.SetParent(container.transform);
-            var task = go.AddComponent<T>();
-            task.isBoot = true;
-            task.dependencies = dependencies;
-            return task;
-        }
-
-        static void Activate(GameObject container)
-        {
-            foreach (Transform task in container.transform) task.gameObject.SetActive(true);
-        }
-
-        static Transform Child(Transform parent, string name)
-        {
-            var child = new GameObject(name).transform;
-            child.SetParent(parent, false);
-            return child;
-        }
-
-        static SceneController Controller(string scene) => new GameObject(scene + "SceneController").AddComponent<SceneController>();
-
-        // A scene's context, inactive until its installers are added.
-        static SceneContext Context()
-        {
-            var go = new GameObject("SceneContext");
-            go.SetActive(false);
-            return go.AddComponent<SceneContext>();
         }
 
         // Splash: the splash screen (its login-fail and force-update popups are its children) and the boot tasks the

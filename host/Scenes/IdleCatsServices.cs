@@ -1,7 +1,6 @@
 // The project context's components that the project prefab held besides its installers: the push token service (after login it
 // asks the push service for a token and sends it to the server), the local notifications API with the game's generator
 // (notifications scheduled when the game goes to the background), the API bound as a ZenjectBinding on it would bind it.
-using UnityEngine;
 using Zenject;
 using zaltanix.idlecats;
 using zaltanix.localpushnotification;

@@ -1,4 +1,3 @@
-using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Frameworks.Clans.Model;
 using zaltanix.corebase;
 
