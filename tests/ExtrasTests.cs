@@ -98,6 +98,11 @@ namespace Tests
                     Run("call CropPopup/cropWidget0 OnButtonClick", "call CropPopup/cropWidget1 OnButtonClick", "call CropPopup OnCloseButtonClick");
                 }
                 Assert.Equal("CHALLENGE_1", Game.model.currentChallenge.Template.id);
+                var farms = Game.farmSystem.modelManager.models;
+                for (int farm = 0; farm < farms.Count; farm++) farms[farm].plants = 10 * farm + 5;
+                Run("call MainMenu OnQuestButtonClick"); // a row a farm: its plants of the 50 asked
+                Assert.Equal(new[] { "5/50", "15/50", "25/50", "35/50" }, Menu<ChallengesScroller>().fruitWidgets.Where(w => w.gameObject.activeSelf).Select(w => w.plantsLabel.text));
+                Run("call ChallengesPopup OnCloseButtonClick");
                 double seeds = Game.model.infinitySeeds;
                 foreach (var farm in Game.farmSystem.modelManager.models) farm.plants = farm.maxPlants; // planted full (over the 50 asked)
                 Run("wait 0.1");

@@ -199,18 +199,24 @@ namespace Tests
             });
         }
 
-        [Fact] // I16
+        [Fact] // I16: yesterday's local sale was the first of its tier, today's is the next (a Pro License, a card and a booster)
         public void TheLocalSaleIsCreatedOnBootShownByItsPopupAndButtonAndAnUnpaidPurchaseKeepsIt()
         {
+            Directory.CreateDirectory(Path.Combine(data, "persistent"));
+            File.WriteAllText(Path.Combine(data, "persistent", "PlayerPrefs.json"),
+                "{\"LastSaleIndex\":\"i:0\",\"LastSaleStartDate\":\"i:" + DateTimeOffset.UtcNow.AddDays(-1).ToUnixTimeSeconds() + "\"}");
             Play(() =>
             {
                 ToMainMenu();
                 var sale = ProjectContext.Instance.Container.Resolve<GameDynamicModel>("localplayer").sales.Values.Single();
-                Assert.Contains(sale.id, new[] { "CATS_SALE_1", "CATS_SALE_2" });
+                Assert.Equal("CATS_SALE_2", sale.id);
                 Assert.True(Menu<MainMenu>().saleButtonWidgets[0].gameObject.activeSelf);
                 Run("call MainMenu/saleButtonWidget0 OnButtonClick", "wait 0.5");
-                Assert.True(Menu<SalePopup>().isVisible);
-                Assert.Equal("$ " + (sale.id == "CATS_SALE_1" ? 3 : 6), Menu<SalePopup>().buyButton.label.text);
+                var popup = Menu<SalePopup>();
+                Assert.True(popup.isVisible && popup.licenseWidget.gameObject.activeSelf && !popup.cardSaleWidgets[0].gameObject.activeSelf);
+                Assert.Equal(new[] { "+1 Scientist", "+1 Bolt x4" }, popup.cardSaleWidgets.Skip(1).Select(w => w.nameLabel.text));
+                Assert.Equal("$ 6", popup.buyButton.label.text);
+                Assert.NotEmpty(popup.timeLeftLabel.text);
                 Run("call SalePopup OnBuyButtonClick", "wait 1");
                 Assert.False(Menu<WaitPopup>().isVisible);
                 Assert.Equal(35, Gems);

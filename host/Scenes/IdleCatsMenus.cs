@@ -39,7 +39,10 @@ namespace Host
                         Rows(main, "saleButtonWidgets", data.sales.Count);
                         Rows(main, "boosterBonusWidgets", Enum.GetValues(typeof(BoosterStaticModel.eBoosterId)).Length);
                         break;
-                    case SalePopup sale: Rows(sale, "cardSaleWidgets", data.salesInfo.Values.Select(i => (i.card_ids?.Length ?? 0) + 1).DefaultIfEmpty(1).Max()); break;
+                    case SalePopup sale: // the Pro License, then the cards, then the boosters of the largest sale
+                        Rows(sale, "cardSaleWidgets", data.salesInfo.Values.Select(i => (i.has_pro_license ? 1 : 0) + (i.card_ids?.Length ?? 0) + (i.boost_ids?.Length ?? 0)).DefaultIfEmpty(1).Max());
+                        break;
+                    case ChallengesPopup challenges: Rows(challenges.challengesScroller, "fruitWidgets", farms); break; // one a farm
                     case WelcomeBackPopup welcome: Rows(welcome, "siloCapacityIcons", silos); break;
                     case SilosPopup silosPopup: Rows(silosPopup, "siloCapacityIcons", silos); break;
                     case ResearchPopup research: Rows(research, "researchModeTabButtons", 2); break; // one level, as many as the money buys
