@@ -171,13 +171,14 @@ namespace Tests
         public void SoundMutedInTheSettingsStaysMutedAfterARestart()
         {
             Play(() => Run("call MainMenu OnSettingsButtonClick", "call SettingsPopup OnSoundButtonClick"));
+            int start = log.ToString().Length;
             Play(() =>
             {
-                var audio = ProjectContext.Instance.Container.Resolve<AudioSystem>();
-                Assert.True(audio.IsMute(AudioSystem.ECategory.UI));
-                Assert.Empty(audio.lastPlayed);
+                string Played() => log.ToString().Substring(start);
+                Assert.True(ProjectContext.Instance.Container.Resolve<AudioSystem>().IsMute(AudioSystem.ECategory.UI));
+                Assert.DoesNotContain("#Audio# Play", Played());
                 Run("call MainMenu OnSettingsButtonClick", "call SettingsPopup OnSoundButtonClick", "wait 0.1");
-                Assert.Equal(MusicSystem.GAME_THEME, audio.lastPlayed[AudioSystem.ECategory.UI]);
+                Assert.Contains("#Audio# Play " + MusicSystem.GAME_THEME + " ", Played());
             });
         }
 

@@ -2,8 +2,8 @@ using System.Collections;
 using UnityEngine;
 
 // CameraMovementController.cs
-// The map's camera. Its movement is enabled and disabled with OnEnable/OnDisable (the game calls them
-// while menus and animations take the screen) and stays locked while a tutorial disables it.
+// The map's camera. The game enables and disables the player's drag with OnEnable/OnDisable (while menus and
+// animations take the screen) and its tutorials lock it; that drag is not in these scripts: nothing here to stop.
 // MoveTween takes the camera over a map point (keeping its height), or to a camera position, in time.
 [RequireComponent(typeof(Camera), typeof(CameraZoomController))]
 public class CameraMovementController : MonoBehaviour
@@ -11,16 +11,12 @@ public class CameraMovementController : MonoBehaviour
 	public Camera UICamera { get; set; }
 	public Camera CurrentCamera => GetComponent<Camera>();
 	public CameraZoomController cameraZoom => GetComponent<CameraZoomController>();
-	public bool isMovementEnabled => _isEnabled && !_isLockedByTutorial;
-
-	private bool _isEnabled;
-	private bool _isLockedByTutorial;
 	private Coroutine _moveCoroutine;
 
-	public void OnEnable() { _isEnabled = true; }
-	public void OnDisable() { _isEnabled = false; }
-	public void OnEnableFromTutorial() { _isLockedByTutorial = false; OnEnable(); }
-	public void OnDisableFromTutorial() { _isLockedByTutorial = true; OnDisable(); }
+	public void OnEnable() { }
+	public void OnDisable() { }
+	public void OnEnableFromTutorial() { }
+	public void OnDisableFromTutorial() { }
 
 	public void MoveTween(Vector3 position, float duration, bool isCameraPosition = false)
 	{

@@ -3,16 +3,12 @@ using UnityEngine;
 
 // CameraZoomController.cs
 // The zoom of the map's camera: a factor of the camera's size at start (orthographic size or field of
-// view). ApplyZoom sets it, ZoomTween changes it in time. The zoom is enabled and disabled like the
-// camera's movement, and stays locked while a tutorial disables it.
+// view). ApplyZoom sets it, ZoomTween changes it in time. The game and its tutorials enable and disable the
+// player's pinch zoom, which these scripts do not hold: nothing here to stop.
 [RequireComponent(typeof(Camera))]
 public class CameraZoomController : MonoBehaviour
 {
 	public float zoom { get; private set; } = 1f;
-	public bool isZoomEnabled => _isEnabled && !_isLockedByTutorial;
-
-	private bool _isEnabled;
-	private bool _isLockedByTutorial;
 	private Camera _camera;
 	private float _baseSize;
 	private Coroutine _zoomCoroutine;
@@ -23,11 +19,11 @@ public class CameraZoomController : MonoBehaviour
 		_baseSize = _camera.orthographic ? _camera.orthographicSize : _camera.fieldOfView;
 	}
 
-	public void OnEnable() { EnableZoom(); }
-	public void EnableZoom() { _isEnabled = true; }
-	public void DisableZoom() { _isEnabled = false; }
-	public void EnableZoomFromTutorial() { _isLockedByTutorial = false; EnableZoom(); }
-	public void DisableZoomFromTutorial() { _isLockedByTutorial = true; DisableZoom(); }
+	public void OnEnable() { }
+	public void EnableZoom() { }
+	public void DisableZoom() { }
+	public void EnableZoomFromTutorial() { }
+	public void DisableZoomFromTutorial() { }
 
 	public void ApplyZoom(float newZoom)
 	{

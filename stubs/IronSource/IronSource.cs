@@ -47,7 +47,7 @@ public class IronSource
         IronSourceEvents.onRewardedVideoAdStartedEvent?.Invoke();
         yield return new WaitForSeconds(VideoSeconds);
         IronSourceEvents.onRewardedVideoAdEndedEvent?.Invoke();
-        IronSourceEvents.onRewardedVideoAdRewardedEvent?.Invoke(new IronSourcePlacement("DefaultRewardedVideo", "Reward", 1));
+        IronSourceEvents.onRewardedVideoAdRewardedEvent?.Invoke(new IronSourcePlacement());
         IronSourceEvents.onRewardedVideoAdClosedEvent?.Invoke();
     }
 }
@@ -69,9 +69,6 @@ public class IronSourceError
 
 public class IronSourcePlacement
 {
-    public readonly string placementName, rewardName;
-    public readonly int rewardAmount;
-    public IronSourcePlacement(string placementName, string rewardName, int rewardAmount) { this.placementName = placementName; this.rewardName = rewardName; this.rewardAmount = rewardAmount; }
 }
 
 public static class IronSourceEvents

@@ -658,21 +658,13 @@ namespace zaltanix.idlecats
 		private Transform GetFreeFarmerSpot(CharacterController characterController)
 		{
 			GameCropModel gameCropModel = characterController.currentCrop;
-			List<int> freeIndexes = new List<int>(); // a null spot is one a farmer was placed on (CreateFarmer): not free
-			for (int i = 0; i < gameCropModel.freeFarmerSpotTransforms.Count; i++)
-			{
-				if (gameCropModel.freeFarmerSpotTransforms[i] != null)
-				{
-					freeIndexes.Add(i);
-				}
-			}
-			if (freeIndexes.Count == 0)
+			List<Transform> freeSpots = gameCropModel.freeFarmerSpotTransforms.FindAll(spot => spot != null); // a null spot is one a farmer was placed on (CreateFarmer): not free
+			if (freeSpots.Count == 0)
 			{
 				return characterController.targetSpot;
 			}
-			int index = freeIndexes[UnityEngine.Random.Range(0, freeIndexes.Count)];
-			Transform spotTransform = gameCropModel.freeFarmerSpotTransforms[index];
-			gameCropModel.freeFarmerSpotTransforms.RemoveAt(index);
+			Transform spotTransform = freeSpots[UnityEngine.Random.Range(0, freeSpots.Count)];
+			gameCropModel.freeFarmerSpotTransforms.Remove(spotTransform);
 			return spotTransform;
 		}
 

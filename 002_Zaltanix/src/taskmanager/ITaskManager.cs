@@ -6,6 +6,5 @@ namespace zaltanix.taskmanager
         bool bootCompleted { get; set; }
         void StartTasks();
         void StopTasks();
-        float GetBootProgress();
     }
 }

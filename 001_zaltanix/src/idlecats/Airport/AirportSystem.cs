@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using zaltanix.idlecats;
 
 namespace Zaltanix.Airport
@@ -10,35 +9,17 @@ namespace Zaltanix.Airport
 
         public AirportSystem()
         {
-            LandingAreas = new LandingAreas(this);
+            LandingAreas = new LandingAreas();
         }
     }
 
-    // The landing areas open on each farm: one for every two vehicles it has.
+    // The landing areas open on a farm: one for every two vehicles it has. The planes' cars ask for one each time they land
+    // (NewClientsController.GetRandomLandingAreaTransform counts them from the farm's vehicles then), so after a vehicle is
+    // bought or a farm reset there is nothing kept here to recompute.
     public class LandingAreas
     {
-        public const int VEHICLES_PER_AREA = 2;
-
-        private readonly FarmSystem _farmSystem;
-        private readonly Dictionary<int, int> _openAreas = new Dictionary<int, int>();
-
-        public LandingAreas(FarmSystem farmSystem)
-        {
-            _farmSystem = farmSystem;
-        }
-
-        public int GetOpenAreas(int farmTypeIndex)
-        {
-            return _openAreas.TryGetValue(farmTypeIndex, out int count) ? count : 0;
-        }
-
         public void Refresh()
         {
-            _openAreas.Clear();
-            foreach (FarmModel farmModel in _farmSystem.modelManager.models)
-            {
-                _openAreas[farmModel.staticModel.type_index] = (farmModel.GetNumVehicles() + VEHICLES_PER_AREA - 1) / VEHICLES_PER_AREA;
-            }
         }
     }
 }

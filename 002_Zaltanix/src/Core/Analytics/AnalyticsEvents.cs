@@ -35,7 +35,6 @@ namespace Zaltanix.Core.Analytics
             ItemType = itemType;
             ItemId = itemId;
             Price = price;
-            LocalizedPrice = localizedPrice;
             Currency = currency;
             Screen = screen;
             Receipt = receipt;
@@ -45,7 +44,6 @@ namespace Zaltanix.Core.Analytics
         public string ItemType { get; private set; }
         public string ItemId { get; private set; }
         public float Price { get; private set; }
-        public string LocalizedPrice { get; private set; }
         public string Currency { get; private set; }
         public string Screen { get; private set; }
         public string Receipt { get; private set; }

@@ -19,6 +19,5 @@ namespace Zaltanix.Core.Game.AssetsProviders
 
 	public interface IProvideFromAtlas
 	{
-		Sprite ProvideSpriteFromAtlasByName(string name);
 	}
 }

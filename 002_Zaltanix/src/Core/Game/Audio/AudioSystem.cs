@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Zaltanix.Core.Game.Audio
@@ -24,18 +23,11 @@ namespace Zaltanix.Core.Game.Audio
             Low
         }
 
-
-        /// <summary>
-        /// Name of the last sound played in each category.
-        /// </summary>
-        public readonly Dictionary<ECategory, string> lastPlayed = new Dictionary<ECategory, string>();
-
         public bool Play(string name, ECategory category, float pitch, EPlayMode playMode, EPriority priority)
         {
             if (IsMute(category))
                 return false;
 
-            lastPlayed[category] = name;
             Debug.Log("#Audio# Play " + name + " (" + category + ", pitch " + pitch + ", " + playMode + ", " + priority + ")");
             return true;
         }
