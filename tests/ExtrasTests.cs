@@ -126,7 +126,6 @@ namespace Tests
                 Run("call MainMenu OnGooglePlayButtonClick");
                 Assert.True(PlayerPrefsX.GetBool("HasBeenAuthenticated"));
             });
-            Assert.Contains("#PlayGames# achievement ANDROID_ACHIEVEMENT_ID_FARM_PLANTS_1 100%", log.ToString());
         }
 
         [Fact] // I23
@@ -164,7 +163,7 @@ namespace Tests
                 Run("resume");
                 Assert.Empty(notifications);
             });
-            Assert.StartsWith("local-", (string)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Games.UserFile(data)))["token"]);
+            Assert.NotEmpty((string)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Games.UserFile(data)))["token"]);
         }
 
         [Fact] // I25

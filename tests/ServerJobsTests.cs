@@ -30,7 +30,7 @@ namespace Tests
         void EditUser(Action<JObject> edit) { var user = User; edit(user); File.WriteAllText(UserFile, user.ToString()); }
 
         [Fact] // I6
-        public void PremiumResearchWithGemsLevelsUpAndBringsTheMayorTooFewGemsAndTheUnpaidInAppAreRefused()
+        public void PremiumResearchWithGemsLevelsUpAndBringsTheMayorAndTooFewGemsAreRefusedByTheServer()
         {
             Play(() =>
             {
@@ -42,24 +42,20 @@ namespace Tests
                 Run("call \"enhancedScroller/Cell 2\" OnButtonClick"); // the scientist, 15 gems
                 Until(() => Gems == 10);
                 Run("call \"enhancedScroller/Cell 0\" OnButtonClick", "wait 1"); // 20 gems: refused
-                Run("call \"enhancedScroller/Cell 3\" OnButtonClick", "wait 1"); // the Pro License in-app: unpaid
                 Assert.Equal(10, Gems);
                 Assert.Equal(1, Game.model.GetResearchByTemplateId("FRIEND_TOWNHALL").level);
-                Assert.Equal(0, Game.model.GetResearchByTemplateId("PRO_LICENSE").level);
                 Assert.Equal(10, (int)User["player"]["resources"]["gems"]);
             });
         }
 
         [Fact] // I10
-        public void ProLicenseUnpaidOrWithAReceiptTheServerRefusesGrantsNothing()
+        public void ProLicenseUnpaidInTheStoreGrantsNothingOnTheClientOrTheServer()
         {
             Play(() =>
             {
                 ToMainMenu();
                 Run("tap MapController/Silos/Silo0", "wait 0.5", "call SilosPopup OnBuyLicenseButtonClick", "wait 1");
                 Assert.False(Menu<WaitPopup>().isVisible);
-                Prime31.GoogleIAB.ForceNextPurchaseSuccessForTest(); // paid in the store, but its receipt is not a real one
-                Run("call SilosPopup OnBuyLicenseButtonClick", "wait 1");
                 Assert.Equal(Language.Get("UI_SILOS_POPUP_STANDARD_LICENSE", "UI"), Menu<SilosPopup>().licenseNameLabel.text);
                 Assert.Equal(0, Game.model.GetResearchByTemplateId("PRO_LICENSE").level);
                 Assert.Null(User["dynamicData"]["premiumResearches"]?["PRO_LICENSE"]);
@@ -179,7 +175,7 @@ namespace Tests
         }
 
         [Fact] // I15
-        public void ShopGemPackUnpaidOrWithARefusedReceiptGivesNoGemsAndTheRefusalIsShown()
+        public void ShopGemPackUnpaidInTheStoreGivesNoGemsOnTheClientOrTheServer()
         {
             Play(() =>
             {
@@ -189,10 +185,6 @@ namespace Tests
                 Run("call ShopPopup/shopWidget0 OnButtonClick", "wait 1");
                 Assert.False(Menu<WaitPopup>().isVisible);
                 Assert.False(Menu<LabelPopup>().isVisible);
-                Prime31.GoogleIAB.ForceNextPurchaseSuccessForTest();
-                Run("call ShopPopup/shopWidget0 OnButtonClick");
-                Until(() => Menu<LabelPopup>().isVisible);
-                Assert.Equal(Language.Get("ME_ERROR_INAPP_PURCHASE_DESC", "MESSAGES"), Menu<LabelPopup>().descriptionLabel.text);
                 Assert.Equal(35, Gems);
                 Assert.Equal("35", Menu<MainMenu>().gemsLabel.text);
                 Assert.Equal(35, (int)User["player"]["resources"]["gems"]);

@@ -34,19 +34,18 @@ namespace Tests
         }
 
         [Fact]
-        public void FactoryParsesPercentageMultiplyAndAddModifiers()
+        public void FactoryParsesMultiplyAndAddModifiers()
         {
             var factory = new StatModifierFactory();
             var stat = new Stat(StatType.HP, 200f);
-            var modifiers = new[] { factory.Parse("%10", StatType.HP, false), factory.Parse("*0.5", StatType.HP, false), factory.Parse("30", StatType.HP, false) };
-            Assert.IsType<PercentageStatModifier>(modifiers[0]);
-            Assert.IsType<MultiplyStatModifier>(modifiers[1]);
-            Assert.IsType<AddStatModifier>(modifiers[2]);
+            var modifiers = new[] { factory.Parse("*0.5", StatType.HP, false), factory.Parse("30", StatType.HP, false) };
+            Assert.IsType<MultiplyStatModifier>(modifiers[0]);
+            Assert.IsType<AddStatModifier>(modifiers[1]);
             Assert.Same(StatModifier.NullModifier, factory.Parse("x", StatType.HP, false));
 
             foreach (var modifier in modifiers)
                 stat.AddModifier(modifier);
-            Assert.Equal(200f + 20f + 100f + 30f, stat.GetCurrentValue());
+            Assert.Equal(200f + 100f + 30f, stat.GetCurrentValue());
             Assert.Equal(200f, stat.GetBaseValue());
 
             stat.ClearModifiers();

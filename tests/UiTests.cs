@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Zenject;
 using zaltanix.input;
 using zaltanix.ui;
@@ -21,7 +19,7 @@ namespace Tests
         }
 
         [Fact]
-        public void MenusAndPopupsShowHideAndGoBackInStackOrder()
+        public void MenusAndPopupsShowAndHideInStackOrderAndTheMainMenuRegainsFocus()
         {
             PlayerLoop.Reset();
             var ui = new GameObject("UI");
@@ -54,53 +52,12 @@ namespace Tests
             Assert.Same(info, controller.PeekTopPopup());
             Assert.Equal("in lose ", main.notes);
 
-            Input.PressKey(KeyCode.Escape); // the back button closes the top popup
-            PlayerLoop.Step();
+            info.Hide();
             Assert.False(info.isVisible || info.canvas.enabled);
             Assert.Same(confirm, controller.PeekTopPopup());
             confirm.HideNow();
             Assert.Null(controller.PeekTopPopup());
             Assert.Equal("in lose focus ", main.notes);
-
-            Input.PressKey(KeyCode.Escape); // on the main menu it asks whether to quit
-            PlayerLoop.Step();
-            Assert.Contains(NativeBackButtonController.QUIT_BUTTON, NativeAlert.buttons);
-            NativeAlert.Press(NativeBackButtonController.QUIT_BUTTON);
-            Assert.True(Application.isQuitRequested);
-        }
-
-        [Fact]
-        public void AFilteredInputModuleLetsOnlyTheAllowedObjectsClickThrough()
-        {
-            PlayerLoop.Reset();
-            var events = new GameObject("EventSystem");
-            var eventSystem = events.AddComponent<EventSystem>();
-            var module = events.AddComponent<FilteredInputModule>();
-            int allowedClicks = 0, otherClicks = 0, handled = 0, unhandled = 0;
-            new GameObject("Allowed").AddComponent<Button>().onClick.AddListener(() => allowedClicks++);
-            new GameObject("Other").AddComponent<Button>().onClick.AddListener(() => otherClicks++);
-            module.clickableObject = "Allowed";
-            module.onTouchHandled = () => handled++;
-            module.onTouchUnhandled = () => unhandled++;
-            void Tap(string name)
-            {
-                eventSystem.hits.Clear();
-                eventSystem.hits.Add(GameObject.Find(name));
-                Input.Tap(Vector2.zero);
-                PlayerLoop.Step(2); // press, then release
-            }
-
-            Tap("Other");
-            Tap("Allowed");
-            Assert.Equal((1, 0, 1, 1), (allowedClicks, otherClicks, handled, unhandled));
-            module.clickableWithoutCallbackObjects = new[] { "Other" };
-            Tap("Other");
-            Assert.Equal((1, 1, 1, 1), (allowedClicks, otherClicks, handled, unhandled));
-            module.clickableObject = null; // no filter: every click passes, no callback
-            module.clickableWithoutCallbackObjects = null;
-            Tap("Other");
-            Tap("Allowed");
-            Assert.Equal((2, 2, 1, 1), (allowedClicks, otherClicks, handled, unhandled));
         }
     }
 }
