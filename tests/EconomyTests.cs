@@ -203,6 +203,11 @@ namespace Tests
             Assert.True(Visible("EvolutionLoadingScreen"));
             Run("wait 3");
             Assert.False(Visible("EvolutionLoadingScreen"));
+            double plants = farm.plants; // the map taken again in the same session, the camera over the laboratory
+            Run("tap MapController/Farm0/Crop0");
+            Assert.Equal(plants + 1, farm.plants);
+            Run("tap MapController/Farm0/CropHut");
+            Assert.True(Visible("CropPopup"));
         }
 
         SaveModel Saved() => JsonConvert.DeserializeObject<SaveModel>(File.ReadAllText(Games.SaveFile(data)));

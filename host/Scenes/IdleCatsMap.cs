@@ -1,7 +1,7 @@
 // The game scene's map as the scene file would hold it: "MapController" with a transform per farm, per crop field,
 // worker spot, road, vehicle and silo (blank placeholders; as many as the static data lets a farm have), the tappable
-// colliders (SelectController on the "Gameplay" layer) of each crop, laboratory, silo and shipping depot, laid out in
-// front of the main camera so that a tap on one hits it.
+// colliders (SelectController on the "Gameplay" layer) of each crop, laboratory, silo and shipping depot, laid out on the
+// ground as the game's code reads it (the XZ plane, height on y) under the main camera, which looks down from CameraHeight.
 using System.Linq;
 using UnityEngine;
 using zaltanix.idlecats;
@@ -11,6 +11,8 @@ namespace Host
 {
     public static class IdleCatsMap
     {
+        public const float CameraHeight = 50; // the main camera's height over the ground
+
         public static MapController Build(GameStaticModel data, CameraMovementController camera)
         {
             var map = new GameObject("MapController").AddComponent<MapController>();
@@ -19,7 +21,7 @@ namespace Host
             var farms = data.farms.Values.OrderBy(f => f.type_index).ToArray();
             map.farmTransforms = farms.Select(f => Child(map.transform, "Farm" + f.type_index, new Vector3(-15 + 10 * f.type_index, 0, 0))).ToArray();
             map.farms = farms.Select(f => Farm(map.farmTransforms[f.type_index], f)).ToArray();
-            map.silosTransform = Child(map.transform, "Silos", new Vector3(0, -15, 0));
+            map.silosTransform = Child(map.transform, "Silos", new Vector3(0, 0, -15));
             int silos = data.gameConfig.Values.SelectMany(c => c.max_silos).DefaultIfEmpty(1).Max();
             map.silos = new MapSilosModel { siloTransforms = Spots(map.silosTransform, "Silo", silos) };
             for (int i = 0; i < silos; i++)
@@ -35,9 +37,9 @@ namespace Host
         {
             var model = new MapFarmModel
             {
-                crops = Enumerable.Range(0, data.max_crops).Select(i => Crop(Child(farm, "Crop" + i, new Vector3(0, 12 - 2.5f * i, 0)), data, i)).ToArray(),
+                crops = Enumerable.Range(0, data.max_crops).Select(i => Crop(Child(farm, "Crop" + i, new Vector3(0, 0, 12 - 2.5f * i)), data, i)).ToArray(),
                 fullCropWarningTransform = Child(farm, "FullCropWarning"),
-                laboratoryTransform = Child(farm, "Laboratory", new Vector3(0, -3, 0)),
+                laboratoryTransform = Child(farm, "Laboratory", new Vector3(0, 0, -3)),
                 buildFarmWarningTransform = Child(farm, "BuildFarmWarning"),
                 mayorSpotTransforms = Spots(farm, "MayorSpot", 3),
                 scientistSpotTransform = Child(farm, "ScientistSpot"),
@@ -45,10 +47,10 @@ namespace Host
                 roadTransforms = Spots(farm, "Road", 3),
                 vehicleLineTransform = Child(farm, "VehicleLine"),
                 fullVehicleWarningTransform = Child(farm, "FullVehicleWarning"),
-                vehicleTransforms = Spots(Child(farm, "ShippingDepot", new Vector3(0, -6, 0)), "Vehicle", data.max_vehicles),
+                vehicleTransforms = Spots(Child(farm, "ShippingDepot", new Vector3(0, 0, -6)), "Vehicle", data.max_vehicles),
             };
             Tappable(model.laboratoryTransform, SelectController.eType.LABORATORY, data.type_index, 0);
-            Tappable(Child(farm, "CropHut", new Vector3(3, 12, 0)), SelectController.eType.CROP_HUT, data.type_index, 0);
+            Tappable(Child(farm, "CropHut", new Vector3(3, 0, 12)), SelectController.eType.CROP_HUT, data.type_index, 0);
             Tappable(model.vehicleTransforms[0].parent, SelectController.eType.SHIPPING_DEPOT, data.type_index, 0);
             return model;
         }

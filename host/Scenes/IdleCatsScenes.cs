@@ -124,7 +124,8 @@ namespace Host
         {
             var data = ProjectContext.Instance.Container.Resolve<GameStaticModel>();
             var camera = new GameObject("Main Camera") { tag = "MainCamera" };
-            camera.transform.position = new Vector3(0, 0, -50);
+            camera.transform.position = new Vector3(0, IdleCatsMap.CameraHeight, 0); // over the map's ground (XZ), looking down
+            camera.transform.rotation = Quaternion.Euler(90, 0, 0);
             camera.AddComponent<Camera>();
             camera.AddComponent<CameraZoomController>();
             var cameraMovement = camera.AddComponent<CameraMovementController>();

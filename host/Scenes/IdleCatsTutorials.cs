@@ -66,10 +66,11 @@ namespace Host
         static FsmStateAction[][] Dialog(string key) =>
             S(new HideGoal(), new ShowDialog { dialogKey = key, dialogSound = "" }, new FilterInput { clickableObject = "", clickableWithoutCallbackObjects = new FsmString[0] });
 
-        // A goal on the map: the camera moves to the target, an arrow over it, only taps on it are taken, until `wait` finishes.
+        // A goal on the map: the camera moves over the target (a camera position), an arrow over it, only taps on it are taken,
+        // until `wait` finishes.
         static FsmStateAction[][] Goal(string key, Transform target, SelectController.eType type, FsmStateAction wait) =>
             S(new HideDialog(), new UnfilterInput(), new ShowGoal { titleKey = key + "_TITLE", descriptionKey = key + "_GOAL" },
-                new MoveCamera { targetPosition = target.position, tweenDuration = 0.5f }, new ShowTutorialArrow { arrowPosition = target.position + Vector3.up * 2 },
+                new MoveCamera { targetPosition = target.position + Vector3.up * IdleCatsMap.CameraHeight, tweenDuration = 0.5f }, new ShowTutorialArrow { arrowPosition = target.position + Vector3.up * 2 },
                 new FilterSelect { type = type, farmTypeIndex = 0 }, wait);
 
         static FsmStateAction[][] Progress(int level) => S(new HideGoal(), new HideTutorialArrows(), new UnfilterSelect(), new SetTutorialProgress { progressLevel = level });
