@@ -96,13 +96,20 @@ namespace Tests
             {
                 ToMainMenu();
                 var black = ProjectContext.Instance.Container.Resolve<GameStaticModel>().GetDrone("BLACK");
-                black.min_wait_time = black.max_wait_time = 1000; // one black bird: all birds appear at one spot (no flight animation here)
+                black.min_wait_time = black.max_wait_time = 30; // a second black bird 30 s after the first, then no more
                 Run("wait 21");
+                var first = Commands.Find("Bird_black/Body").transform.position;
                 double money = Game.model.currentMoney;
                 Run("tap Bird_black/Body", "wait 1.5");
                 Assert.True(Game.model.currentMoney > money);
+                black.min_wait_time = black.max_wait_time = 1000;
+                Run("wait 30");
+                Assert.NotEqual(first, Commands.Find("Bird_black/Body").transform.position); // each bird turned its own way
+                money = Game.model.currentMoney;
+                Run("tap Bird_black/Body", "wait 1.5");
+                Assert.True(Game.model.currentMoney > money);
                 ProjectContext.Instance.Container.Resolve<GameStaticModel>().GetDrone("GOLD").cash_probability = 0; // its gems prize
-                Run("wait 70", "tap Bird_gold/Body");
+                Run("wait 40", "tap Bird_gold/Body");
                 Until(() => Menu<BirdVideoPopup>().isVisible);
                 int prize = int.Parse(Menu<BirdVideoPopup>().amountLabel.text);
                 Run("call BirdVideoPopup OnWatchVideoButtonClick");

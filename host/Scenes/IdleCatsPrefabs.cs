@@ -27,8 +27,10 @@ namespace Host
             foreach (var name in new[] { "Bird_black", "Bird_gold" })
                 Resources.RegisterPrefab(name, go =>
                 {
-                    go.AddComponent<DroneController>().type = name == "Bird_gold" ? DroneController.eType.GOLD : DroneController.eType.BLACK;
-                    var body = Child(go.transform, "Body").gameObject;
+                    var drone = go.AddComponent<DroneController>();
+                    drone.type = name == "Bird_gold" ? DroneController.eType.GOLD : DroneController.eType.BLACK;
+                    Set(ref drone.cachedTransform, go.transform); // the bird itself, which the drone system places and turns
+                    var body = Child(go.transform, "Body", new Vector3(0, 2, 3)).gameObject; // flying off its spawn point, as its flight takes it
                     body.layer = LayerMask.NameToLayer("Gameplay");
                     body.AddComponent<BoxCollider>();
                     body.AddComponent<SelectController>().type = SelectController.eType.BIRD;
