@@ -204,9 +204,15 @@ namespace Tests
             error = null;
             chests.FinishOpen("CHEST_1", "CHEST_1", p => prizes = p, e => error = e);
             Until(() => prizes != null || error != null);
-            Assert.NotNull(prizes);
+            Assert.Equal(new[] { "GOLD", "WOOD" }, prizes.Select(p => p.json));  // the WOODEN gacha's coins and wood
             Assert.Null(Resolve<IGameDynamicModel>("localplayer").GetPlayerChest("CHEST_1"));
             Assert.Null(Resolve<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<ChestModel>>().Find("CHEST_1"));
+
+            prizes = null;
+            chests.FinishOpenFree("FREE_CHEST_1", p => prizes = p, e => error = e);  // the new user's free chest, its hour long up
+            Until(() => prizes != null || error != null);
+            Assert.Equal(new[] { "GOLD", "WOOD" }, prizes.Select(p => p.json));
+            Assert.Null(Resolve<IGameDynamicModel>("localplayer").GetFreeChest("FREE_CHEST_1"));
         }
 
         [Fact] // F3

@@ -47,7 +47,7 @@ namespace Tests
             Assert.Equal(new[] { "BASE", "EQUIP" }, Resolve<IWarehouse<Inventory>>().Select(i => i.Id).OrderBy(i => i));
             Assert.Equal(4, Resolve<IWarehouse<Item>>().Count());
             Assert.Equal("HERO", Resolve<IWarehouse<zaltanix.core.model.character.Character>>().Find("MAIN_PLAYER-" + user.id_user).TemplateId);
-            Assert.Single(Resolve<IWarehouse<ChestModel>>());
+            Assert.Equal(2, Resolve<IWarehouse<ChestModel>>().Count());                       // a chest and a free chest
             Settle();
             var record = File.ReadAllText(Games.UserFile(data));
             Assert.Contains("social_network_data", record);                              // CallCheckLink failed, CallUpdateLink linked

@@ -580,7 +580,7 @@ namespace Server
                 case "/ChestsService/FinishOpen":
                 case "/FreeChestsService/FinishOpen":
                     if (!opening) return Fail(ChestsInvalidState);
-                    if (left > 0 == (command == "/ChestsService/FinishOpen") || time < start) return Fail(ChestsInvalidTime);
+                    if (left > 0 || time < start) return Fail(ChestsInvalidTime);
                     break;
                 case "/ChestsService/OpenInstantly":
                 case "/ChestsService/FinishOpenInstantly":
