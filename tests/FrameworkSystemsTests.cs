@@ -241,6 +241,21 @@ namespace Tests
             Assert.Equal(0, inbox.GetMessageCount());
             inbox.Delete(ids[1], c => done = true, c => failed = true);
             Until(() => failed);
+
+            foreach (bool accept in new[] { false, true })  // a friend request cancelled, then one accepted
+            {
+                Post("/Friends/Invite", new JObject { ["session"] = other, ["nick"] = "Player" });
+                done = false;
+                inbox.Refresh(c => done = true, c => failed = true);
+                Until(() => done);
+                Assert.Equal(1, inbox.GetMessageCount());
+                done = false;
+                if (accept) Resolve<FriendsSystem>().AcceptFriend("Player", inbox.GetMessagesIds()[0], () => done = true, null);
+                else Resolve<FriendsSystem>().CancelFriend("Player", inbox.GetMessagesIds()[0], () => done = true, null);
+                Until(() => done);
+                Assert.Empty(inbox.GetMessagesIds());
+                Assert.Equal(0, inbox.GetMessageCount());
+            }
         }
         [Fact] // F1: ELIXIR is crafted from two POTIONs and 10 GOLD (the player holds 5 POTIONs)
         public void CraftingSpendsMaterialsAndCurrencyAndImprovingLevelsTheItem()

@@ -519,7 +519,9 @@ namespace Server
                 case "/Friends/Cancel":
                     if (other == null || Dict(user, "invitations")[nick] == null) return Fail(FriendsUserNotPending);
                     Dict(user, "invitations").Remove(nick);
-                    Dict(Dict((JObject)user["dynamicData"], "inbox"), "messages").Remove((string)p["message_id"] ?? "");
+                    var inbox = Dict((JObject)user["dynamicData"], "inbox");
+                    Dict(inbox, "messages").Remove((string)p["message_id"] ?? "");
+                    inbox["message_count"] = inbox["messages"].Count();
                     if (command == "/Friends/Accept")
                     {
                         friends[nick] = Friend(other);
