@@ -79,6 +79,9 @@ namespace Tests
             Assert.True(ok);
             Run((o, f) => friends.SendGift("Player", o, f));
             Assert.Equal(ErrorCodes.FriendsTodayMaxFriendsReached, failed);
+            Server.GameServer.ClockOffset = 86400;  // a day later
+            Run((o, f) => friends.SendGift("Player", o, f));
+            Assert.True(ok);
             Run((o, f) => friends.DeleteFriends(new[] { "Player" }, o, f));
             Run(friends.RefreshFriends);
             Assert.Equal(0, model().friendsCount);

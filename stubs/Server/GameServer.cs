@@ -500,7 +500,8 @@ namespace Server
             Save(user);
         }
 
-        // Friends by nick: an invitation waits in the invited user's record until accepted or cancelled.
+        // Friends by nick: an invitation waits in the invited user's record until accepted or cancelled; a gift goes to a friend once a
+        // (UTC) day.
         static JObject Friends(string command, JObject user, JObject p)
         {
             string nick = (string)p["nick"], mine = (string)user["player"]["nick"];
@@ -539,14 +540,15 @@ namespace Server
                     return Save(user);
                 case "/Friends/SendGift":
                     if (!(friends[nick] is JObject friend)) return Fail(FriendsNotFriends);
-                    if ((bool?)friend["todayGifted"] == true) return Fail(FriendsTodayMaxFriendsReached);
+                    if ((int?)Dict(user, "gifts")[nick] == Now() / 86400) return Fail(FriendsTodayMaxFriendsReached);
+                    user["gifts"][nick] = Now() / 86400;
                     friend["todayGifted"] = true;
                     return Save(user);
                 case "/Friends/Refresh":
                     foreach (var f in friends.Properties().ToList())
                     {
                         var u = users.Values.FirstOrDefault(x => (string)x["player"]["nick"] == f.Name);
-                        if (u != null) friends[f.Name] = Friend(u, (bool?)f.Value["todayGifted"] == true);
+                        if (u != null) friends[f.Name] = Friend(u, (int?)Dict(user, "gifts")[f.Name] == Now() / 86400);
                     }
                     user["dynamicData"]["friends"]["last_refresh"] = Now();
                     user["dynamicData"]["friends"]["friendsCount"] = friends.Count;
