@@ -281,6 +281,11 @@ namespace Tests
             Assert.Equal(2, Resolve<IWarehouse<Item>>().Find(elixir.Id).Level);  // shown from 1: data level 1
             Assert.Equal(1, bag.GetitemByTemplate("POTION").Quantity);
             Assert.Equal(ErrorCodes.ItemsCraftingInsufficientItems, items.ImproveItem(elixir.Id, bag));
+            Assert.Equal(ErrorCodes.ItemsCraftingInsufficientItems, items.CraftItem("ELIXIR", bag, ok => crafted = ok));  // one POTION of two
+            Assert.Equal(ErrorCodes.ItemsInvalidOperation, items.CraftItem("SWORD", bag));  // not craftable: "none"
+            var record = JObject.Parse(File.ReadAllText(Games.UserFile(data)));
+            Assert.Equal(990, (int)record["player"]["resources"]["GOLD"]);                  // nothing spent on the server
+            Assert.Equal(1, (int)record["dynamicData"]["items"]["POTION_1"]["quantity"]);
             Assert.Equal(ErrorCodes.ItemsInvalidOperation, items.ImproveItem("SWORD_1", bag));  // not craftable: "none"
         }
 

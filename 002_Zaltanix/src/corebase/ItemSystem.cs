@@ -55,16 +55,14 @@ namespace zaltanix.corebase
 
         public int CraftItem(Item item, Inventory resorucesInventory, Action<bool> OnFinish = null, int quantity = 1)
         {
-            doCraftItem(item.Id, item.TemplateId, resorucesInventory, OnFinish, quantity);
-            return ErrorCodes.ItemsNone;
+            return doCraftItem(item.Id, item.TemplateId, resorucesInventory, OnFinish, quantity);
         }
 
         public int CraftItem(string templateId, Inventory resorucesInventory, Action<bool> OnFinish = null, int quantity = 1)
         {
             var item = resorucesInventory.GetitemByTemplate(templateId);
             var itemId = item != null ? item.Id : null;
-            doCraftItem(itemId, templateId, resorucesInventory, OnFinish, quantity);
-            return ErrorCodes.ItemsNone;
+            return doCraftItem(itemId, templateId, resorucesInventory, OnFinish, quantity);
         }
 
         public virtual int doCraftItem(string itemId, string templateId, Inventory resourcesInventory, Action<bool> OnFinish = null, int quantity = 1)
