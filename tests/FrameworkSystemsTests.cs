@@ -127,16 +127,6 @@ namespace Tests
             Assert.Equal("S_PRIZE_TOP1", seasons.SelectReward(Resolve<UserModel>("localplayer").id_user, "elo", "S").Id);
         }
 
-        [Fact] // F12
-        public void FunnelNamesTheUsersFunnel()
-        {
-            var funnel = Resolve<IFunnelSystem>();
-            Assert.False(funnel.HasFunnel);
-            Resolve<FunnelSettings>().funnelNames = new[] { "organic", "ads" };
-            Resolve<UserModel>("localplayer").funnel = 1;
-            Assert.Equal("ads", funnel.FunnelId);
-        }
-
         [Fact] // F13, F14
         public void RewardedVideosStopAtTheDailyCapAndTheirEventsReachGameAnalytics()
         {
@@ -421,7 +411,8 @@ namespace Tests
         }
     }
 
-    // F11 and F17 in the program that holds them (Idle Cats: the asset manager and the local notifications API on its project context).
+    // F11, F12 and F17 in the program that holds them (Idle Cats: the asset manager and its bundle, the sales, the local
+    // notifications API on its project context).
     public class IdleCatsSystemsTests : IDisposable
     {
         readonly string data = Games.Folder("notify");
@@ -448,6 +439,21 @@ namespace Tests
             Assert.False(bought);
             Assert.Equal(SalesSystem.EError.SERVER_ERROR, ((SalesSystem)sales).LastOperationError);
             Assert.Same(sale, c.Resolve<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Core.Game.Base.Model.Sales.ISale>>().Single());
+        }
+
+        [Fact] // F12: a new user's funnel is the first of the game's funnel settings
+        public void FunnelNamesTheNewUsersFunnelAndACancelledSaleReportsIt()
+        {
+            var c = ProjectContext.Instance.Container;
+            var funnel = c.Resolve<IFunnelSystem>();
+            Assert.True(funnel.HasFunnel);
+            Assert.Equal("organic", funnel.FunnelId);
+            var sale = c.Resolve<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Core.Game.Base.Model.Sales.ISale>>().Single();
+            bool? bought = null;
+            c.Resolve<ISalesSystem>().Purchase(sale.Id, p => bought = true, () => bought = false);  // the store answers cancelled
+            for (int i = 0; i < 500 && bought == null; i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(2); }
+            Assert.False(bought);
+            Assert.Contains("design Sales:organic:Canceled:" + sale.Id, GameAnalytics.SentEvents);
         }
 
         [Fact] // F11

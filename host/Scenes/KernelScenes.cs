@@ -67,7 +67,7 @@ namespace Host
         }
 
         // A game's project context: the kernel's, with the server stand-in's address, the analytics and store settings, the
-        // Android store, the debug settings and the funnel settings (no funnels named).
+        // Android store, the debug settings and the game's funnel settings asset (Resources/Settings).
         internal static DIKernelInstaller BuildGameProjectContext(KernelSettings kernelSettings, string game, string serverAddress)
         {
             var kernel = BuildProjectContext(kernelSettings, game);
@@ -84,7 +84,7 @@ namespace Host
             context.ScriptableObjectInstallers.Add(debug);
             var funnel = ScriptableObject.CreateInstance<Zaltanix.Core.Game.Funnel.FunnelSystemInstaller>();
             funnel.GetType().GetField("_settings", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .SetValue(funnel, new Zaltanix.Core.Game.Funnel.FunnelSettings { funnelNames = new string[0] });
+                .SetValue(funnel, Newtonsoft.Json.JsonConvert.DeserializeObject<Zaltanix.Core.Game.Funnel.FunnelSettings>(Resources.Load<TextAsset>("Settings/" + game + "/FunnelSettings").text));
             context.ScriptableObjectInstallers.Add(funnel);
             return kernel;
         }
