@@ -456,35 +456,38 @@ namespace Tests
             Assert.Contains("design Sales:organic:Canceled:" + sale.Id, GameAnalytics.SentEvents);
         }
 
-        [Fact] // F11
-        public void AssetManagerProvidesThroughItsChainAndABundleRepositoryLoadsFromTheServedUrl()
+        [Fact] // F11: the game data's bundle icons_android (icon_gem, icon_gold), loaded at boot by TaskLoadBundles from the server stand-in
+        public void AssetManagerProvidesTheBootsBundleThenResourcesAndABundleRepositoryLoadsFromTheServedUrl()
         {
             var assets = ProjectContext.Instance.Container.Resolve<Zaltanix.Core.Game.AssetsProviders.IAssetProvider>();
+            Assert.Equal("icons_android", PlayerPrefs.GetString("icon_gem"));
+            var gem = assets.ProvideResourceByName<Sprite>("icon_gem");  // from the bundle, not a blank of Resources
+            Assert.Equal("icon_gem", gem.name);
+            Assert.NotSame(Resources.Load<Sprite>("icon_gem"), gem);
+            Assert.Same(Resources.Load<Sprite>("icon_cat"), assets.ProvideResourceByName<Sprite>("icon_cat"));
             var colors = assets.ProvideResourceByName<TextAsset>("ColorLibrary");  // not in a bundle nor an atlas: from Resources
             Assert.Contains("{", colors.text);
             Assert.Null(assets.ProvideResourceByName<TextAsset>("NoSuchAsset"));
 
-            var (listener, host) = FrameworkTests.Serve(path => path == "/bundles/ui" ? new byte[] { 1, 2, 3 } : null);
-            try
+            var repositories = new Zaltanix.Core.Game.Bundles.BundleRepositories();
+            var model = ProjectContext.Instance.Container.Resolve<IGameStaticModel>().GetBundleModel("icons_android");
+            object error = null;
+            foreach (var (name, url) in new[] { ("icons", model.URL), ("missing", model.URL + "_missing") })
             {
-                var repositories = new Zaltanix.Core.Game.Bundles.BundleRepositories();
-                object error = null;
-                var mono = ProjectContext.Instance;
-                foreach (var name in new[] { "ui", "missing" })
-                {
-                    var repository = repositories.CreateNewBundleRepositoryWithConfig(new Zaltanix.Core.Game.Bundles.RepositoryConfig
-                        { monoB = mono, bundleName = name, url = "http://" + host + "/bundles/" + name, taskOnError = e => error = e });
-                    var promise = repository.InitializeRepositoryTask();
-                    promise.Run();
-                    for (int i = 0; i < 500 && !promise.isDone && error == null; i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(2); }
-                }
-                Assert.True(repositories.IsRepositoryInitializated("ui"));
-                Assert.False(repositories.IsRepositoryInitializated("missing"));
-                Assert.Contains("missing", error.ToString());
-                Assert.True(repositories.UnloadRepository("ui"));
-                Assert.False(repositories.IsRepositoryInitializated("ui"));
+                var repository = repositories.CreateNewBundleRepositoryWithConfig(new Zaltanix.Core.Game.Bundles.RepositoryConfig
+                    { monoB = ProjectContext.Instance, bundleName = name, url = url, taskOnError = e => error = e });
+                var promise = repository.InitializeRepositoryTask();
+                promise.Run();
+                for (int i = 0; i < 500 && !promise.isDone && error == null; i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(2); }
             }
-            finally { listener.Stop(); }
+            Assert.True(repositories.IsRepositoryInitializated("icons"));
+            Assert.NotNull(repositories.GetResourceFromBundle<Sprite>("icons", "icon_gold"));
+            Assert.NotNull(repositories.GetResourceFromBundle("icons", "icon_gold"));  // as a prefab
+            Assert.Null(repositories.GetResourceFromBundle<Sprite>("icons", "icon_cat"));
+            Assert.False(repositories.IsRepositoryInitializated("missing"));
+            Assert.Contains("missing", error.ToString());
+            Assert.True(repositories.UnloadRepository("icons"));
+            Assert.False(repositories.IsRepositoryInitializated("icons"));
         }
 
         [Fact] // F17

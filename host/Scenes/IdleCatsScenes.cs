@@ -105,7 +105,9 @@ namespace Host
             var inApps = Add<TaskInitNativeInApps>(tasks, warehouses);
             var video = Add<TaskInitVideoAds>(tasks, login);
             var analytics = Add<TaskInitAnalytics>(tasks);
-            var refresh = Add<TaskRefreshSplashScreen>(tasks, start, authenticate, sale, save, inApps, video, analytics);
+            var bundles = Add<TaskLoadBundles>(tasks, login);
+            Set(ref bundles.splashScreen, splash);
+            var refresh = Add<TaskRefreshSplashScreen>(tasks, start, authenticate, sale, save, inApps, video, analytics, bundles);
             Set(ref refresh.splashScreen, splash);
             Add<TaskDemandToken>(tasks, login).isBoot = false; // it asks for the push token and never completes
             Activate(tasks);

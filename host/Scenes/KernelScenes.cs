@@ -66,14 +66,15 @@ namespace Host
             new GameObject("SceneContext").AddComponent<SceneContext>();
         }
 
-        // A game's project context: the kernel's, with the server stand-in's address, the analytics and store settings, the
-        // Android store, the debug settings and the game's funnel settings asset (Resources/Settings).
+        // A game's project context: the kernel's, with the server stand-in's address (also the game data's bundle CDN), the
+        // analytics and store settings, the Android store, the debug settings and the game's funnel settings asset (Resources/Settings).
         internal static DIKernelInstaller BuildGameProjectContext(KernelSettings kernelSettings, string game, string serverAddress)
         {
             var kernel = BuildProjectContext(kernelSettings, game);
             kernel.coreServerSettings = ScriptableObject.CreateInstance<CoreServerSettings>();
             kernel.coreServerSettings.serverAddress = serverAddress;
             kernel.coreServerSettings.S3URL = serverAddress + "s3/";
+            UnityEngine.Networking.UnityWebRequest.redirects["cdn.zaltanix.invalid"] = new Uri(serverAddress).Authority;
             kernel.analyticsSettings = ScriptableObject.CreateInstance<AnalyticsSettings>();
             kernel.inAppSettings = ScriptableObject.CreateInstance<InAppSettings>();
             kernel.nativeInAppSystem = Child<NativeInAppSystemGooglePlay>(kernel.gameObject, "NativeInAppSystem");

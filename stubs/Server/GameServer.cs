@@ -2,7 +2,8 @@
 // resources, dynamic data with progress and inventories, saved data, push token) in a JSON file of a data folder, and answers
 // the client's commands (a POST of {"command", "parameters"} to /Service/Method) with the reply fields the client reads:
 // result (1 ok, 2 error), errorCode (zaltanix.ErrorCodes), server_time, and the user's "player" and "dynamicData" models.
-// GET /s3/.../<userId>/<name> serves a saved data body, as the storage bucket did. In-game purchases move resources by the
+// GET /s3/.../<userId>/<name> serves a saved data body, as the storage bucket did; GET /bundles/<name> an asset bundle
+// (Resources/AssetBundles/<name>.txt, its asset names), as the bundles' CDN did. In-game purchases move resources by the
 // shipped static data (Data/GameStaticModel in the Resources folder); store receipts are always refused (unpaid).
 // Served: User (GeoIp, Register, Login, SaveData, LoadData, UpdateToken, ConvertResource, ClaimVideoPrize, DroneKill, DroneClaim,
 // ConsumeBoost, ClaimInapp), Research/LevelUpPremium, InGame, InApp, Sales, Progress, Quests/Claim, Social, Ranking, Friends, Clans,
@@ -102,6 +103,8 @@ namespace Server
         static string Download(string path, ref int status)
         {
             var parts = path.Split('/');
+            string bundle = parts.Length == 3 && parts[1] == "bundles" ? Path.Combine(resourcesDir ?? "", "AssetBundles", parts[2] + ".txt") : null;
+            if (File.Exists(bundle)) return File.ReadAllText(bundle);
             if (parts.Length > 2 && users.TryGetValue(parts[parts.Length - 2], out var user) && user["saves"]?[parts[parts.Length - 1]] is JObject save)
                 return (string)save["body"];
             status = 404;

@@ -1,6 +1,8 @@
 // Stand-in for Unity (UnityEngine.Networking: UnityWebRequest, UnityWebRequestAssetBundle, DownloadHandler(Buffer,
 // AssetBundle), UploadHandler(Raw)): real HTTP with HttpClient (file:// URLs read the file). SendWebRequest starts it and
-// returns an AsyncOperation that is done when the response has been read.
+// returns an AsyncOperation that is done when the response has been read. A downloaded asset bundle file is a plain list of
+// its asset names, one a line; the AssetBundle holds them (blank assets of the type asked for). `redirects` stands for the
+// name lookup: a host's requests go to another "host:port" (the game data's CDN to the server stand-in).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,6 +18,7 @@ namespace UnityEngine.Networking
         public enum Result { InProgress, Success, ConnectionError, ProtocolError }
         public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST";
         static readonly HttpClient client = new HttpClient();
+        public static readonly Dictionary<string, string> redirects = new Dictionary<string, string>();
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         volatile bool done;
 
@@ -51,6 +54,7 @@ namespace UnityEngine.Networking
                 {
                     byte[] body;
                     Uri uri = new Uri(url);
+                    if (redirects.TryGetValue(uri.Host, out var to)) uri = new UriBuilder(uri) { Host = new Uri("http://" + to).Host, Port = new Uri("http://" + to).Port }.Uri;
                     if (uri.IsFile) { body = await File.ReadAllBytesAsync(uri.LocalPath); responseCode = 200; }
                     else
                     {
@@ -117,6 +121,8 @@ namespace UnityEngine.Networking
         {
             base.Receive(url, body);
             assetBundle = new AssetBundle { name = Path.GetFileName(new Uri(url).LocalPath) };
+            foreach (var line in Encoding.UTF8.GetString(body).Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+                assetBundle.assets[line] = null;
         }
     }
 

@@ -3,7 +3,8 @@
 // the one the host registered with Resources.RegisterPrefab, or else a blank prefab named after the path; any other
 // asset type (Sprite, Material, ScriptableObject, ...) is a blank instance named after the path. Prefabs are assets:
 // outside every scene, no messages; Instantiate makes live copies. An AssetBundle is a plain name -> asset table
-// (the networking stand-in makes them).
+// (the networking stand-in makes them); an asset asked for by its name or its file name is made then, a blank of the type
+// asked for (a blank prefab for GameObject, Object or a component).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,15 +28,17 @@ namespace UnityEngine
         static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
         // Builds a prefab: every GameObject made inside build is part of the asset (no messages run on it).
-        public static GameObject RegisterPrefab(string resourcePath, Action<GameObject> build)
+        public static GameObject RegisterPrefab(string resourcePath, Action<GameObject> build) => prefabs[resourcePath] = Prefab(Path.GetFileName(resourcePath), build);
+
+        internal static GameObject Prefab(string name, Action<GameObject> build)
         {
             var was = buildingAsset;
             buildingAsset = true;
             try
             {
-                var go = new GameObject(Path.GetFileName(resourcePath));
+                var go = new GameObject(name);
                 build?.Invoke(go);
-                return prefabs[resourcePath] = go;
+                return go;
             }
             finally { buildingAsset = was; }
         }
@@ -84,14 +87,31 @@ namespace UnityEngine
     public class AssetBundle : Object
     {
         internal readonly Dictionary<string, Object> assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
-        public bool Contains(string assetName) => assets.ContainsKey(assetName);
+        string Key(string assetName) => assets.Keys.FirstOrDefault(k => k.Equals(assetName, StringComparison.OrdinalIgnoreCase)
+            || Path.GetFileNameWithoutExtension(k).Equals(assetName, StringComparison.OrdinalIgnoreCase));
+        public bool Contains(string assetName) => Key(assetName) != null;
         public string[] GetAllAssetNames() => assets.Keys.ToArray();
-        public Object LoadAsset(string assetName) => assets.TryGetValue(assetName, out var a) ? a : null;
-        public T LoadAsset<T>(string assetName) where T : Object => LoadAsset(assetName) as T;
+        public Object LoadAsset(string assetName) => LoadAsset(assetName, typeof(Object));
+        public T LoadAsset<T>(string assetName) where T : Object => LoadAsset(assetName, typeof(T)) as T;
         public T[] LoadAllAssets<T>() where T : Object => assets.Values.OfType<T>().ToArray();
+
+        Object LoadAsset(string assetName, Type type)
+        {
+            var key = Key(assetName);
+            if (key == null) return null;
+            bool prefab = type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+            if (prefab ? !(assets[key] is GameObject) : !type.IsInstanceOfType(assets[key]))
+            {
+                assets[key] = prefab ? Resources.Prefab(Path.GetFileNameWithoutExtension(key), null) : (Object)Activator.CreateInstance(type, true);
+                assets[key].name = Path.GetFileNameWithoutExtension(key);
+            }
+            var go = assets[key] as GameObject;
+            return typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) ?? go.AddComponent(type) : assets[key];
+        }
+
         public void Unload(bool unloadAllLoadedObjects)
         {
-            if (unloadAllLoadedObjects) foreach (var a in assets.Values) a.destroyed = true;
+            if (unloadAllLoadedObjects) foreach (var a in assets.Values) if (a is object) a.destroyed = true;
             assets.Clear();
         }
     }
