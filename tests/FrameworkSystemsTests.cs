@@ -79,6 +79,9 @@ namespace Tests
             Assert.True(ok);
             Run((o, f) => friends.SendGift("Player", o, f));
             Assert.Equal(ErrorCodes.FriendsTodayMaxFriendsReached, failed);
+            Server.GameServer.ClockOffset = 86400;  // a day later
+            Run((o, f) => friends.SendGift("Player", o, f));
+            Assert.True(ok);
             Run((o, f) => friends.DeleteFriends(new[] { "Player" }, o, f));
             Run(friends.RefreshFriends);
             Assert.Equal(0, model().friendsCount);
@@ -122,16 +125,6 @@ namespace Tests
             Assert.True(seasons.HasStarted("S") && !seasons.HasFinished("S"));
             Assert.InRange(seasons.CalculateSecondsRemaining("S"), 1, 7 * 86400);
             Assert.Equal("S_PRIZE_TOP1", seasons.SelectReward(Resolve<UserModel>("localplayer").id_user, "elo", "S").Id);
-        }
-
-        [Fact] // F12
-        public void FunnelNamesTheUsersFunnel()
-        {
-            var funnel = Resolve<IFunnelSystem>();
-            Assert.False(funnel.HasFunnel);
-            Resolve<FunnelSettings>().funnelNames = new[] { "organic", "ads" };
-            Resolve<UserModel>("localplayer").funnel = 1;
-            Assert.Equal("ads", funnel.FunnelId);
         }
 
         [Fact] // F13, F14
@@ -204,9 +197,15 @@ namespace Tests
             error = null;
             chests.FinishOpen("CHEST_1", "CHEST_1", p => prizes = p, e => error = e);
             Until(() => prizes != null || error != null);
-            Assert.NotNull(prizes);
+            Assert.Equal(new[] { "GOLD", "WOOD" }, prizes.Select(p => p.json));  // the WOODEN gacha's coins and wood
             Assert.Null(Resolve<IGameDynamicModel>("localplayer").GetPlayerChest("CHEST_1"));
             Assert.Null(Resolve<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<ChestModel>>().Find("CHEST_1"));
+
+            prizes = null;
+            chests.FinishOpenFree("FREE_CHEST_1", p => prizes = p, e => error = e);  // the new user's free chest, its hour long up
+            Until(() => prizes != null || error != null);
+            Assert.Equal(new[] { "GOLD", "WOOD" }, prizes.Select(p => p.json));
+            Assert.Null(Resolve<IGameDynamicModel>("localplayer").GetFreeChest("FREE_CHEST_1"));
         }
 
         [Fact] // F3
@@ -235,6 +234,21 @@ namespace Tests
             Assert.Equal(0, inbox.GetMessageCount());
             inbox.Delete(ids[1], c => done = true, c => failed = true);
             Until(() => failed);
+
+            foreach (bool accept in new[] { false, true })  // a friend request cancelled, then one accepted
+            {
+                Post("/Friends/Invite", new JObject { ["session"] = other, ["nick"] = "Player" });
+                done = false;
+                inbox.Refresh(c => done = true, c => failed = true);
+                Until(() => done);
+                Assert.Equal(1, inbox.GetMessageCount());
+                done = false;
+                if (accept) Resolve<FriendsSystem>().AcceptFriend("Player", inbox.GetMessagesIds()[0], () => done = true, null);
+                else Resolve<FriendsSystem>().CancelFriend("Player", inbox.GetMessagesIds()[0], () => done = true, null);
+                Until(() => done);
+                Assert.Empty(inbox.GetMessagesIds());
+                Assert.Equal(0, inbox.GetMessageCount());
+            }
         }
         [Fact] // F1: ELIXIR is crafted from two POTIONs and 10 GOLD (the player holds 5 POTIONs)
         public void CraftingSpendsMaterialsAndCurrencyAndImprovingLevelsTheItem()
@@ -257,6 +271,11 @@ namespace Tests
             Assert.Equal(2, Resolve<IWarehouse<Item>>().Find(elixir.Id).Level);  // shown from 1: data level 1
             Assert.Equal(1, bag.GetitemByTemplate("POTION").Quantity);
             Assert.Equal(ErrorCodes.ItemsCraftingInsufficientItems, items.ImproveItem(elixir.Id, bag));
+            Assert.Equal(ErrorCodes.ItemsCraftingInsufficientItems, items.CraftItem("ELIXIR", bag, ok => crafted = ok));  // one POTION of two
+            Assert.Equal(ErrorCodes.ItemsInvalidOperation, items.CraftItem("SWORD", bag));  // not craftable: "none"
+            var record = JObject.Parse(File.ReadAllText(Games.UserFile(data)));
+            Assert.Equal(990, (int)record["player"]["resources"]["GOLD"]);                  // nothing spent on the server
+            Assert.Equal(1, (int)record["dynamicData"]["items"]["POTION_1"]["quantity"]);
             Assert.Equal(ErrorCodes.ItemsInvalidOperation, items.ImproveItem("SWORD_1", bag));  // not craftable: "none"
         }
 
@@ -392,7 +411,8 @@ namespace Tests
         }
     }
 
-    // F11 and F17 in the program that holds them (Idle Cats: the asset manager and the local notifications API on its project context).
+    // F11, F12 and F17 in the program that holds them (Idle Cats: the asset manager and its bundle, the sales, the local
+    // notifications API on its project context).
     public class IdleCatsSystemsTests : IDisposable
     {
         readonly string data = Games.Folder("notify");
@@ -421,35 +441,53 @@ namespace Tests
             Assert.Same(sale, c.Resolve<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Core.Game.Base.Model.Sales.ISale>>().Single());
         }
 
-        [Fact] // F11
-        public void AssetManagerProvidesThroughItsChainAndABundleRepositoryLoadsFromTheServedUrl()
+        [Fact] // F12: a new user's funnel is the first of the game's funnel settings
+        public void FunnelNamesTheNewUsersFunnelAndACancelledSaleReportsIt()
+        {
+            var c = ProjectContext.Instance.Container;
+            var funnel = c.Resolve<IFunnelSystem>();
+            Assert.True(funnel.HasFunnel);
+            Assert.Equal("organic", funnel.FunnelId);
+            var sale = c.Resolve<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Core.Game.Base.Model.Sales.ISale>>().Single();
+            bool? bought = null;
+            c.Resolve<ISalesSystem>().Purchase(sale.Id, p => bought = true, () => bought = false);  // the store answers cancelled
+            for (int i = 0; i < 500 && bought == null; i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(2); }
+            Assert.False(bought);
+            Assert.Contains("design Sales:organic:Canceled:" + sale.Id, GameAnalytics.SentEvents);
+        }
+
+        [Fact] // F11: the game data's bundle icons_android (icon_gem, icon_gold), loaded at boot by TaskLoadBundles from the server stand-in
+        public void AssetManagerProvidesTheBootsBundleThenResourcesAndABundleRepositoryLoadsFromTheServedUrl()
         {
             var assets = ProjectContext.Instance.Container.Resolve<Zaltanix.Core.Game.AssetsProviders.IAssetProvider>();
+            Assert.Equal("icons_android", PlayerPrefs.GetString("icon_gem"));
+            var gem = assets.ProvideResourceByName<Sprite>("icon_gem");  // from the bundle, not a blank of Resources
+            Assert.Equal("icon_gem", gem.name);
+            Assert.NotSame(Resources.Load<Sprite>("icon_gem"), gem);
+            Assert.Same(Resources.Load<Sprite>("icon_cat"), assets.ProvideResourceByName<Sprite>("icon_cat"));
             var colors = assets.ProvideResourceByName<TextAsset>("ColorLibrary");  // not in a bundle nor an atlas: from Resources
             Assert.Contains("{", colors.text);
             Assert.Null(assets.ProvideResourceByName<TextAsset>("NoSuchAsset"));
 
-            var (listener, host) = FrameworkTests.Serve(path => path == "/bundles/ui" ? new byte[] { 1, 2, 3 } : null);
-            try
+            var repositories = new Zaltanix.Core.Game.Bundles.BundleRepositories();
+            var model = ProjectContext.Instance.Container.Resolve<IGameStaticModel>().GetBundleModel("icons_android");
+            object error = null;
+            foreach (var (name, url) in new[] { ("icons", model.URL), ("missing", model.URL + "_missing") })
             {
-                var repositories = new Zaltanix.Core.Game.Bundles.BundleRepositories();
-                object error = null;
-                var mono = ProjectContext.Instance;
-                foreach (var name in new[] { "ui", "missing" })
-                {
-                    var repository = repositories.CreateNewBundleRepositoryWithConfig(new Zaltanix.Core.Game.Bundles.RepositoryConfig
-                        { monoB = mono, bundleName = name, url = "http://" + host + "/bundles/" + name, taskOnError = e => error = e });
-                    var promise = repository.InitializeRepositoryTask();
-                    promise.Run();
-                    for (int i = 0; i < 500 && !promise.isDone && error == null; i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(2); }
-                }
-                Assert.True(repositories.IsRepositoryInitializated("ui"));
-                Assert.False(repositories.IsRepositoryInitializated("missing"));
-                Assert.Contains("missing", error.ToString());
-                Assert.True(repositories.UnloadRepository("ui"));
-                Assert.False(repositories.IsRepositoryInitializated("ui"));
+                var repository = repositories.CreateNewBundleRepositoryWithConfig(new Zaltanix.Core.Game.Bundles.RepositoryConfig
+                    { monoB = ProjectContext.Instance, bundleName = name, url = url, taskOnError = e => error = e });
+                var promise = repository.InitializeRepositoryTask();
+                promise.Run();
+                for (int i = 0; i < 500 && !promise.isDone && error == null; i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(2); }
             }
-            finally { listener.Stop(); }
+            Assert.True(repositories.IsRepositoryInitializated("icons"));
+            Assert.NotNull(repositories.GetResourceFromBundle<Sprite>("icons", "icon_gold"));
+            Assert.NotNull(repositories.GetResourceFromBundle("icons", "icon_gold"));  // as a prefab
+            Assert.Null(repositories.GetResourceFromBundle<Sprite>("icons", "icon_cat"));
+            Assert.False(repositories.IsRepositoryInitializated("missing"));
+            Assert.Contains("missing", error.ToString());
+            Assert.True(repositories.UnloadRepository("icons"));
+            Assert.False(repositories.IsRepositoryInitializated("icons"));
         }
 
         [Fact] // F17

@@ -66,14 +66,15 @@ namespace Host
             new GameObject("SceneContext").AddComponent<SceneContext>();
         }
 
-        // A game's project context: the kernel's, with the server stand-in's address, the analytics and store settings, the
-        // Android store, the debug settings and the funnel settings (no funnels named).
+        // A game's project context: the kernel's, with the server stand-in's address (also the game data's bundle CDN), the
+        // analytics and store settings, the Android store, the debug settings and the game's funnel settings asset (Resources/Settings).
         internal static DIKernelInstaller BuildGameProjectContext(KernelSettings kernelSettings, string game, string serverAddress)
         {
             var kernel = BuildProjectContext(kernelSettings, game);
             kernel.coreServerSettings = ScriptableObject.CreateInstance<CoreServerSettings>();
             kernel.coreServerSettings.serverAddress = serverAddress;
             kernel.coreServerSettings.S3URL = serverAddress + "s3/";
+            UnityEngine.Networking.UnityWebRequest.redirects["cdn.zaltanix.invalid"] = new Uri(serverAddress).Authority;
             kernel.analyticsSettings = ScriptableObject.CreateInstance<AnalyticsSettings>();
             kernel.inAppSettings = ScriptableObject.CreateInstance<InAppSettings>();
             kernel.nativeInAppSystem = Child<NativeInAppSystemGooglePlay>(kernel.gameObject, "NativeInAppSystem");
@@ -84,7 +85,7 @@ namespace Host
             context.ScriptableObjectInstallers.Add(debug);
             var funnel = ScriptableObject.CreateInstance<Zaltanix.Core.Game.Funnel.FunnelSystemInstaller>();
             funnel.GetType().GetField("_settings", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .SetValue(funnel, new Zaltanix.Core.Game.Funnel.FunnelSettings { funnelNames = new string[0] });
+                .SetValue(funnel, Newtonsoft.Json.JsonConvert.DeserializeObject<Zaltanix.Core.Game.Funnel.FunnelSettings>(Resources.Load<TextAsset>("Settings/" + game + "/FunnelSettings").text));
             context.ScriptableObjectInstallers.Add(funnel);
             return kernel;
         }

@@ -2,7 +2,8 @@
 // resources, dynamic data with progress and inventories, saved data, push token) in a JSON file of a data folder, and answers
 // the client's commands (a POST of {"command", "parameters"} to /Service/Method) with the reply fields the client reads:
 // result (1 ok, 2 error), errorCode (zaltanix.ErrorCodes), server_time, and the user's "player" and "dynamicData" models.
-// GET /s3/.../<userId>/<name> serves a saved data body, as the storage bucket did. In-game purchases move resources by the
+// GET /s3/.../<userId>/<name> serves a saved data body, as the storage bucket did; GET /bundles/<name> an asset bundle
+// (Resources/AssetBundles/<name>.txt, its asset names), as the bundles' CDN did. In-game purchases move resources by the
 // shipped static data (Data/GameStaticModel in the Resources folder); store receipts are always refused (unpaid).
 // Served: User (GeoIp, Register, Login, SaveData, LoadData, UpdateToken, ConvertResource, ClaimVideoPrize, DroneKill, DroneClaim,
 // ConsumeBoost, ClaimInapp), Research/LevelUpPremium, InGame, InApp, Sales, Progress, Quests/Claim, Social, Ranking, Friends, Clans,
@@ -102,6 +103,8 @@ namespace Server
         static string Download(string path, ref int status)
         {
             var parts = path.Split('/');
+            string bundle = parts.Length == 3 && parts[1] == "bundles" ? Path.Combine(resourcesDir ?? "", "AssetBundles", parts[2] + ".txt") : null;
+            if (File.Exists(bundle)) return File.ReadAllText(bundle);
             if (parts.Length > 2 && users.TryGetValue(parts[parts.Length - 2], out var user) && user["saves"]?[parts[parts.Length - 1]] is JObject save)
                 return (string)save["body"];
             status = 404;
@@ -500,7 +503,8 @@ namespace Server
             Save(user);
         }
 
-        // Friends by nick: an invitation waits in the invited user's record until accepted or cancelled.
+        // Friends by nick: an invitation waits in the invited user's record until accepted or cancelled; a gift goes to a friend once a
+        // (UTC) day.
         static JObject Friends(string command, JObject user, JObject p)
         {
             string nick = (string)p["nick"], mine = (string)user["player"]["nick"];
@@ -519,7 +523,9 @@ namespace Server
                 case "/Friends/Cancel":
                     if (other == null || Dict(user, "invitations")[nick] == null) return Fail(FriendsUserNotPending);
                     Dict(user, "invitations").Remove(nick);
-                    Dict(Dict((JObject)user["dynamicData"], "inbox"), "messages").Remove((string)p["message_id"] ?? "");
+                    var inbox = Dict((JObject)user["dynamicData"], "inbox");
+                    Dict(inbox, "messages").Remove((string)p["message_id"] ?? "");
+                    inbox["message_count"] = inbox["messages"].Count();
                     if (command == "/Friends/Accept")
                     {
                         friends[nick] = Friend(other);
@@ -537,14 +543,15 @@ namespace Server
                     return Save(user);
                 case "/Friends/SendGift":
                     if (!(friends[nick] is JObject friend)) return Fail(FriendsNotFriends);
-                    if ((bool?)friend["todayGifted"] == true) return Fail(FriendsTodayMaxFriendsReached);
+                    if ((int?)Dict(user, "gifts")[nick] == Now() / 86400) return Fail(FriendsTodayMaxFriendsReached);
+                    user["gifts"][nick] = Now() / 86400;
                     friend["todayGifted"] = true;
                     return Save(user);
                 case "/Friends/Refresh":
                     foreach (var f in friends.Properties().ToList())
                     {
                         var u = users.Values.FirstOrDefault(x => (string)x["player"]["nick"] == f.Name);
-                        if (u != null) friends[f.Name] = Friend(u, (bool?)f.Value["todayGifted"] == true);
+                        if (u != null) friends[f.Name] = Friend(u, (int?)Dict(user, "gifts")[f.Name] == Now() / 86400);
                     }
                     user["dynamicData"]["friends"]["last_refresh"] = Now();
                     user["dynamicData"]["friends"]["friendsCount"] = friends.Count;
@@ -580,7 +587,7 @@ namespace Server
                 case "/ChestsService/FinishOpen":
                 case "/FreeChestsService/FinishOpen":
                     if (!opening) return Fail(ChestsInvalidState);
-                    if (left > 0 == (command == "/ChestsService/FinishOpen") || time < start) return Fail(ChestsInvalidTime);
+                    if (left > 0 || time < start) return Fail(ChestsInvalidTime);
                     break;
                 case "/ChestsService/OpenInstantly":
                 case "/ChestsService/FinishOpenInstantly":
