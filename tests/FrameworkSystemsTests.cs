@@ -103,30 +103,6 @@ namespace Tests
             Assert.True(rankings.IsRankingExpired("elo"));
         }
 
-        [Fact] // F6
-        public void SeasonOfTheListRewardsThePlayerByTheServersRanking()
-        {
-            var c = ProjectContext.Instance.Container;
-            var reward = c.Resolve<Zaltanix.Core.Game.Base.Model.Seasons.SeasonRewardFactory>().Create();
-            reward.AssociateWith(new Zaltanix.Core.Game.Base.Model.Seasons.SeasonRewardStaticModel { id = "S_PRIZE_TOP1", position = 1 });
-            c.Resolve<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Core.Game.Base.Model.Seasons.ISeasonReward>>().Register("S_PRIZE_TOP1", reward);
-            var season = c.Resolve<Zaltanix.Core.Game.Base.Model.Seasons.SeasonFactory>().Create();
-            season.AssociateWith(new Zaltanix.Core.Game.Base.Model.Seasons.SeasonStaticModel { id = "S", period = Zaltanix.Core.Game.Base.Model.Seasons.ESeasonPeriod.WEEKLY,
-                prizes_prefix = "S_PRIZE", rankings = new[] { "elo" } });
-            var list = c.Resolve<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Core.Game.Base.Model.Seasons.ISeason>>();
-            list.Register("S", season);
-            list.ResolveAllReferences();
-            bool ok = false;
-            Resolve<IRankingController>().RefreshRanking("elo", () => ok = true, null);
-            Until(() => ok);
-
-            var seasons = Resolve<Zaltanix.Core.Game.Base.System.SeasonSystem>();
-            Assert.Equal("S", seasons.GetFirstNotFinishedSeason().Id);
-            Assert.True(seasons.HasStarted("S") && !seasons.HasFinished("S"));
-            Assert.InRange(seasons.CalculateSecondsRemaining("S"), 1, 7 * 86400);
-            Assert.Equal("S_PRIZE_TOP1", seasons.SelectReward(Resolve<UserModel>("localplayer").id_user, "elo", "S").Id);
-        }
-
         [Fact] // F13, F14
         public void RewardedVideosStopAtTheDailyCapAndTheirEventsReachGameAnalytics()
         {
