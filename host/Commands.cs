@@ -70,6 +70,7 @@ namespace Host
             {
                 PlayerLoop.Step();
                 if (i % 10 == 0) Thread.Sleep(1); // lets the answers of the server stand-in arrive
+                for (int n = 0; UnityEngine.Networking.UnityWebRequest.inProgress > 0 && n < 1000; n++) Thread.Sleep(1); // within a frame, as on a fast network
             }
         }
 

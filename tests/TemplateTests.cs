@@ -62,14 +62,15 @@ namespace Tests
             Run("pick templateIdDropdown 1", "tap createButton", "select buildingsScroller 1");      // a sawmill: 100 gold, 30 s
             Assert.Equal("SUCCESS", menu.resultLabel.text);
             Assert.Equal(900, Resource("GOLD"));
-            Run("wait 31");                                                                       // finished when its time is up
-            Assert.Contains("level: 0", menu.statsLabel.text);
+            Run("wait 20", "select buildingsScroller 0", "tap collectResourcesButton", "select buildingsScroller 1", "wait 11");
+            Assert.Contains("level: 0", menu.statsLabel.text);                                    // finished when its time is up (the server's clock kept the game's)
             Run("wait 600", "tap collectResourcesButton");                                         // ten minutes of 360 wood an hour
             int collected = int.Parse(menu.resultLabel.text.Split(": ")[1].Split(',')[0]), wood = Resource("WOOD");
-            Assert.InRange(collected, 50, 60);
+            Assert.Equal(60, collected);
             Assert.Equal(500 + collected, wood);
-            Run("tap boostProductionButton");                                                     // 5 gems
+            Run("tap boostProductionButton", "wait 60");                                          // 5 gems, for 300 s
             Assert.Equal(45, Resource("GEMS"));
+            Assert.InRange(int.Parse(menu.timeLeftLabel.text.Split("BOOST TIME LEFT: ")[1].TrimEnd('s')), 237, 240);
             Run("pick templateIdDropdown 2", "tap createInstantlyButton");                        // a gold mine for 1+3+1 gems
             Assert.Equal(40, Resource("GEMS"));
             Assert.Equal(3, Resolve<BuildingSystem>().buildings.Count);

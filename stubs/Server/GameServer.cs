@@ -47,6 +47,7 @@ namespace Server
         {
             gameData = gameDataBundle;
             ClockOffset = 0;
+            (started, startedAt) = ((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(), UnityEngine.Time.realtimeSinceStartup);
             usersDir = Path.Combine(dataDir, "users");
             Directory.CreateDirectory(usersDir);
             resourcesDir = resourcesFolder ?? UnityEngine.Resources.path;
@@ -777,10 +778,15 @@ namespace Server
         static bool LinkedTo(JObject u, string socialId) =>
             u["player"]["social_network_data"] is JObject links && links.Properties().Any(l => (string)l.Value["id"] == socialId);
 
-        // Seconds the server's clock runs ahead of the real one (a test's setting: "the time is up"); Start sets it back to 0.
+        // Seconds the server's clock runs ahead of the game's (a test's setting: "the time is up"); Start sets it back to 0.
         public static int ClockOffset;
 
-        static int Now() => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ClockOffset;
+        // The clock runs with the game's time (UnityEngine.Time, moved by the host's frames and `wait`), as the client's
+        // ServerTimeController counts it: the real time at Start plus the game time run since.
+        static int started;
+        static float startedAt;
+
+        static int Now() => started + (int)(UnityEngine.Time.realtimeSinceStartup - startedAt) + ClockOffset;
 
         static string PremiumId() => (string)StaticData("resources")?.Properties().FirstOrDefault(r => (bool?)r.Value["premium"] == true)?.Name;
 

@@ -1,6 +1,6 @@
 // Stand-in for Unity (UnityEngine.Networking: UnityWebRequest, UnityWebRequestAssetBundle, DownloadHandler(Buffer,
 // AssetBundle), UploadHandler(Raw)): real HTTP with HttpClient (file:// URLs read the file). SendWebRequest starts it and
-// returns an AsyncOperation that is done when the response has been read.
+// returns an AsyncOperation that is done when the response has been read; inProgress counts the requests not answered yet.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +18,9 @@ namespace UnityEngine.Networking
         static readonly HttpClient client = new HttpClient();
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         volatile bool done;
+        static int running;
+
+        public static int inProgress => running;
 
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         {
@@ -45,6 +48,7 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             var op = new UnityWebRequestAsyncOperation(this);
+            System.Threading.Interlocked.Increment(ref running);
             Task.Run(async () =>
             {
                 try
@@ -81,6 +85,7 @@ namespace UnityEngine.Networking
                 }
                 done = true;
                 op.Finish();
+                System.Threading.Interlocked.Decrement(ref running);
             });
             return op;
         }
