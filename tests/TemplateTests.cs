@@ -157,13 +157,16 @@ namespace Tests
             Run("gui Player", "gui + Resources");
             Assert.Contains("ID: " + id, GUILayout.drawn);
             Assert.Contains("GOLD 1500", GUILayout.drawn);
+            Run("tap cityBuildingButton", "pick templateIdDropdown 1", "tap createButton");         // a sawmill of the first account
             Run("gui Register");                                                                  // a new account, the game restarts
             for (int i = 0; i < 10 && Resolve<UserModel>("localplayer").id_user == id; i++) Settle();
             Assert.NotEqual(id, Resolve<UserModel>("localplayer").id_user);
             Assert.Equal(2, Directory.GetFiles(Path.Combine(data, "server", "users")).Length);
+            Assert.Equal(new[] { "MAIN_BUILDING" }, Resolve<IGameDynamicModel>("localplayer").Buildings);  // its own data only
             Run("gui Player", "type LocalUserId " + id, "gui Relogin");                           // back to the first account
             for (int i = 0; i < 10 && Resolve<UserModel>("localplayer").id_user != id; i++) Settle();
             Assert.Equal(id, Resolve<UserModel>("localplayer").id_user);
+            Assert.Equal(2, Resolve<IWarehouse<Building>>().Count());
         }
     }
 }

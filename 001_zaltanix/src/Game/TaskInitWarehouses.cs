@@ -43,6 +43,7 @@ namespace zaltanix.game
 			_itemWarehouse.Clear();
 			_playerWarehouse.Clear();
 			_arenasWarehouse.Clear();
+			_chestWarehouse.Clear();
 
 			IEnumerable<string> buildingsKeys = _gameDynamicModel.Buildings;
 			foreach (string key in buildingsKeys)

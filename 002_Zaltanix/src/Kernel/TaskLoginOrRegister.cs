@@ -26,6 +26,7 @@ namespace zaltanix.kernel
         protected override void DoStart()
         {
             _zenject.Inject(_dynamicModel);
+            _dynamicModel.Clear();
 
             _callGeoIp.Localize(AfterGeoIp, () =>
             {

@@ -48,5 +48,7 @@ namespace zaltanix.corebase
         void RemoveSale(string id);
         void RemovePlayerChest(string id);
         void RemoveFreeChest(string id);
+
+        void Clear();
     }
 }
