@@ -167,6 +167,16 @@ namespace Tests
             for (int i = 0; i < 10 && Resolve<UserModel>("localplayer").id_user != id; i++) Settle();
             Assert.Equal(id, Resolve<UserModel>("localplayer").id_user);
             Assert.Equal(2, Resolve<IWarehouse<Building>>().Count());
+
+            Server.GameServer.Stop();                                                             // the server gone: the splash's login-fail popup
+            Run("gui Player", "gui Relogin");
+            var popup = UnityEngine.Object.FindObjectOfType<zaltanix.idlecats.LoginFailPopup>();
+            Assert.True(popup.isVisible);
+            Server.GameServer.Start(new System.Uri(address).Port, Path.Combine(data, "server"), Resources.path, TemplateGame.GameData);
+            Run("call LoginFailPopup OnAcceptButtonClick");                                       // retries: the game restarts and logs in
+            for (int i = 0; i < 10 && Resolve<IWarehouse<Building>>().Count() < 2; i++) Settle();
+            Assert.False(popup.isVisible);
+            Assert.Equal(2, Resolve<IWarehouse<Building>>().Count());
         }
     }
 }

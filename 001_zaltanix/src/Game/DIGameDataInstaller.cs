@@ -17,6 +17,8 @@ namespace Zaltanix.Game
             Container.Bind<IGameDynamicModel>().WithId("localplayer").To<GameDynamicModel>().AsSingle().NonLazy();
             
             Container.Bind<IGameDynamicModel>().To<GameDynamicModel>().FromResolve();
+
+            Container.Bind<zaltanix.idlecats.MusicSystem>().AsSingle();
         }
     }
 }
