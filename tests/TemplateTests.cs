@@ -110,6 +110,13 @@ namespace Tests
             Assert.Equal("[{\"position\":2,\"itemId\":\"HELMET_1\"},{\"position\":0,\"itemId\":\"SWORD_1\"}]", inventories["inventories"]["EQUIP"]["slots"].ToString(Newtonsoft.Json.Formatting.None));
             Assert.Equal("[{\"position\":3,\"itemId\":\"SHIELD_1\"}]", inventories["inventories"]["BASE"]["slots"].ToString(Newtonsoft.Json.Formatting.None));
             Assert.Null(inventories["items"]["POTION_1"]);
+            var console = System.Console.Out;
+            var output = new StringWriter();
+            System.Console.SetOut(output);
+            Run("click inventory 7");                                                              // an empty slot
+            System.Console.SetOut(console);
+            Assert.Contains("no item in inventory 7", output.ToString());
+            Assert.DoesNotContain("Exception", output.ToString());
             Run("click equipment 0");
             var info = menu.inventoryWidget.itemInfoWidget;
             Assert.Equal(new[] { "SWORD_1", "ITEM", "WEAPON, EQUIPPABLE", "ITEM_SWORD_DESCRIPTION" },
