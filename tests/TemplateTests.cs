@@ -62,14 +62,15 @@ namespace Tests
             Run("pick templateIdDropdown 1", "tap createButton", "select buildingsScroller 1");      // a sawmill: 100 gold, 30 s
             Assert.Equal("SUCCESS", menu.resultLabel.text);
             Assert.Equal(900, Resource("GOLD"));
-            Run("wait 31");                                                                       // finished when its time is up
-            Assert.Contains("level: 0", menu.statsLabel.text);
+            Run("wait 20", "select buildingsScroller 0", "tap collectResourcesButton", "select buildingsScroller 1", "wait 11");
+            Assert.Contains("level: 0", menu.statsLabel.text);                                    // finished when its time is up (the server's clock kept the game's)
             Run("wait 600", "tap collectResourcesButton");                                         // ten minutes of 360 wood an hour
             int collected = int.Parse(menu.resultLabel.text.Split(": ")[1].Split(',')[0]), wood = Resource("WOOD");
-            Assert.InRange(collected, 50, 60);
+            Assert.Equal(60, collected);
             Assert.Equal(500 + collected, wood);
-            Run("tap boostProductionButton");                                                     // 5 gems
+            Run("tap boostProductionButton", "wait 60");                                          // 5 gems, for 300 s
             Assert.Equal(45, Resource("GEMS"));
+            Assert.InRange(int.Parse(menu.timeLeftLabel.text.Split("BOOST TIME LEFT: ")[1].TrimEnd('s')), 237, 240);
             Run("pick templateIdDropdown 2", "tap createInstantlyButton");                        // a gold mine for 1+3+1 gems
             Assert.Equal(40, Resource("GEMS"));
             Assert.Equal(3, Resolve<BuildingSystem>().buildings.Count);
@@ -109,6 +110,13 @@ namespace Tests
             Assert.Equal("[{\"position\":2,\"itemId\":\"HELMET_1\"},{\"position\":0,\"itemId\":\"SWORD_1\"}]", inventories["inventories"]["EQUIP"]["slots"].ToString(Newtonsoft.Json.Formatting.None));
             Assert.Equal("[{\"position\":3,\"itemId\":\"SHIELD_1\"}]", inventories["inventories"]["BASE"]["slots"].ToString(Newtonsoft.Json.Formatting.None));
             Assert.Null(inventories["items"]["POTION_1"]);
+            var console = System.Console.Out;
+            var output = new StringWriter();
+            System.Console.SetOut(output);
+            Run("click inventory 7");                                                              // an empty slot
+            System.Console.SetOut(console);
+            Assert.Contains("no item in inventory 7", output.ToString());
+            Assert.DoesNotContain("Exception", output.ToString());
             Run("click equipment 0");
             var info = menu.inventoryWidget.itemInfoWidget;
             Assert.Equal(new[] { "SWORD_1", "ITEM", "WEAPON, EQUIPPABLE", "ITEM_SWORD_DESCRIPTION" },
@@ -156,13 +164,26 @@ namespace Tests
             Run("gui Player", "gui + Resources");
             Assert.Contains("ID: " + id, GUILayout.drawn);
             Assert.Contains("GOLD 1500", GUILayout.drawn);
+            Run("tap cityBuildingButton", "pick templateIdDropdown 1", "tap createButton");         // a sawmill of the first account
             Run("gui Register");                                                                  // a new account, the game restarts
             for (int i = 0; i < 10 && Resolve<UserModel>("localplayer").id_user == id; i++) Settle();
             Assert.NotEqual(id, Resolve<UserModel>("localplayer").id_user);
             Assert.Equal(2, Directory.GetFiles(Path.Combine(data, "server", "users")).Length);
+            Assert.Equal(new[] { "MAIN_BUILDING" }, Resolve<IGameDynamicModel>("localplayer").Buildings);  // its own data only
             Run("gui Player", "type LocalUserId " + id, "gui Relogin");                           // back to the first account
             for (int i = 0; i < 10 && Resolve<UserModel>("localplayer").id_user != id; i++) Settle();
             Assert.Equal(id, Resolve<UserModel>("localplayer").id_user);
+            Assert.Equal(2, Resolve<IWarehouse<Building>>().Count());
+
+            Server.GameServer.Stop();                                                             // the server gone: the splash's login-fail popup
+            Run("gui Player", "gui Relogin");
+            var popup = UnityEngine.Object.FindObjectOfType<zaltanix.idlecats.LoginFailPopup>();
+            Assert.True(popup.isVisible);
+            Server.GameServer.Start(new System.Uri(address).Port, Path.Combine(data, "server"), Resources.path, TemplateGame.GameData);
+            Run("call LoginFailPopup OnAcceptButtonClick");                                       // retries: the game restarts and logs in
+            for (int i = 0; i < 10 && Resolve<IWarehouse<Building>>().Count() < 2; i++) Settle();
+            Assert.False(popup.isVisible);
+            Assert.Equal(2, Resolve<IWarehouse<Building>>().Count());
         }
     }
 }

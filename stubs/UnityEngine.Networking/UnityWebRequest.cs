@@ -1,8 +1,9 @@
 // Stand-in for Unity (UnityEngine.Networking: UnityWebRequest, UnityWebRequestAssetBundle, DownloadHandler(Buffer,
 // AssetBundle), UploadHandler(Raw)): real HTTP with HttpClient (file:// URLs read the file). SendWebRequest starts it and
-// returns an AsyncOperation that is done when the response has been read. A downloaded asset bundle file is a plain list of
-// its asset names, one a line; the AssetBundle holds them (blank assets of the type asked for). `redirects` stands for the
-// name lookup: a host's requests go to another "host:port" (the game data's CDN to the server stand-in).
+// returns an AsyncOperation that is done when the response has been read; inProgress counts the requests not answered yet.
+// A downloaded asset bundle file is a plain list of its asset names, one a line; the AssetBundle holds them (blank assets
+// of the type asked for). `redirects` stands for the name lookup: a host's requests go to another "host:port" (the game
+// data's CDN to the server stand-in).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +22,9 @@ namespace UnityEngine.Networking
         public static readonly Dictionary<string, string> redirects = new Dictionary<string, string>();
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         volatile bool done;
+        static int running;
+
+        public static int inProgress => running;
 
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         {
@@ -48,6 +52,7 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             var op = new UnityWebRequestAsyncOperation(this);
+            System.Threading.Interlocked.Increment(ref running);
             Task.Run(async () =>
             {
                 try
@@ -85,6 +90,7 @@ namespace UnityEngine.Networking
                 }
                 done = true;
                 op.Finish();
+                System.Threading.Interlocked.Decrement(ref running);
             });
             return op;
         }
