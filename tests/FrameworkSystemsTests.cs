@@ -103,48 +103,37 @@ namespace Tests
             Assert.True(rankings.IsRankingExpired("elo"));
         }
 
-        [Fact] // F13, F14
+        [Fact] // F13, F14, T5: the last video of the day from the template main menu's video button
         public void RewardedVideosStopAtTheDailyCapAndTheirEventsReachGameAnalytics()
         {
             var video = Resolve<VideoAdSystem>();
             int cap = Resolve<IGameStaticModel>().GetConfiguration().max_daily_video_ads;
             video.watchedVideos = cap - 1;
-            bool? shown = null;
-            video.ShowVideo("test", s => shown = s);
-            Until(() => shown != null);
-            Assert.True(shown);
-            Assert.Equal(cap, video.watchedVideos);
+            var commands = new TemplateCommands();
+            commands.Run("tap mainMenuButton");
+            commands.Run("tap videoAdsButton");
+            Until(() => video.watchedVideos == cap);
             Assert.True(video.IsMaxWatchedVideosReached());
+            bool? shown = null;
             video.ShowVideo("test", s => shown = s);
             Assert.False(shown);
             Assert.Contains(GameAnalytics.SentEvents, e => e.Contains("IronSource"));
             Assert.Contains(GameAnalytics.SentEvents, e => e.Contains("MaxVideos"));
         }
 
-        [Fact] // F15
-        public void InAppPurchasesAreUnpaidAndAPaidReceiptIsRefusedInGamePurchasesSpend()
+        [Fact] // F15: unpaid in-apps and an in-game purchase run in the template's in-game editor (TemplateTests)
+        public void AnInAppPaidInTheStoreIsRefusedByTheServerForItsReceiptAndGivesNothing()
         {
             var inApps = Resolve<IInAppSystem>();
             Until(() => Resolve<INativeInAppSystem>().areNativeInAppsLoaded);
             var data = Resolve<IGameStaticModel>();
-            CallInApp ended = null;
-            inApps.Purchase(data.GetInApp("GEMS_PACK"), "test", (OnPurchaseEnds)(c => ended = c));
-            Until(() => ended != null);
-            Assert.NotEqual(ErrorCodes.ResultOK, ended.result);
             int gems = Resolve<UserModel>("localplayer").resources["GEMS"].Value;
-
             Prime31.GoogleIAB.ForceNextPurchaseSuccessForTest();
-            ended = null;
+            CallInApp ended = null;
             inApps.Purchase(data.GetInApp("GEMS_PACK"), "test", (OnPurchaseEnds)(c => ended = c));
             Until(() => ended != null);
             Assert.Equal(ErrorCodes.InAppInvalidReceipt, ended.errorCode);
             Assert.Equal(gems, Resolve<UserModel>("localplayer").resources["GEMS"].Value);
-
-            PURCHASE_RESULT? bought = null;
-            Resolve<IInGameSystem>().Purchase(data.GetInGame("GOLD_FOR_GEMS"), "test", r => bought = r);
-            Until(() => bought != null && bought != PURCHASE_RESULT.IN_PROCESS);
-            Assert.Equal(PURCHASE_RESULT.SUCCESS, bought);
-            Assert.Equal(gems - 10, Resolve<UserModel>("localplayer").resources["GEMS"].Value);
         }
 
         [Fact] // F2

@@ -136,15 +136,6 @@ namespace Tests
         }
 
         [Fact]
-        public void MainMenuVideoButtonPlaysARewardedVideo()
-        {
-            var videos = Resolve<zaltanix.video.VideoAdSystem>();
-            int watched = videos.watchedVideos;
-            Run("tap mainMenuButton", "tap videoAdsButton", "wait 1");                               // a video of a second
-            Assert.Equal(watched + 1, videos.watchedVideos);
-        }
-    
-        [Fact]
         public void InGameEditorEchoesPurchasesUnpaidInAppsAndInGamesAndShowsItsTestMenus()
         {
             Run("gui CoreServer", "gui Echo", "gui");
