@@ -84,7 +84,7 @@ namespace Server
                         {
                             var body = JObject.Parse(new StreamReader(context.Request.InputStream).ReadToEnd());
                             var command = "/" + ((string)body["command"] ?? context.Request.Url.AbsolutePath).TrimStart('/');
-                            text = Command(command, body["parameters"] as JObject ?? new JObject(), context.Request.RemoteEndPoint).ToString(Formatting.None);
+                            text = Command(command, body["parameters"] as JObject ?? new JObject()).ToString(Formatting.None);
                         }
                     }
                 }
@@ -112,11 +112,11 @@ namespace Server
             return "Not found";
         }
 
-        static JObject Command(string command, JObject p, IPEndPoint from)
+        static JObject Command(string command, JObject p)
         {
             switch (command)
             {
-                case "/User/GeoIp": return Reply(null, new JObject { ["geoData"] = new JObject { ["ip"] = from.Address.ToString(), ["country"] = "" } });
+                case "/User/GeoIp": return Reply(null, new JObject { ["geoData"] = new JObject { ["country"] = "" } });
                 case "/User/Register": return Register(p);
                 case "/User/Login": return Login(p);
             }
