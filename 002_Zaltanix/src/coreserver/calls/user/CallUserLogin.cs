@@ -1,41 +1,17 @@
 using zaltanix.corebase;
-using zaltanix.corebase.user;
-using Newtonsoft.Json;
 using Zenject;
 
 namespace zaltanix.coreserver.calls.user
 {
-    public class CallUserLogin : CallBase
+    // A login: the register call's parameters and reply, to /User/Login.
+    public class CallUserLogin : CallUserRegister
     {
-        [Inject(Id = "localplayer")]
-        public UserModel player;
-
-        [Inject(Id = "localplayer")]
-        public IGameDynamicModel dynamicData;
-
-        public string session = string.Empty;
-
-        // The game data bundle the server hands out (Resources/Bundles/<gameData>) and its MD5, when it names one.
-        public string gameData = string.Empty;
-        public string gameDataCrc = string.Empty;
-
-        [JsonIgnore]
-        public string UserId { set { AddParameter("id_user", value); } }
-
-        [JsonIgnore]
-        public string Device { set { AddParameter("device", value); } }
-
-        [JsonIgnore]
-        public string Country { set { AddParameter("country", value); } }
-
-        // The client's version goes with it: the server answers ClientVersionRequireUpdate to a version it no longer takes.
         [Inject]
-        public CallUserLogin(GameSettings settings)
+        public CallUserLogin(GameSettings settings) : base(settings)
         {
             command = "/User/Login";
-            AddParameter("version", settings.APP_VERSION);
         }
 
-        public class Factory : CallCreator<CallUserLogin> { }
+        public new class Factory : CallCreator<CallUserLogin> { }
     }
 }
