@@ -240,6 +240,7 @@ namespace Tests
             Assert.Equal(ErrorCodes.ItemsInvalidOperation, items.CraftItem("SWORD", bag));  // not craftable: "none"
             var record = JObject.Parse(File.ReadAllText(Games.UserFile(data)));
             Assert.Equal(990, (int)record["player"]["resources"]["GOLD"]);                  // nothing spent on the server
+            Assert.Equal(990, user.resources["GOLD"].Value);                                 // nor on the client
             Assert.Equal(1, (int)record["dynamicData"]["items"]["POTION_1"]["quantity"]);
             Assert.Equal(ErrorCodes.ItemsInvalidOperation, items.ImproveItem("SWORD_1", bag));  // not craftable: "none"
         }

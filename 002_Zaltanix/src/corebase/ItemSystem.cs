@@ -80,11 +80,6 @@ namespace zaltanix.corebase
             {
                 return ErrorCodes.ItemsCraftingNotEnoughResources;
             }
-            var spent = item.GetCraftingCost();
-
-            userController.AddResourceAmount(item.GetCraftingCurrency(), -spent);
-            var newResourceAmount = userController.GetResourceAmount(item.GetCraftingCurrency());
-
             string[] craftMaterials = item.Template.CraftingMaterials;
             int[] craftAmount = item.Template.CraftingAmount;
 
@@ -105,6 +100,11 @@ namespace zaltanix.corebase
                     return ErrorCodes.ItemsCraftingInsufficientItems;
                 }
             }
+
+            var spent = item.GetCraftingCost();
+
+            userController.AddResourceAmount(item.GetCraftingCurrency(), -spent);
+            var newResourceAmount = userController.GetResourceAmount(item.GetCraftingCurrency());
 
             Dictionary<string, int> sourceItemQuantities = new Dictionary<string, int>();
             for (int i = 0; i < craftMaterials.Length; i++)
