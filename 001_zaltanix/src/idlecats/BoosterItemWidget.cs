@@ -182,7 +182,7 @@ namespace zaltanix.idlecats
             if(booster.id == BoosterStaticModel.eBoosterId.TIME_MACHINE)
             {
                 int currentTimestamp = _serverTimeController.GetServerTimestamp();
-                int finishTimestamp = currentTimestamp + boosterStaticModel.duration;
+                int finishTimestamp = currentTimestamp + booster.duration;
                 double moneyEarned = _farmSystem.CalculateMoneyEarned(currentTimestamp, finishTimestamp);
 
                 gameModel.AddMoney(moneyEarned);
@@ -195,13 +195,13 @@ namespace zaltanix.idlecats
 
                     if (expirationTimestamp > currentTimestamp)
                     {
-                        gameModel.boosterEndTimestamps[id] -= boosterStaticModel.duration;
+                        gameModel.boosterEndTimestamps[id] -= booster.duration;
                     }
                 }
 
                 if(gameModel.finishVideoPowerUpTimestamp > currentTimestamp)
                 {
-                    gameModel.finishVideoPowerUpTimestamp -= boosterStaticModel.duration;
+                    gameModel.finishVideoPowerUpTimestamp -= booster.duration;
                 }
             }
             else
@@ -219,7 +219,7 @@ namespace zaltanix.idlecats
                 }
             }
 
-            string boosterId = boosterStaticModel.id.ToString();
+            string boosterId = booster.id.ToString();
             ItemDynamicModel boosterDynamicModel = _gameDynamicModel.GetItemByTemplateId(boosterId);
 
             if(boosterDynamicModel != null && _quantity == 1)
@@ -230,7 +230,10 @@ namespace zaltanix.idlecats
             MainMenu mainMenu = _menuProvider.GetMenuNow<MainMenu>("MainMenu");
 			mainMenu.RefreshBoosterInventoryNotificationIcon();
 
-            RefreshButton();
+            if (boosterStaticModel != null)
+            {
+                RefreshButton();
+            }
 		}
 
         void ShowEffect(BoosterStaticModel booster)
