@@ -686,7 +686,7 @@ namespace zaltanix.idlecats
 			characterController.cachedTransform.SetParent(gameCropModel.freeFarmerSpotTransforms[farmerIndex]);
 			characterController.cachedTransform.localPosition = Vector3.zero;
 			characterController.cachedTransform.localEulerAngles = new Vector3(0f, 90f, 0f);
-			characterController.targetSpot = characterController.cachedTransform;
+			characterController.targetSpot = gameCropModel.freeFarmerSpotTransforms[farmerIndex];
 			gameCropModel.freeFarmerSpotTransforms[farmerIndex] = null;
 
 			ChooseRandomFarmerWork(characterController);
