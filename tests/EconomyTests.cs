@@ -295,6 +295,14 @@ namespace Tests
             Start(s => { s.money = 100; s.farms[0].plants = 10; s.timestamp = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60; });
             Assert.False(Visible("WelcomeBackPopup")); // back after a minute only: the earnings without the popup
             Assert.InRange(game.model.currentMoney, 100 + 59 * 10 * 5 / 60.0, 100 + 65 * 10 * 5 / 60.0);
+            Dispose(); // a booster that ends while away: the plants grown before its end go on growing after it
+            Start(s => { s.farms[0].researchLevels = new System.Collections.Generic.Dictionary<string, int> { ["UNLOCK_MANAGER"] = 1 }; });
+            int now = game.model.timestamp;
+            game.model.boosterEndTimestamps[BoosterStaticModel.eBoosterId.BOLT_2] = now - 1800;
+            farm.plants = 10;
+            double boosted = game.farmSystem.CalculateMoneyEarned(now - 3600, now - 1800), after = game.farmSystem.CalculateMoneyEarned(now - 1800, now);
+            farm.plants = 10;
+            Assert.Equal(boosted + after, game.farmSystem.CalculateMoneyEarned(now - 3600, now), 6);
         }
     }
 }

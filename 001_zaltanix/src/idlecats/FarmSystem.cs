@@ -562,6 +562,7 @@ namespace zaltanix.idlecats
                     float valueBonus = GetTemporaryValueBonus(gameModel, boosterTimestamp - 1);
 
                     double earnings = InternalCalculateMoneyEarned(farmModel, previousBoosterTimestamp, boosterTimestamp, out farmFinalPlants) * valueBonus;
+                    farmModel.plants = farmFinalPlants;
                     
                     farmEarnings += earnings;
                     previousBoosterTimestamp = boosterTimestamp;
