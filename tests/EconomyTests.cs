@@ -253,6 +253,7 @@ namespace Tests
             Assert.Equal(2, game.farmSystem.modelManager.models.Count);
             Assert.Equal(Math.Floor(Math.Sqrt(30000 / 1000.0)) + statics.farms["BANANA"].farm_seeds, game.model.infinitySeeds);
             Run("wait 8");
+            Assert.True(Find("MapController/Farm1/ShippingDepot/Vehicle0").activeSelf); // its shipping depot shows
             Assert.Equal(2, Saved().farms.Length);
         }
 

@@ -237,6 +237,7 @@ namespace zaltanix.idlecats
                 
                 if (shippingDepotLevel >= 0)
                 {
+                    shippingDepotTransform.gameObject.SetActive(true);
                     SetMapShippingDepot(shippingDepotTransform);
                 }
                 else
