@@ -56,6 +56,7 @@ namespace zaltanix.idlecats {
 			// We have to check isTutorialRunning because welcome back popup can show up in the middle of the tutorial (mainly from HUB)
 			// and we don't want it to
 			if (this._userModel.isTutorialRunning) {
+				Complete();
 				yield break;
 			}
 
