@@ -64,11 +64,11 @@ namespace zaltanix.kernel
 					}
 					
 					yield return request.Send();
-					PlayerPrefs.SetString(model.name, model.hash);
 
-					if(request.isNetworkError)
+					if(request.isNetworkError || request.isHttpError)
 					{
 						splashScreen.downloadingText.text = "Error " + request.error;
+						continue;
 					}
 					
 					var bundle = ((DownloadHandlerAssetBundle)request.downloadHandler).assetBundle;
@@ -84,6 +84,7 @@ namespace zaltanix.kernel
 					}
 
 					bundle.Unload(false);
+					PlayerPrefs.SetString(model.name, model.hash);
 				}
 			}
 			
