@@ -22,7 +22,8 @@ public class CameraMovementController : MonoBehaviour
 	{
 		if (!isCameraPosition)
 			position.y = transform.position.y;
-		StopCoroutine(_moveCoroutine);
+		if (_moveCoroutine != null)
+			StopCoroutine(_moveCoroutine);
 		_moveCoroutine = StartCoroutine(Move(transform.position, position, duration));
 	}
 
