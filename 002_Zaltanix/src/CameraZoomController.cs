@@ -36,7 +36,8 @@ public class CameraZoomController : MonoBehaviour
 
 	public void ZoomTween(float newZoom, float duration)
 	{
-		StopCoroutine(_zoomCoroutine);
+		if (_zoomCoroutine != null)
+			StopCoroutine(_zoomCoroutine);
 		_zoomCoroutine = StartCoroutine(Zoom(zoom, newZoom, duration));
 	}
 
