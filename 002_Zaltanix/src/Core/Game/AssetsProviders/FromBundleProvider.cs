@@ -111,6 +111,10 @@ namespace Zaltanix.Core.Game.AssetsProviders
                 }
 
                 bundle = ((DownloadHandlerAssetBundle)www.downloadHandler).assetBundle;
+                if (bundle == null)
+                {
+                    return null;
+                }
 				bData = new BundleData() { bundle = bundle, assetsCount = 0 };
             }
 
@@ -125,7 +129,8 @@ namespace Zaltanix.Core.Game.AssetsProviders
                 name = name.Substring(0, name.IndexOf("(clone)"));
             }
 
-            if (!openedBundles.ContainsKey(name))
+            string bundleName = PlayerPrefs.GetString(name, string.Empty);
+            if (!openedBundles.ContainsKey(bundleName))
             {
 				if (nextProvider == null)
 				{
@@ -135,13 +140,13 @@ namespace Zaltanix.Core.Game.AssetsProviders
 				return nextProvider.UnloadResource(name);
 			}
 
-			var bData = openedBundles[name];
+			var bData = openedBundles[bundleName];
             bData.assetsCount--;
 			
 			if (bData.assetsCount <= 0)
             {
                 bData.bundle.Unload(true);
-                openedBundles.Remove(name);
+                openedBundles.Remove(bundleName);
             }
 			
             return true;
