@@ -33,7 +33,8 @@ namespace Zaltanix.Core.Game.Base.Model.Inbox
             }
             else
             {
-                return translations[Language.CurrentLanguage().ToString()];
+                string text;
+                return translations.TryGetValue(Language.CurrentLanguage().ToString(), out text) ? text : string.Empty;
             }
         }
     }
