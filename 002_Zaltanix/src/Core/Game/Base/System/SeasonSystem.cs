@@ -417,7 +417,7 @@ namespace Zaltanix.Core.Game.Base.System
         private static int CalculateEndTimeForMonthlySeason()
         {
             var startOfCurrentMonth = new DateTime(DateTime.UtcNow.Year, DateTime.UtcNow.Month, 1);
-            var endOfCurrentMonth = startOfCurrentMonth.AddMonths(1).AddDays(-1);
+            var endOfCurrentMonth = startOfCurrentMonth.AddMonths(1);
 
             return endOfCurrentMonth.ToTimestamp();
         }
