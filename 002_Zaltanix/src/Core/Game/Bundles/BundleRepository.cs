@@ -100,7 +100,7 @@ namespace Zaltanix.Core.Game.Bundles
         /// <returns>Referencia al gameobject, si no existe es nulo.</returns>
         public GameObject GetResourceByName(string name)
         {
-            if (assetBundle.Contains(name))
+            if (assetBundle != null && assetBundle.Contains(name))
             {
                 return assetBundle.LoadAsset(name) as GameObject;
             }
@@ -115,7 +115,7 @@ namespace Zaltanix.Core.Game.Bundles
         /// <returns>Referencia al objeto del tipo solicitado, si no existe es nulo.</returns>
         public T GetResourceByType<T>(string name) where T : UnityEngine.Object
         {
-            if (assetBundle.Contains(name))
+            if (assetBundle != null && assetBundle.Contains(name))
             {
                 return  assetBundle.LoadAsset<T>(name);
             }
