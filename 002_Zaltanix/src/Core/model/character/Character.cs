@@ -102,7 +102,7 @@ namespace zaltanix.core.model.character
         /// </summary>
         protected void EquipAllItems()
         {
-            UnEquipItems(equipedItems);
+            UnEquipItems(equipedItems.ToArray());
 
             foreach (Inventory inventory in inventories.Values)
             {
