@@ -597,7 +597,7 @@ namespace Zaltanix.Frameworks.Clans.Systems
             int tiempo_espera_clan = cooldown_to_exit_clan - _serverTime.GetServerTimestamp();
             int tiempo_espera_clan_expulsado = time_expel_clan - _serverTime.GetServerTimestamp();
 
-            if (cooldown_to_exit_clan <= 0 && tiempo_espera_clan_expulsado <= 0)
+            if (tiempo_espera_clan <= 0 && tiempo_espera_clan_expulsado <= 0)
                 return 0;
 
             if (tiempo_espera_clan > tiempo_espera_clan_expulsado)
@@ -606,7 +606,7 @@ namespace Zaltanix.Frameworks.Clans.Systems
             if (tiempo_espera_clan_expulsado > tiempo_espera_clan)
                 return tiempo_espera_clan_expulsado;
 
-            return 0;
+            return tiempo_espera_clan;
         }
 
         bool HasResourcesToCreate()
