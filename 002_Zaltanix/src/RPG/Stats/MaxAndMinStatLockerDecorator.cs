@@ -94,6 +94,7 @@ namespace Zaltanix.RPG.Stats
         public void ClearModifiers()
         {
             statBase.ClearModifiers();
+            modifiers.Clear();
         }
 			
         public void DeleteModifier(StatModifier modifier)

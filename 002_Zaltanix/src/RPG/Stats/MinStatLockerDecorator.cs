@@ -75,6 +75,7 @@ namespace Zaltanix.RPG.Stats
         public void ClearModifiers()
         {
             statBase.ClearModifiers();
+            modifiers.Clear();
         }
 
         public void DeleteModifier(StatModifier modifier)
