@@ -10,13 +10,11 @@ namespace Zaltanix.RPG.Stats
         IStat statBase;
         Dictionary<StatModifier, List<StatModifier>> modifiers = new Dictionary<StatModifier, List<StatModifier>>();
         float minValue;
-        float absMinValue;
 
         public MinStatLockerDecorator(IStat statToDecorate, float minValue)
         {
             statBase = statToDecorate;
             this.minValue = minValue;
-            this.absMinValue = Math.Abs(minValue);
         }
 
         public StatType Type
@@ -36,7 +34,7 @@ namespace Zaltanix.RPG.Stats
             }
 				
             StatModifier modifierToAdd = modifier;
-            float value = this.statBase.GetCurrentValue()+ this.absMinValue;
+            float value = this.statBase.GetCurrentValue() - this.minValue;
             if(modifier is AddStatModifier)
             {
                 if(statBase.GetCurrentValue() + modifier.GetValue() < this.minValue)
