@@ -675,7 +675,7 @@ public class BuildingSystem
 
                 int capacity = this.GetMaxCapacity(resourceName);
                 if(this._userController.GetResourceAmount(resourceName) + amount > capacity) {
-                    amount = capacity - this._userController.GetResourceAmount(resourceName);
+                    amount = Mathf.Max(0, capacity - this._userController.GetResourceAmount(resourceName));
                 }
 
                 this._userController.AddResourceAmount(resourceName, amount);
