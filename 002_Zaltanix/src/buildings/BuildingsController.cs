@@ -347,9 +347,12 @@ namespace zaltanix.buildings
             bool doRecord = ((recordOperation == null) ? (false) : Runtime.toBool(recordOperation));
             int workersUsed = this.CalculateWorkersInUse(workerId);
             int workersCapacity = this.CalculateWorkerCapacity(workerId);
-            if (doRecord && (workersUsed >= workersCapacity))
+            if (workersUsed >= workersCapacity)
             {
-                this.lastOperation = this.GenerateAllWorkersUsedError(workersUsed, workersCapacity, this.resources.Get(workerId));
+                if (doRecord)
+                {
+                    this.lastOperation = this.GenerateAllWorkersUsedError(workersUsed, workersCapacity, this.resources.Get(workerId));
+                }
                 return false;
             }
             return this.resources.Get(workerId) > 0;
@@ -781,6 +784,10 @@ namespace zaltanix.buildings
                 }
                 if (!enoughResources)
                 {
+                    if (this.RequiresWorker(template.id))
+                    {
+                        this.FreeWorker(template.worker_required);
+                    }
                     this.lastOperation = this.GenerateNoResourcesError(id, data.templateId, this.time);
                     return false;
                 }

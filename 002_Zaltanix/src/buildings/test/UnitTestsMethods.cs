@@ -355,6 +355,7 @@ namespace zaltanix.buildings.test
 
 		public virtual void testWorkerRequiredForCreate()
 		{
+			Built("h1", "house");
 			resources.Set("worker", 1);
 			assertTrue(controller.Create("f1", "forge", null));
 			assertEquals(0, resources.Get("worker"));
@@ -374,6 +375,7 @@ namespace zaltanix.buildings.test
 
 		public virtual void testWorkerRequiredForCreateInstant()
 		{
+			Built("h1", "house");
 			resources.Set("worker", 1);
 			assertTrue(controller.CreateInstantly("f1", "forge", null));
 			assertEquals(0, Data("f1").level);
@@ -389,6 +391,7 @@ namespace zaltanix.buildings.test
 
 		public virtual void testWorkerRequiredForBuild()
 		{
+			Built("h1", "house");
 			resources.Set("worker", 1);
 			Built("f1", "forge");
 			resources.Set("worker", 0);
@@ -401,6 +404,7 @@ namespace zaltanix.buildings.test
 
 		public virtual void testWorkerRequiredForBuildInstant()
 		{
+			Built("h1", "house");
 			resources.Set("worker", 1);
 			Built("f1", "forge");
 			assertTrue(controller.BuildInstantly("f1", 1, null));
@@ -411,6 +415,7 @@ namespace zaltanix.buildings.test
 
 		public virtual void testWorkerRequiredForFinishInstant()
 		{
+			Built("h1", "house");
 			resources.Set("worker", 1);
 			assertTrue(controller.Create("f1", "forge", null));
 			assertEquals(0, resources.Get("worker"));
