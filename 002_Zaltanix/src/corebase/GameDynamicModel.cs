@@ -534,6 +534,7 @@ namespace zaltanix.corebase
 		{
 			players.Clear();
 			characters.Clear();
+			characters["MAIN_PLAYER"] = new TCharacter();
 			items.Clear();
 			buildings.Clear();
 			inventories.Clear();
