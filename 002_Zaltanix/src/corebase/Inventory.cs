@@ -89,7 +89,7 @@ namespace zaltanix.corebase
 
 		private int FindFreeValidSlotForItem( Item item )
 		{
-			for( int i = 0; i < CategoriesAllowed.Length; i++ )
+			for( int i = 0; i < Size; i++ )
 			{
 				if( IsValidSlot( i, item ) )
 				{
