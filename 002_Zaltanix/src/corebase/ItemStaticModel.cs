@@ -106,7 +106,7 @@ namespace zaltanix.corebase
 		[JsonIgnore]
 		public int SellPrice {
 			get {
-				if( sell_price.Length > 0 )
+				if( sell_price != null && sell_price.Length > 0 )
 				{
 					return sell_price[0];
 				}
