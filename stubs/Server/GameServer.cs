@@ -674,7 +674,7 @@ namespace Server
             return reply;
         }
 
-        // Items by the static data's items: crafting spends the template's crafting_cost of its crafting_currency and its
+        // Items by the static data's items: crafting spends, for each of the "quantity" made, the template's crafting_cost of its crafting_currency and its
         // crafting_materials (crafting_amount of each, from the items of that template in the crafting inventory; an emptied one
         // goes), then adds "quantity" of the item with the client's id to that inventory's first free slot; improving spends the
         // materials from the player's items of those templates and raises the item's level.
@@ -690,20 +690,21 @@ namespace Server
             var template = StaticData("items")?[(string)(craft ? p["item"] : item?["templateId"]) ?? ""] as JObject;
             if (template == null) return craft ? Fail(ItemsInvalidTemplateId) : Fail(ItemsInvalidInstanceId);
             string inventoryId = craft ? (string)p["craft_inventory"] : null;
+            int count = craft ? (int?)p["quantity"] ?? 1 : 1;
             var materials = (template["crafting_materials"] as JArray ?? new JArray()).Select(m => (string)m).ToList();
             if (materials.Count == 0 || materials[0].ToLower().Contains("none")) return Fail(ItemsInvalidOperation);
             var used = materials.Select((m, i) => (item: items.Properties().Select(x => x.Value as JObject)
-                .FirstOrDefault(x => (string)x["templateId"] == m && (inventoryId == null || (string)x["inventory"] == inventoryId)), amount: (int)template["crafting_amount"][i])).ToList();
+                .FirstOrDefault(x => (string)x["templateId"] == m && (inventoryId == null || (string)x["inventory"] == inventoryId)), amount: (int)template["crafting_amount"][i] * count)).ToList();
             if (used.Any(u => u.item == null || (int)u.item["quantity"] < u.amount)) return Fail(ItemsCraftingInsufficientItems);
-            if (craft && !Spend(Dict((JObject)user["player"], "resources"), (string)template["crafting_currency"], (int?)template["crafting_cost"] ?? 0))
+            if (craft && !Spend(Dict((JObject)user["player"], "resources"), (string)template["crafting_currency"], ((int?)template["crafting_cost"] ?? 0) * count))
                 return Fail(ItemsCraftingNotEnoughResources);
             UseUp(dynamicData, used);
             if (!craft) item["level"] = ((int?)item["level"] ?? 0) + 1;
-            else if (item != null) item["quantity"] = (int)item["quantity"] + ((int?)p["quantity"] ?? 1);
+            else if (item != null) item["quantity"] = (int)item["quantity"] + count;
             else
             {
                 string id = (string)p["dynamic_id"];
-                items[id] = new JObject { ["id"] = id, ["templateId"] = template["id"], ["level"] = 0, ["quantity"] = (int?)p["quantity"] ?? 1,
+                items[id] = new JObject { ["id"] = id, ["templateId"] = template["id"], ["level"] = 0, ["quantity"] = count,
                     ["stats_modified"] = new JArray(), ["stats_modified_values"] = new JArray(), ["inventory"] = inventoryId };
                 if (Dict(dynamicData, "inventories")[inventoryId ?? ""] is JObject inventory)
                 {

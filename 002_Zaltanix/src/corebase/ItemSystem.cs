@@ -76,7 +76,7 @@ namespace zaltanix.corebase
             }
 
             var balance = userController.GetResourceAmount(item.GetCraftingCurrency());
-            if (balance < item.GetCraftingCost())
+            if (balance < item.GetCraftingCost() * quantity)
             {
                 return ErrorCodes.ItemsCraftingNotEnoughResources;
             }
@@ -88,6 +88,7 @@ namespace zaltanix.corebase
                 return ErrorCodes.ItemsInvalidOperation;
             }
 
+            bool freesSlot = false;
             for (int i = 0; i < craftMaterials.Length; i++)
             {
                 var item2 = resourcesInventory.GetitemByTemplate(craftMaterials[i]);
@@ -95,13 +96,19 @@ namespace zaltanix.corebase
                 {
                     return ErrorCodes.ItemsSourceItemNotFound;
                 }
-                if (item2.Quantity < craftAmount[i])
+                if (item2.Quantity < craftAmount[i] * quantity)
                 {
                     return ErrorCodes.ItemsCraftingInsufficientItems;
                 }
+                freesSlot |= item2.Quantity == craftAmount[i] * quantity;
             }
 
-            var spent = item.GetCraftingCost();
+            if (!freesSlot && !resourcesInventory.CanStoreItem(item))
+            {
+                return ErrorCodes.ItemsInvalidOperation;
+            }
+
+            var spent = item.GetCraftingCost() * quantity;
 
             userController.AddResourceAmount(item.GetCraftingCurrency(), -spent);
             var newResourceAmount = userController.GetResourceAmount(item.GetCraftingCurrency());
@@ -110,7 +117,7 @@ namespace zaltanix.corebase
             for (int i = 0; i < craftMaterials.Length; i++)
             {
                 var sourceItem = resourcesInventory.GetitemByTemplate(craftMaterials[i]);
-                var amountNeeded = craftAmount[i];
+                var amountNeeded = craftAmount[i] * quantity;
                 sourceItem.Quantity -= amountNeeded;
 
                 if (sourceItem.Quantity == 0)
