@@ -123,6 +123,7 @@ namespace Tests
                 var prizes = (haxe.root.Array) new JsonParser(gacha.Launch("daily")).parseRec();
                 Assert.Equal(2, prizes.length);
                 Assert.InRange((int) Runtime.getField(prizes[0], "value", FieldLookup.hash("value"), true), 5, 10);
+                Assert.Equal(2, ((haxe.root.Array) new JsonParser(gacha.Launch("daily")).parseRec()).length);  // again: a launch uses up no prize of the chest
                 Assert.Null(gacha.Launch("weekly"));                                      // no such gacha
                 Assert.Equal("7", Runtime.getField(GenericParser.ParseSheetToObject("GACHA", 5).get("wood"), "cost", FieldLookup.hash("cost"), true));
             }

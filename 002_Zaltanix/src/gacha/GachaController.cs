@@ -101,7 +101,8 @@ namespace zaltanix.gacha {
 							bool found = false;
 							int retryCount = ((int)(0));
 							matrix.@set(column, new global::haxe.root.Array());
-							while (((prize.qty > 0) && (((double)(global::haxe.root.Std.random(10000))) < (prize.probability * 10000)))) {
+							int remainingQty = ((int)(prize.qty));
+							while (((remainingQty > 0) && (((double)(global::haxe.root.Std.random(10000))) < (prize.probability * 10000)))) {
 								found = false;
 								retryCount = (int)(15);
 								while (((!(found) && ((retryCount > 0))))) {
@@ -124,7 +125,7 @@ namespace zaltanix.gacha {
 								}
 								totalValue = (int)(((int)(totalValue + lastResult.value)));
 								results.insert((results.length), lastResult);
-								prize.qty = (int)(((int)(prize.qty - 1)));
+								remainingQty = (int)(((int)(remainingQty - 1)));
 							}
 							column = (int)(((int)(column + 1)));
 						}
