@@ -20,6 +20,7 @@ namespace zaltanix.genericparser {
 				bool[] b = new bool[]{false};
 				global::haxe.Http http = new global::haxe.Http(httpString);
 				http.onData = new global::zaltanix.genericparser.GenericParser_ParseSheetToObject_24__Fun(b, items);
+				http.onError = new global::zaltanix.genericparser.GenericParser.ParseSheetToObject_OnError(b);
 				http.request(false);
 				while ((!(b[0]))) {
 					global::System.Threading.Thread.Sleep(100);
@@ -34,6 +35,18 @@ namespace zaltanix.genericparser {
 				string jsonstring = global::haxe.format.JsonPrinter.print(global::zaltanix.genericparser.GenericParser.ParseSheetToObject(spreadsheetID, sheetNumber), null, null);
 				return jsonstring;
 			}
+		}
+		
+		
+		private class ParseSheetToObject_OnError : global::haxe.lang.Function {
+			public ParseSheetToObject_OnError(bool[] b) : base(1, 0) { this.b = b; }
+			public override object __hx_invoke1_o(double __fn_float1, object __fn_dyn1) {
+				unchecked {
+					this.b[0] = true;
+					return null;
+				}
+			}
+			public bool[] b;
 		}
 		
 		
