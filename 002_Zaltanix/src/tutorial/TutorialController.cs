@@ -272,7 +272,7 @@ namespace zaltanix.tutorial
 				foreach (FsmStateAction action in state.Actions)
 				{
 					ResumableTutorialStep resumableTutorialStep = action as ResumableTutorialStep;
-					if (resumableTutorialStep != null && resumableTutorialStep.tutorialStep.Value >= deepStep.tutorialStep.Value)
+					if (resumableTutorialStep != null && deepStep != null && resumableTutorialStep.tutorialStep.Value >= deepStep.tutorialStep.Value)
 					{
 						resumableTutorialStep.SkipTutorialStep();
 					}
