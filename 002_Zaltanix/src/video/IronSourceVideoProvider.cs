@@ -229,7 +229,7 @@ namespace zaltanix.video
             Debug.Log($"#Video# IronSource Rewarded video closed and game obtained app focus.");
             if (OnVideoFinishedAction != null)
             {
-                OnVideoFinishedAction(AdProvider.ToString(), true);
+                OnVideoFinishedAction(AdProvider.ToString(), _isVideoRewarded);
             }
         }
 
