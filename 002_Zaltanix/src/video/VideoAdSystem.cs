@@ -139,7 +139,8 @@ namespace zaltanix.video
             Debug.Log($"#Video# Trying to preload videos for each provider.");
 
             foreach (var adProvider in adProviders)
-                adProvider.PreloadVideo();
+                if (adProvider != null)
+                    adProvider.PreloadVideo();
         }
 
         public void ShowVideo(string context, System.Action<bool> onVideoShown = null)
@@ -200,13 +201,19 @@ namespace zaltanix.video
             {
                 foreach (var adProvider in adProviders)
                 {
-                    if (adProvider.AdProvider != provider)
+                    if (adProvider == null || adProvider.AdProvider != provider)
                         continue;
 
                     var success = adProvider.ShowVideo();
                     if (success)
                         return;
                 }
+            }
+
+            if (_showingVideo)
+            {
+                _showingVideo = false;
+                onVideoShown?.Invoke(false);
             }
         }
 
@@ -216,9 +223,18 @@ namespace zaltanix.video
 
             foreach (var adProvider in adProviders)
             {
+                if (adProvider == null)
+                    continue;
+
                 var success = adProvider.ShowVideo();
                 if (success)
                     return;
+            }
+
+            if (_showingVideo)
+            {
+                _showingVideo = false;
+                onVideoShown?.Invoke(false);
             }
         }
 
@@ -346,7 +362,7 @@ namespace zaltanix.video
                 return false;
 
             foreach (var ad in adProviders)
-                if (ad.IsVideoAvailable)
+                if (ad != null && ad.IsVideoAvailable)
                     return true;
 
             return false;
