@@ -10,7 +10,7 @@ using zaltanix.ui;
 
 namespace Tests
 {
-    // Idle Cats economy jobs (I2-I5, I7-I11), each booted through the host's builders from a local save of an earlier
+    // Idle Cats economy jobs, each booted through the host's builders from a local save of an earlier
     // session (tutorials done) and played with the host's typed commands.
     public class EconomyTests : IDisposable
     {
@@ -61,7 +61,7 @@ namespace Tests
             if (Directory.Exists(data)) Directory.Delete(data, true);
         }
 
-        [Fact] // I2
+        [Fact]
         public void TappingACropPlantsAndTheShippedFruitsEarnMoney()
         {
             Start(s => s.farms[0].plants = 0);
@@ -75,7 +75,7 @@ namespace Tests
             Assert.True(game.model.currentMoney > money + 3 * 5 / 60.0 * 10); // 3 fruits a minute at 5 each for 10 s, more with the tap bonus
         }
 
-        [Fact] // I2 with the researches HOLD_TAP (hold to plant) and MULTI_FARM (a tap plants on every farm)
+        [Fact] // the researches HOLD_TAP (hold to plant) and MULTI_FARM (a tap plants on every farm)
         public void HoldToPlantAndMultiFarmTapOnceTheirResearchIsBought()
         {
             Start(s => { s.farms[0].plants = 0; s.farms[0].researchLevels = new System.Collections.Generic.Dictionary<string, int> { ["HOLD_TAP"] = 1 }; });
@@ -94,7 +94,7 @@ namespace Tests
             Assert.Equal(SaveModel.CreateStarterSave().farms[0].plants + 1, farm.plants);
         }
 
-        [Fact] // I3
+        [Fact]
         public void BuildingACropFieldPaysItsPriceRaisesMaxPlantsAndBringsFarmers()
         {
             Start(s => { s.money = 100; s.farms[0].plants = 1; });
@@ -117,7 +117,7 @@ namespace Tests
             Assert.False(Find("CropPopup/cropWidget2/upgradeButton").activeSelf);
         }
 
-        [Fact] // I4
+        [Fact]
         public void BuyingAndUpgradingVehiclesPaysTheirPriceAndRaisesCapacity()
         {
             Start(s => { s.money = 100; s.farms[0].plants = 0; });
@@ -152,7 +152,7 @@ namespace Tests
             Assert.Equal(capacity * tomato.fruit_values[0] / 60, game.model.baseMoneyEarnings, 3); // 63.6 of the 90 fruits a minute ship
         }
 
-        [Fact] // I5
+        [Fact]
         public void ResearchInSingleAndMaxModeUnlocksTiersAndHiresManagers()
         {
             Start(s => { s.money = 30000; s.farms[0].plants = 0; });
@@ -180,7 +180,7 @@ namespace Tests
             Assert.False(Find(cells + "6/disabledUpgradeButton").activeSelf); // tier 2 open
         }
 
-        [Fact] // I7
+        [Fact]
         public void EvolvingAFarmResetsItToTheNextFruitShowsTheLoadingAndSaves()
         {
             Start(s => { s.money = 3000; s.farms[0].cropLevels = new[] { 2, 2 }; s.farms[0].plants = 240; s.farms[0].vehicleLevels = new[] { 7 }; });
@@ -212,7 +212,7 @@ namespace Tests
 
         SaveModel Saved() => JsonConvert.DeserializeObject<SaveModel>(File.ReadAllText(Games.SaveFile(data)));
 
-        [Fact] // I8
+        [Fact]
         public void PrestigeThroughTheConfirmationResetsTheFarmsForInfinitySeeds()
         {
             Start(s => { s.money = s.totalMoneyEarned = 1e7; s.farms[0].cropLevels = new[] { 3, 1 }; });
@@ -233,7 +233,7 @@ namespace Tests
             Assert.Equal(game.model.infinitySeeds, Saved().infinitySeeds);
         }
 
-        [Fact] // I9
+        [Fact]
         public void BuyingTheNextFarmAddsItAndStartsAgainWithItsSeeds()
         {
             Start(s => { s.money = 100; s.totalMoneyEarned = 30000; });
@@ -257,7 +257,7 @@ namespace Tests
             Assert.Equal(2, Saved().farms.Length);
         }
 
-        [Fact] // I10
+        [Fact]
         public void BuildingASiloRaisesTheOfflineCap()
         {
             Start(s => { s.money = 600; s.farms[0].plants = 10; });
@@ -276,7 +276,7 @@ namespace Tests
             Assert.Equal(2, game.model.silos.silos);
         }
 
-        [Fact] // I11
+        [Fact]
         public void WelcomeBackShowsTheOfflineEarningsCappedByTheSilosAndAPauseAddsThem()
         {
             int past = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3 * 3600;

@@ -24,7 +24,7 @@ namespace Tests
 
         public override void Dispose() { Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true }); base.Dispose(); }
 
-        [Fact] // I22
+        [Fact]
         public void MainTutorialStepsFollowThePlayerAndResumeAfterARestart()
         {
             Play(() =>
@@ -44,7 +44,7 @@ namespace Tests
             }, tutorial: true);
         }
 
-        [Fact] // I22
+        [Fact]
         public void EvolvePrestigeAndEndPrestigeTutorialsStartAtTheirMoments()
         {
             // A local save of an earlier session: main and discover tutorials done, the next fruit discovered, the money to
@@ -69,7 +69,7 @@ namespace Tests
             }, tutorial: true);
         }
 
-        [Fact] // I18
+        [Fact]
         public void AfterTheLastQuestTheChallengeIsShownCompletedAndClaimed()
         {
             Play(ToMainMenu);
@@ -113,7 +113,7 @@ namespace Tests
             });
         }
 
-        [Fact] // I20
+        [Fact]
         public void PlantsAchievementReachesPlayGamesAndTheGooglePlayButtonShowsIt()
         {
             Play(() =>
@@ -128,7 +128,7 @@ namespace Tests
             });
         }
 
-        [Fact] // I23
+        [Fact]
         public void ForceUpdateReviewOnceAndQuitByTheBackButton()
         {
             Directory.CreateDirectory(Path.Combine(data, "server"));
@@ -151,7 +151,7 @@ namespace Tests
             });
         }
 
-        [Fact] // I24
+        [Fact]
         public void PushTokenAfterLoginAndNotificationsInTheBackground()
         {
             Play(() =>
@@ -166,7 +166,7 @@ namespace Tests
             Assert.NotEmpty((string)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Games.UserFile(data)))["token"]);
         }
 
-        [Fact] // I25
+        [Fact]
         public void SoundMutedInTheSettingsStaysMutedAfterARestart()
         {
             Play(() => Run("call MainMenu OnSettingsButtonClick", "call SettingsPopup OnSoundButtonClick"));
@@ -181,7 +181,7 @@ namespace Tests
             });
         }
 
-        [Fact] // I26
+        [Fact]
         public void CarsPlanesPassengersAndWorkersRunForMinutesWithoutErrors()
         {
             Play(() =>

@@ -33,7 +33,7 @@ using Zaltanix.Frameworks.Clans.Systems;
 
 namespace Tests
 {
-    // The template game booted through its scene builders against the server stand-in, for the framework systems (jobs F1-F17)
+    // The template game booted through its scene builders against the server stand-in, for the framework systems
     // its installers join.
     public class FrameworkSystemsTests : TemplateFixture
     {
@@ -52,7 +52,7 @@ namespace Tests
             return JObject.Parse(client.PostAsync(address + command.TrimStart('/'), new StringContent(body, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result);
         }
 
-        [Fact] // F4
+        [Fact]
         public void FriendsAcceptGiftRemoveInviteAndCancel()
         {
             var friends = Resolve<FriendsSystem>();
@@ -89,7 +89,7 @@ namespace Tests
             Assert.True(ok);
         }
 
-        [Fact] // F5
+        [Fact]
         public void RankingRefreshesFromTheServerAndExpiresAfterItsTime()
         {
             var rankings = Resolve<IRankingController>();
@@ -103,7 +103,7 @@ namespace Tests
             Assert.True(rankings.IsRankingExpired("elo"));
         }
 
-        [Fact] // F13, F14, T5: the last video of the day from the template main menu's video button
+        [Fact] // the last video of the day from the template main menu's video button
         public void RewardedVideosStopAtTheDailyCapAndTheirEventsReachGameAnalytics()
         {
             var video = Resolve<VideoAdSystem>();
@@ -121,7 +121,7 @@ namespace Tests
             Assert.Contains(GameAnalytics.SentEvents, e => e.Contains("MaxVideos"));
         }
 
-        [Fact] // F15: unpaid in-apps and an in-game purchase run in the template's in-game editor (TemplateTests)
+        [Fact] // unpaid in-apps and an in-game purchase run in the template's in-game editor (TemplateTests)
         public void AnInAppPaidInTheStoreIsRefusedByTheServerForItsReceiptAndGivesNothing()
         {
             var inApps = Resolve<IInAppSystem>();
@@ -136,7 +136,7 @@ namespace Tests
             Assert.Equal(gems, Resolve<UserModel>("localplayer").resources["GEMS"].Value);
         }
 
-        [Fact] // F2
+        [Fact]
         public void ChestStartsOpeningIsRefusedEarlyAndFinishesWhenItsTimeIsUp()
         {
             var chests = Resolve<ChestSystem>();
@@ -173,7 +173,7 @@ namespace Tests
             Assert.Null(Resolve<IGameDynamicModel>("localplayer").GetFreeChest("FREE_CHEST_1"));
         }
 
-        [Fact] // F3
+        [Fact]
         public void InboxRefreshesSortedMessagesThenClaimsAndDeletesThem()
         {
             var inbox = Resolve<CoreInBoxSystem>();
@@ -215,7 +215,7 @@ namespace Tests
                 Assert.Equal(0, inbox.GetMessageCount());
             }
         }
-        [Fact] // F1: ELIXIR is crafted from two POTIONs and 10 GOLD (the player holds 5 POTIONs)
+        [Fact] // ELIXIR is crafted from two POTIONs and 10 GOLD (the player holds 5 POTIONs)
         public void CraftingSpendsMaterialsAndCurrencyAndImprovingLevelsTheItem()
         {
             var items = Resolve<ItemSystem>();
@@ -245,7 +245,7 @@ namespace Tests
             Assert.Equal(ErrorCodes.ItemsInvalidOperation, items.ImproveItem("SWORD_1", bag));  // not craftable: "none"
         }
 
-        [Fact] // F9: the main character, a HERO at its max level 10, evolves into HERO2 for 100 GOLD and 2 POTIONs
+        [Fact] // the main character, a HERO at its max level 10, evolves into HERO2 for 100 GOLD and 2 POTIONs
         public void FactoryMakesCharactersWithTheirStatsAndAMaxLevelCharacterEvolves()
         {
             var factory = Resolve<ICharacterFactory<Character, CharacterStaticModel, CharacterDynamicModel>>();
@@ -271,7 +271,7 @@ namespace Tests
             Assert.Equal(3, Resolve<IWarehouse<Item>>().Find("POTION_1").Quantity);
         }
 
-        [Fact] // F8: the DAILY spin is free once an hour, then costs 5 GEMS; its gacha gives 5-10 GOLD
+        [Fact] // the DAILY spin is free once an hour, then costs 5 GEMS; its gacha gives 5-10 GOLD
         public void SpinIsFreeOnceAnHourThenPaidAndItsPrizesAreGiven()
         {
             var user = Resolve<UserModel>("localplayer");
@@ -289,7 +289,7 @@ namespace Tests
             }
         }
 
-        [Fact] // F7
+        [Fact]
         public void ClansAreFoundJoinedLeftCreatedAtTheirCostAndLevelAndTheLeaderKicks()
         {
             var clans = Resolve<IClanSystem>();
@@ -338,7 +338,7 @@ namespace Tests
             public override bool ShouldResume() => Math.Max(0, Owner.GetComponent<zaltanix.tutorial.TutorialController>().GetProgress()) == tutorialStep.Value;
         }
 
-        [Fact] // F16
+        [Fact]
         public void TutorialSavesItsProgressThroughTheServerAndResumesAtTheStepItReached()
         {
             var go = new GameObject("Tutorial");
@@ -377,7 +377,7 @@ namespace Tests
         }
     }
 
-    // F11, F12 and F17 in the program that holds them (Idle Cats: the asset manager and its bundle, the sales, the local
+    // Framework systems in the program that holds them (Idle Cats: the asset manager and its bundle, the sales, the local
     // notifications API on its project context).
     public class IdleCatsSystemsTests : IDisposable
     {
@@ -391,7 +391,7 @@ namespace Tests
             Directory.Delete(data, true);
         }
 
-        [Fact] // F15 (sales)
+        [Fact]
         public void ASalePaidInTheStoreIsStillRefusedByTheServerAndKept()
         {
             var c = ProjectContext.Instance.Container;
@@ -407,7 +407,7 @@ namespace Tests
             Assert.Same(sale, c.Resolve<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Core.Game.Base.Model.Sales.ISale>>().Single());
         }
 
-        [Fact] // F12: a new user's funnel is the first of the game's funnel settings
+        [Fact] // a new user's funnel is the first of the game's funnel settings
         public void FunnelNamesTheNewUsersFunnelAndACancelledSaleReportsIt()
         {
             var c = ProjectContext.Instance.Container;
@@ -422,7 +422,7 @@ namespace Tests
             Assert.Contains("design Sales:organic:Canceled:" + sale.Id, GameAnalytics.SentEvents);
         }
 
-        [Fact] // F11: the game data's bundle icons_android (icon_gem, icon_gold), loaded at boot by TaskLoadBundles from the server stand-in
+        [Fact] // the game data's bundle icons_android (icon_gem, icon_gold), loaded at boot by TaskLoadBundles from the server stand-in
         public void AssetManagerProvidesTheBootsBundleThenResourcesAndABundleRepositoryLoadsFromTheServedUrl()
         {
             var assets = ProjectContext.Instance.Container.Resolve<Zaltanix.Core.Game.AssetsProviders.IAssetProvider>();
@@ -456,7 +456,7 @@ namespace Tests
             Assert.False(repositories.IsRepositoryInitializated("icons"));
         }
 
-        [Fact] // F17
+        [Fact]
         public void GeneratorsAreScheduledInTheBackgroundOutsideQuietHoursAndCancelledOnReturn()
         {
             var api = ProjectContext.Instance.Container.Resolve<zaltanix.localpushnotification.LocalPushNotificationApi>();

@@ -29,7 +29,7 @@ namespace Tests
         JObject User => JObject.Parse(File.ReadAllText(UserFile));
         void EditUser(Action<JObject> edit) { var user = User; edit(user); File.WriteAllText(UserFile, user.ToString()); }
 
-        [Fact] // I6
+        [Fact]
         public void PremiumResearchWithGemsLevelsUpAndBringsTheMayorAndTooFewGemsAreRefusedByTheServer()
         {
             Play(() =>
@@ -48,7 +48,7 @@ namespace Tests
             });
         }
 
-        [Fact] // I10
+        [Fact]
         public void ProLicenseUnpaidInTheStoreGrantsNothingOnTheClientOrTheServer()
         {
             Play(() =>
@@ -62,7 +62,7 @@ namespace Tests
             });
         }
 
-        [Fact] // I12
+        [Fact]
         public void VideosMultiplyEarningsForTheirTimeAndTheGemPrizeIsGivenOnceADay()
         {
             Play(() =>
@@ -85,7 +85,7 @@ namespace Tests
             });
         }
 
-        [Fact] // I13
+        [Fact]
         public void BirdsSpawnATapGivesCashAndTheGoldBirdsGemsComeThroughTheServerOnce()
         {
             Play(() =>
@@ -116,7 +116,7 @@ namespace Tests
             });
         }
 
-        [Fact] // I14
+        [Fact]
         public void BoosterBoughtWithGemsDoublesEarningsForItsTimeTooFewGemsAndNoneLeftAreRefused()
         {
             Play(() =>
@@ -142,7 +142,7 @@ namespace Tests
             });
         }
 
-        [Fact] // rule: booster durations
+        [Fact] // booster durations
         public void EachBoosterRunsForItsDurationAgainExtendsItAndTheTimeMachineAddsAnHoursEarnings()
         {
             Play(() => ToMainMenu());
@@ -181,7 +181,7 @@ namespace Tests
             });
         }
 
-        [Fact] // I15
+        [Fact]
         public void ShopGemPackUnpaidInTheStoreGivesNoGemsOnTheClientOrTheServer()
         {
             Play(() =>
@@ -198,7 +198,7 @@ namespace Tests
             });
         }
 
-        [Fact] // I16: yesterday's local sale was the first of its tier, today's is the next (a Pro License, a card and a booster)
+        [Fact] // yesterday's local sale was the first of its tier, today's is the next (a Pro License, a card and a booster)
         public void TheLocalSaleIsCreatedOnBootShownByItsPopupAndButtonAndAnUnpaidPurchaseKeepsIt()
         {
             Directory.CreateDirectory(Path.Combine(data, "persistent"));
@@ -223,7 +223,7 @@ namespace Tests
             });
         }
 
-        [Fact] // I17
+        [Fact]
         public void QuestProgressCountsUpTheClaimGivesItsRewardAndTheServerSetsTheNextQuest()
         {
             Play(() =>
@@ -244,7 +244,7 @@ namespace Tests
             });
         }
 
-        [Fact] // I19 and its daily limit
+        [Fact]
         public void DailyRewardIsShownWhenDueClaimedOnceAndTheNextDayGivesTheNextOne()
         {
             Play(() =>
@@ -267,7 +267,7 @@ namespace Tests
             });
         }
 
-        [Fact] // I21
+        [Fact]
         public void TheGameIsSavedLocallyAndOnTheServerAndTheNextStartLoadsTheBetterSave()
         {
             double money = 0;
@@ -292,7 +292,7 @@ namespace Tests
             });
         }
 
-        [Fact] // rule: the remote or the local save
+        [Fact] // the remote or the local save
         public void RemoteSaveIsBetterWithMoreSeedsThenMoreFarmsThenHigherLastFarmThenNotOlder()
         {
             var better = typeof(GameController).GetMethod("IsRemoteSaveBetter", BindingFlags.Instance | BindingFlags.NonPublic);

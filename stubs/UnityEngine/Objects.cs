@@ -3,7 +3,7 @@
 // - A destroyed Object compares equal to null (Unity's fake null); Destroy happens at the end of the frame.
 // - Every GameObject's transform is a RectTransform (so GetComponent<RectTransform>() works on UI and placeholders alike).
 // - Messages (Awake, OnEnable, Start, Update, ...) are found by name by reflection, as Unity does; an exception in one is logged.
-// - Serialized fields (DESIGN.md): when a component is added, each null field that Unity would serialize (public, or
+// - Serialized fields: when a component is added, each null field that Unity would serialize (public, or
 //   [SerializeField]; not [Inject]) gets: a GameObject/concrete Component type -> a placeholder child GameObject named
 //   after the field, holding that component (not for Zenject's contexts and installers: the host wires them); an array
 //   or List<> -> an empty one; a [Serializable] class -> a new instance. Placeholders are ordinary active objects
