@@ -16,8 +16,8 @@ namespace Host
     {
         public static int Main(string[] args)
         {
-            int game = Array.IndexOf(args, "--game");
-            if (game >= 0 && game + 1 < args.Length && args[game + 1] == "template") // its save and server data under <data>/template
+            int gameArg = Array.IndexOf(args, "--game");
+            if (gameArg >= 0 && gameArg + 1 < args.Length && args[gameArg + 1] == "template") // its save and server data under <data>/template
                 return Run(args, "template", TemplateGame.GameData, TemplateGame.Boot, TemplateGame.RunUntilSettled, new TemplateCommands());
             return Run(args, "", IdleCatsGame.GameData, IdleCatsGame.Boot, IdleCatsGame.RunUntilSettled, new Commands());
         }

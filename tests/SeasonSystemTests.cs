@@ -55,10 +55,10 @@ namespace Tests
             container.Resolve<IWarehouse<ISeasonReward>>().Register(id, reward);
         }
 
-        void AddSeason(string id, ESeasonPeriod period, int preSeason, string prizes, params string[] rankingNames)
+        void AddSeason(string id, ESeasonPeriod period, int preSeason, string prizesPrefix, params string[] rankingNames)
         {
             var season = container.Resolve<SeasonFactory>().Create();
-            season.AssociateWith(new SeasonStaticModel { id = id, period = period, pre_season_duration = preSeason, prizes_prefix = prizes, rankings = rankingNames });
+            season.AssociateWith(new SeasonStaticModel { id = id, period = period, pre_season_duration = preSeason, prizes_prefix = prizesPrefix, rankings = rankingNames });
             container.Resolve<IWarehouse<ISeason>>().Register(id, season);
         }
 

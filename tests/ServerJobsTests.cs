@@ -297,19 +297,19 @@ namespace Tests
         {
             var better = typeof(GameController).GetMethod("IsRemoteSaveBetter", BindingFlags.Instance | BindingFlags.NonPublic);
             var game = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(GameController));
-            bool Remote(SaveModel remote, SaveModel local) => (bool)better.Invoke(game, new object[] { remote, local });
+            bool RemoteIsBetter(SaveModel remote, SaveModel local) => (bool)better.Invoke(game, new object[] { remote, local });
             SaveModel Save(double seeds, int timestamp, params int[] levels) =>
                 new SaveModel { infinitySeeds = seeds, timestamp = timestamp, farms = levels.Select(l => new SaveFarmModel { level = l }).ToArray() };
-            Assert.False(Remote(null, Save(0, 0, 0)));
-            Assert.True(Remote(Save(0, 0, 0), null));
-            Assert.True(Remote(Save(5, 0, 0), Save(1, 9, 3, 3)));
-            Assert.False(Remote(Save(1, 9, 3, 3), Save(5, 0, 0)));
-            Assert.True(Remote(Save(1, 0, 0, 0), Save(1, 9, 3)));
-            Assert.False(Remote(Save(1, 9, 3), Save(1, 0, 0, 0)));
-            Assert.True(Remote(Save(1, 0, 0, 2), Save(1, 9, 3, 1)));
-            Assert.False(Remote(Save(1, 9, 3, 1), Save(1, 0, 0, 2)));
-            Assert.False(Remote(Save(1, 5, 2, 2), Save(1, 6, 2, 2)));
-            Assert.True(Remote(Save(1, 6, 2, 2), Save(1, 6, 2, 2)));
+            Assert.False(RemoteIsBetter(null, Save(0, 0, 0)));
+            Assert.True(RemoteIsBetter(Save(0, 0, 0), null));
+            Assert.True(RemoteIsBetter(Save(5, 0, 0), Save(1, 9, 3, 3)));
+            Assert.False(RemoteIsBetter(Save(1, 9, 3, 3), Save(5, 0, 0)));
+            Assert.True(RemoteIsBetter(Save(1, 0, 0, 0), Save(1, 9, 3)));
+            Assert.False(RemoteIsBetter(Save(1, 9, 3), Save(1, 0, 0, 0)));
+            Assert.True(RemoteIsBetter(Save(1, 0, 0, 2), Save(1, 9, 3, 1)));
+            Assert.False(RemoteIsBetter(Save(1, 9, 3, 1), Save(1, 0, 0, 2)));
+            Assert.False(RemoteIsBetter(Save(1, 5, 2, 2), Save(1, 6, 2, 2)));
+            Assert.True(RemoteIsBetter(Save(1, 6, 2, 2), Save(1, 6, 2, 2)));
         }
     }
 }

@@ -108,8 +108,8 @@ namespace Host
             {
                 var game = FindObjectOfType<GameController>();
                 if (game == null || !game.isEnabled) return;
-                var menus = Zenject.ProjectContext.Instance.Container;
-                menus.Resolve<zaltanix.ui.MenuController>().ShowMainMenu(menus.Resolve<zaltanix.ui.MenuProvider>().GetMenuNow<MainMenu>("MainMenu"));
+                var container = Zenject.ProjectContext.Instance.Container;
+                container.Resolve<zaltanix.ui.MenuController>().ShowMainMenu(container.Resolve<zaltanix.ui.MenuProvider>().GetMenuNow<MainMenu>("MainMenu"));
                 Destroy(this);
             }
         }

@@ -28,11 +28,11 @@ namespace Host
                 Progress(4), Dialog("MAIN_END"), End());
             // Discover and evolve: the plant bar's button opens the EvolutionPopup (the only touch let through).
             Fsm(game.discoverTutorial, Part(0), Dialog("DISCOVER"), Touch("plantBarWidget0", 90),
-                S(new HideUITutorialArrows(), new UnfilterInput(), new WaitUntilEvolutionPopupClosed()), End());
+                State(new HideUITutorialArrows(), new UnfilterInput(), new WaitUntilEvolutionPopupClosed()), End());
             Fsm(game.evolveTutorial, Part(0), Dialog("EVOLVE"), Touch("plantBarWidget0", 90),
-                S(new HideUITutorialArrows(), new UnfilterInput(), new WaitUntilEvolved()), Dialog("EVOLVE_DONE"), End());
+                State(new HideUITutorialArrows(), new UnfilterInput(), new WaitUntilEvolved()), Dialog("EVOLVE_DONE"), End());
             Fsm(game.prestigeTutorial, Part(0), Dialog("PRESTIGE"),
-                S(new HideDialog(), new UnfilterInput(), Arrow("prestigeButton", 90), new WaitUntilPrestige()), End());
+                State(new HideDialog(), new UnfilterInput(), Arrow("prestigeButton", 90), new WaitUntilPrestige()), End());
             Fsm(game.endPrestigeTutorial, Part(0), Dialog("END_PRESTIGE"), End());
         }
 
@@ -52,7 +52,7 @@ namespace Host
             }
         }
 
-        static FsmStateAction[][] S(params FsmStateAction[] actions) => new[] { actions };
+        static FsmStateAction[][] State(params FsmStateAction[] actions) => new[] { actions };
 
         // A point to resume from (a state of its own), then the setup of the tutorial's screen: no birds, the camera held (and in
         // the main tutorial the menus' buttons and the empty crops' dialogs hidden).
@@ -64,24 +64,24 @@ namespace Host
         };
 
         static FsmStateAction[][] Dialog(string key) =>
-            S(new HideGoal(), new ShowDialog { dialogKey = key, dialogSound = "" }, new FilterInput { clickableObject = "", clickableWithoutCallbackObjects = new FsmString[0] });
+            State(new HideGoal(), new ShowDialog { dialogKey = key, dialogSound = "" }, new FilterInput { clickableObject = "", clickableWithoutCallbackObjects = new FsmString[0] });
 
         // A goal on the map: the camera moves over the target (a camera position), an arrow over it, only taps on it are taken,
         // until `wait` finishes.
         static FsmStateAction[][] Goal(string key, Transform target, SelectController.eType type, FsmStateAction wait) =>
-            S(new HideDialog(), new UnfilterInput(), new ShowGoal { titleKey = key + "_TITLE", descriptionKey = key + "_GOAL" },
+            State(new HideDialog(), new UnfilterInput(), new ShowGoal { titleKey = key + "_TITLE", descriptionKey = key + "_GOAL" },
                 new MoveCamera { targetPosition = target.position + Vector3.up * IdleCatsMap.CameraHeight, tweenDuration = 0.5f }, new ShowTutorialArrow { arrowPosition = target.position + Vector3.up * 2 },
                 new FilterSelect { type = type, farmTypeIndex = 0 }, wait);
 
-        static FsmStateAction[][] Progress(int level) => S(new HideGoal(), new HideTutorialArrows(), new UnfilterSelect(), new SetTutorialProgress { progressLevel = level });
+        static FsmStateAction[][] Progress(int level) => State(new HideGoal(), new HideTutorialArrows(), new UnfilterSelect(), new SetTutorialProgress { progressLevel = level });
 
         static ShowUITutorialArrow Arrow(string target, float angle) => new ShowUITutorialArrow { targetTransformName = target, arrowAngle = angle };
 
         // A UI element to touch: an arrow on it, and only touches on it let through; the touch leads to the next state.
-        static FsmStateAction[][] Touch(string target, float angle) => S(new HideDialog(), Arrow(target, angle),
+        static FsmStateAction[][] Touch(string target, float angle) => State(new HideDialog(), Arrow(target, angle),
             new FilterInput { clickableObject = target, clickableWithoutCallbackObjects = new FsmString[0] });
 
         // The end: the menus, camera, touches and birds back (MainFinishTutorial), the progress completed (FinishTutorial).
-        static FsmStateAction[][] End() => S(new HideDialog(), new HideGoal(), new EnableCropDialogs(), new MainFinishTutorial(), new FinishTutorial());
+        static FsmStateAction[][] End() => State(new HideDialog(), new HideGoal(), new EnableCropDialogs(), new MainFinishTutorial(), new FinishTutorial());
     }
 }

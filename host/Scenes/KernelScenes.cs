@@ -70,15 +70,15 @@ namespace Host
         // analytics and store settings, the Android store, the debug settings and the game's funnel settings asset (Resources/Settings).
         internal static DIKernelInstaller BuildGameProjectContext(KernelSettings kernelSettings, string game, string serverAddress)
         {
-            var kernel = BuildProjectContext(kernelSettings, game);
-            kernel.coreServerSettings = ScriptableObject.CreateInstance<CoreServerSettings>();
-            kernel.coreServerSettings.serverAddress = serverAddress;
-            kernel.coreServerSettings.S3URL = serverAddress + "s3/";
+            var installer = BuildProjectContext(kernelSettings, game);
+            installer.coreServerSettings = ScriptableObject.CreateInstance<CoreServerSettings>();
+            installer.coreServerSettings.serverAddress = serverAddress;
+            installer.coreServerSettings.S3URL = serverAddress + "s3/";
             UnityEngine.Networking.UnityWebRequest.redirects["cdn.zaltanix.invalid"] = new Uri(serverAddress).Authority;
-            kernel.analyticsSettings = ScriptableObject.CreateInstance<AnalyticsSettings>();
-            kernel.inAppSettings = ScriptableObject.CreateInstance<InAppSettings>();
-            kernel.nativeInAppSystem = Child<NativeInAppSystemGooglePlay>(kernel.gameObject, "NativeInAppSystem");
-            var context = kernel.GetComponent<ProjectContext>();
+            installer.analyticsSettings = ScriptableObject.CreateInstance<AnalyticsSettings>();
+            installer.inAppSettings = ScriptableObject.CreateInstance<InAppSettings>();
+            installer.nativeInAppSystem = Child<NativeInAppSystemGooglePlay>(installer.gameObject, "NativeInAppSystem");
+            var context = installer.GetComponent<ProjectContext>();
             var debug = ScriptableObject.CreateInstance<Zaltanix.Core.Game.DebugSettings>();
             debug.WebCallEngineSettings ??= new Zaltanix.Core.Game.Server.Engine.WebCallJsonEngineSettings();
             debug.AssertionSystem ??= new Zaltanix.Frameworks.Assertion.Systems.AssertionSystemSettings();
@@ -87,7 +87,7 @@ namespace Host
             funnel.GetType().GetField("_settings", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .SetValue(funnel, Newtonsoft.Json.JsonConvert.DeserializeObject<Zaltanix.Core.Game.Funnel.FunnelSettings>(Resources.Load<TextAsset>("Settings/" + game + "/FunnelSettings").text));
             context.ScriptableObjectInstallers.Add(funnel);
-            return kernel;
+            return installer;
         }
 
         // The installers of a game's project context, then what their placeholders lack: the rewarded video provider of the

@@ -33,7 +33,7 @@ namespace zaltanix.input
 				eventSystem.RaycastAll(new PointerEventData(eventSystem) { position = Input.mousePosition }, results);
 				GameObject target = results.Count > 0 ? results[0].gameObject : null;
 				_isTouchHandled = clickableObject.Length == 0 || Hits(target, clickableObject);
-				if (!_isTouchHandled && (clickableWithoutCallbackObjects == null || !Array.Exists(clickableWithoutCallbackObjects, name => Hits(target, name))))
+				if (!_isTouchHandled && (clickableWithoutCallbackObjects == null || !Array.Exists(clickableWithoutCallbackObjects, objectName => Hits(target, objectName))))
 				{
 					if (onTouchUnhandled != null)
 						onTouchUnhandled();
