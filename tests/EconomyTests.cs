@@ -24,7 +24,7 @@ namespace Tests
         void Start(Action<SaveModel> edit)
         {
             var save = SaveModel.CreateStarterSave();
-            foreach (var id in new[] { "Main", "Discover", "Evolve", "Prestige", "EndPrestige" }) save.tutorialProgress["tutorial_" + id] = 100000;
+            foreach (var id in new[] { "Main", "Discover", "Evolve", "Prestige", "EndPrestige" }) save.tutorialProgress["tutorial_" + id] = zaltanix.tutorial.TutorialController.COMPLETED_PROGRESS_LEVEL;
             edit(save);
             foreach (var e in new[] { "On_TouchDown", "On_TouchUp", "On_SimpleTap" }) // a new process: no touch handlers of an earlier test's game
                 typeof(HedgehogTeam.EasyTouch.EasyTouch).GetField(e, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);

@@ -50,7 +50,7 @@ namespace Tests
             // A local save of an earlier session: main and discover tutorials done, the next fruit discovered, the money to
             // evolve (5000) and a lifetime's earnings worth 14 infinity seeds (the prestige tutorial asks 10).
             var save = SaveModel.CreateStarterSave();
-            save.tutorialProgress["tutorial_Main"] = save.tutorialProgress["tutorial_Discover"] = 100000;
+            save.tutorialProgress["tutorial_Main"] = save.tutorialProgress["tutorial_Discover"] = zaltanix.tutorial.TutorialController.COMPLETED_PROGRESS_LEVEL;
             save.farms[0].fruitLevelDiscovered = 1;
             save.money = 6000;
             save.totalMoneyEarned = 200000;

@@ -60,9 +60,7 @@ namespace Tests
             string other = (string)Post("/User/Register", new JObject { ["device"] = "other" })["session"];
             int? failed = null;
             bool ok = false;
-            Action done = () => ok = true;
-            Action<int> fail = code => failed = code;
-            void Run(Action<Action, Action<int>> call) { ok = false; failed = null; call(done, fail); Until(() => ok || failed != null); }
+            void Run(Action<Action, Action<int>> call) { ok = false; failed = null; call(() => ok = true, code => failed = code); Until(() => ok || failed != null); }
 
             Assert.Equal(1, (int)Post("/Friends/Invite", new JObject { ["session"] = other, ["nick"] = "Player" })["result"]);
             Run((o, f) => friends.CancelFriend("Player", "m1", o, f));
@@ -130,7 +128,7 @@ namespace Tests
             int gems = Resolve<UserModel>("localplayer").resources["GEMS"].Value;
             Prime31.GoogleIAB.ForceNextPurchaseSuccessForTest();
             CallInApp ended = null;
-            inApps.Purchase(data.GetInApp("GEMS_PACK"), "test", (OnPurchaseEnds)(c => ended = c));
+            inApps.Purchase(data.GetInApp("GEMS_PACK"), "test", c => ended = c);
             Until(() => ended != null);
             Assert.Equal(ErrorCodes.InAppInvalidReceipt, ended.errorCode);
             Assert.Equal(gems, Resolve<UserModel>("localplayer").resources["GEMS"].Value);
@@ -394,29 +392,29 @@ namespace Tests
         [Fact]
         public void ASalePaidInTheStoreIsStillRefusedByTheServerAndKept()
         {
-            var c = ProjectContext.Instance.Container;
-            for (int i = 0; i < 200 && !c.Resolve<INativeInAppSystem>().areNativeInAppsLoaded; i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(1); }
-            var sale = c.Resolve<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Core.Game.Base.Model.Sales.ISale>>().Single();
-            var sales = c.Resolve<ISalesSystem>();
+            var container = ProjectContext.Instance.Container;
+            for (int i = 0; i < 200 && !container.Resolve<INativeInAppSystem>().areNativeInAppsLoaded; i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(1); }
+            var sale = container.Resolve<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Core.Game.Base.Model.Sales.ISale>>().Single();
+            var sales = container.Resolve<ISalesSystem>();
             bool? bought = null;
             Prime31.GoogleIAB.ForceNextPurchaseSuccessForTest();
             sales.Purchase(sale.Id, p => bought = true, () => bought = false);
             for (int i = 0; i < 500 && bought == null; i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(2); }
             Assert.False(bought);
             Assert.Equal(SalesSystem.EError.SERVER_ERROR, ((SalesSystem)sales).LastOperationError);
-            Assert.Same(sale, c.Resolve<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Core.Game.Base.Model.Sales.ISale>>().Single());
+            Assert.Same(sale, container.Resolve<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Core.Game.Base.Model.Sales.ISale>>().Single());
         }
 
         [Fact] // a new user's funnel is the first of the game's funnel settings
         public void FunnelNamesTheNewUsersFunnelAndACancelledSaleReportsIt()
         {
-            var c = ProjectContext.Instance.Container;
-            var funnel = c.Resolve<IFunnelSystem>();
+            var container = ProjectContext.Instance.Container;
+            var funnel = container.Resolve<IFunnelSystem>();
             Assert.True(funnel.HasFunnel);
             Assert.Equal("organic", funnel.FunnelId);
-            var sale = c.Resolve<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Core.Game.Base.Model.Sales.ISale>>().Single();
+            var sale = container.Resolve<Zaltanix.Core.Game.Base.Warehouses.IWarehouse<Zaltanix.Core.Game.Base.Model.Sales.ISale>>().Single();
             bool? bought = null;
-            c.Resolve<ISalesSystem>().Purchase(sale.Id, p => bought = true, () => bought = false);  // the store answers cancelled
+            container.Resolve<ISalesSystem>().Purchase(sale.Id, p => bought = true, () => bought = false);  // the store answers cancelled
             for (int i = 0; i < 500 && bought == null; i++) { PlayerLoop.Step(); System.Threading.Thread.Sleep(2); }
             Assert.False(bought);
             Assert.Contains("design Sales:organic:Canceled:" + sale.Id, GameAnalytics.SentEvents);
@@ -460,8 +458,7 @@ namespace Tests
         public void GeneratorsAreScheduledInTheBackgroundOutsideQuietHoursAndCancelledOnReturn()
         {
             var api = ProjectContext.Instance.Container.Resolve<zaltanix.localpushnotification.LocalPushNotificationApi>();
-            var go = new GameObject("TestNotificationGenerator");
-            ProjectContext.Instance.Container.InjectGameObject(go.AddComponent<zaltanix.game.Test.TestNotificationGenerator>().gameObject);
+            ProjectContext.Instance.Container.InjectGameObject(new GameObject("TestNotificationGenerator").AddComponent<zaltanix.game.Test.TestNotificationGenerator>().gameObject);
             PlayerLoop.SendToAll("OnApplicationPause", true);
             var tests = api.scheduled.Where(n => n.trackingType.StartsWith("TEST_")).ToList();
             Assert.Equal(new[] { "TITLE_0", "TITLE_1" }, tests.Select(n => n.title));

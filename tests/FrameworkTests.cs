@@ -52,10 +52,10 @@ namespace Tests
         [Fact]
         public void StatLockersClampModifiersAndReleaseThem()
         {
-            var f = new StatModifierFactory();
+            var factory = new StatModifierFactory();
             var hp = new MaxAndMinStatLockerDecorator(new Stat(StatType.HP, 100f));
-            var hit = f.Parse("-30", StatType.HP, false);
-            var heal = f.Parse("50", StatType.HP, false);
+            var hit = factory.Parse("-30", StatType.HP, false);
+            var heal = factory.Parse("50", StatType.HP, false);
             hp.AddModifier(hit);
             hp.AddModifier(heal);
             Assert.Equal(100f, hp.GetCurrentValue());
@@ -63,17 +63,17 @@ namespace Tests
             Assert.Equal(70f, hp.GetCurrentValue());
             hp.DeleteModifier(hit);
             Assert.Equal(100f, hp.GetCurrentValue());
-            hp.AddModifier(f.Parse("*-3", StatType.HP, false));
+            hp.AddModifier(factory.Parse("*-3", StatType.HP, false));
             Assert.Equal(0f, hp.GetCurrentValue());
 
             var max = new MaxStatLockerDecorator(new Stat(StatType.MAX_HP, 80f));
-            max.AddModifier(f.Parse("*1", StatType.MAX_HP, false));
+            max.AddModifier(factory.Parse("*1", StatType.MAX_HP, false));
             Assert.Equal(80f, max.GetCurrentValue());
             var min = new MinStatLockerDecorator(new Stat(StatType.HP, 10f), -5f);
-            min.AddModifier(f.Parse("-100", StatType.HP, false));
+            min.AddModifier(factory.Parse("-100", StatType.HP, false));
             Assert.Equal(-5f, min.GetCurrentValue());
             var rounded = new Stat(StatType.HP, 33f);
-            rounded.AddModifier(f.Parse("%10", StatType.HP, false, true));
+            rounded.AddModifier(factory.Parse("%10", StatType.HP, false, true));
             Assert.Equal(36f, rounded.GetCurrentValue());
         }
 
@@ -156,7 +156,7 @@ namespace Tests
             PlayerLoop.Step(10);
             Assert.False(camera.enabled);
 
-            var copy = scene.AddComponent<CopyToClipboard>();
+            scene.AddComponent<CopyToClipboard>();
             scene.transform.Find("_textLabel").GetComponent<Text>().text = "FRIEND-CODE-42";
             scene.SendMessage("Copy");
             Assert.Equal("FRIEND-CODE-42", GUIUtility.systemCopyBuffer);

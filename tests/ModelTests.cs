@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The rules of the numbers and times the screens show that no job's test reaches: large amounts and long times.
+    // The rules of the numbers and times the screens show: large amounts and long times.
     public class ModelTests
     {
         [Fact]

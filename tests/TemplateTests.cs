@@ -49,8 +49,7 @@ namespace Tests
             Assert.Equal("HERO", Resolve<IWarehouse<zaltanix.core.model.character.Character>>().Find("MAIN_PLAYER-" + user.id_user).TemplateId);
             Assert.Equal(2, Resolve<IWarehouse<ChestModel>>().Count());                       // a chest and a free chest
             Settle();
-            var record = File.ReadAllText(Games.UserFile(data));
-            Assert.Contains("social_network_data", record);                              // CallCheckLink failed, CallUpdateLink linked
+            Assert.Contains("social_network_data", File.ReadAllText(Games.UserFile(data)));                              // CallCheckLink failed, CallUpdateLink linked
         }
     
         [Fact]
@@ -130,8 +129,7 @@ namespace Tests
             var scroller = UnityEngine.Object.FindObjectOfType<LevelMenu>().scroller;
             Assert.Equal(new[] { "Level 0", "Level 1", "Level 2", "Level 3", "Level 4" }, scroller.activeCellViews.Select(v => ((LevelCellView)v).text.text));
             Run("select scroller 3");
-            var kernel = Resolve<zaltanix.kernel.Kernel>();
-            Assert.Equal("Level", kernel.currentScene.sceneName);
+            Assert.Equal("Level", Resolve<zaltanix.kernel.Kernel>().currentScene.sceneName);
             Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("Level").isLoaded);
         }
 

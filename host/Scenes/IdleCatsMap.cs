@@ -72,8 +72,7 @@ namespace Host
         static void Tappable(Transform transform, SelectController.eType type, int farm, int element)
         {
             transform.gameObject.layer = LayerMask.NameToLayer("Gameplay");
-            var collider = transform.gameObject.AddComponent<BoxCollider>();
-            collider.size = new Vector3(2, 2, 2);
+            transform.gameObject.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
             var select = transform.gameObject.AddComponent<SelectController>();
             select.type = type;
             select.farmTypeIndex = farm;

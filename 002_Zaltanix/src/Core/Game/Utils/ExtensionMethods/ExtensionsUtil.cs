@@ -77,8 +77,7 @@ public static class ExtensionsUtil
 
         int letters = power - names.Length;
         unit = letters < 0 ? names[power] : "" + (char) ('a' + letters / 26) + (char) ('a' + letters % 26);
-        double scaled = value / Math.Pow(1000, power);
-        return Truncate(scaled, unitFormat).ToString(unitFormat, CultureInfo.InvariantCulture);
+        return Truncate(value / Math.Pow(1000, power), unitFormat).ToString(unitFormat, CultureInfo.InvariantCulture);
     }
 
     private static double Truncate(double value, string format)
