@@ -173,9 +173,9 @@ namespace Server
                     while (interval < drone["probabilities"].Count() - 1 && roll >= (sum += (double)drone["probabilities"][interval])) interval++;
                     double min = (double)drone["min_amount"][interval], max = (double)drone["max_amount"][interval];
                     user["drone_prize"] = Math.Max(1, (int)Math.Round(min + random.NextDouble() * (max - min)));
-                    var killed = Save(user);
-                    killed["prizeGems"] = user["drone_prize"];
-                    return killed;
+                    var reply = Save(user);
+                    reply["prizeGems"] = user["drone_prize"];
+                    return reply;
                 case "/User/DroneClaim":
                     if (((int?)user["drone_prize"] ?? 0) <= 0 || PremiumId() == null) return Fail(BadParameters);
                     Give(user, PremiumId(), (int)user["drone_prize"]);
@@ -217,9 +217,9 @@ namespace Server
                         dynamicQuest["is_claimed"] = dynamicQuest["is_completed"] = true;
                         NextQuest(dynamicData, (string)p["quest_group"] ?? "", dynamicQuest, Daily(quest));
                     }
-                    var claimed = Save(user);
-                    claimed["questGachaReward"] = new JObject { ["gacha"] = new JArray() };
-                    return claimed;
+                    reply = Save(user);
+                    reply["questGachaReward"] = new JObject { ["gacha"] = new JArray() };
+                    return reply;
                 case "/Social/CheckLink":
                     var linked = users.Values.FirstOrDefault(u => LinkedTo(u, (string)p["id"]));
                     return linked == null ? Fail(SocialNetworkLinkDoesNotExist) : Reply(user, null);
@@ -255,7 +255,7 @@ namespace Server
         // The time is the request's "Time" (the client's server clock).
         const int BuildingsNoResources = 201, BuildingsInvalidOperation = 202, BuildingsMainBuildingMissing = 204, BuildingsInvalidMainBuildingLevel = 205,
             BuildingsMaxQuantityReached = 206, BuildingsMaxLevelReached = 207, BuildingsInvalidTemplateId = 211,
-            BuildingsInvalidInstanceId = 213, BuildingsUsedId = 215, BuildingsStateInvalid = 216;
+            BuildingsInvalidInstanceId = 213, BuildingUsedId = 215, BuildingStateInvalid = 216;
 
         static JObject Buildings(string command, JObject user, JObject p)
         {
@@ -265,18 +265,18 @@ namespace Server
             bool main = command == "/BuildingService/CreateMainBuilding", create = main || command.StartsWith("/BuildingService/Create");
             string id = main ? "MAIN_BUILDING" : (string)p["Id"] ?? "";
             var b = buildings[id] as JObject;
-            var tp = StaticData("buildings")?[create ? (main ? id : (string)p["templateId"] ?? "") : (string)b?["templateId"] ?? ""] as JObject;
-            if (create ? b != null : b == null) return BuildingFail(create ? BuildingsUsedId : BuildingsInvalidInstanceId, id);
-            if (tp == null) return BuildingFail(BuildingsInvalidTemplateId, id);
-            int Level(string key, int level) => Math.Max(0, Math.Min(level, tp[key].Count() - 1));
-            int At(string key, int level) => (int)tp[key][Level(key, level)];
-            string Res(string key, int level) => (string)tp[key][Level(key, level)];
+            var template = StaticData("buildings")?[create ? (main ? id : (string)p["templateId"] ?? "") : (string)b?["templateId"] ?? ""] as JObject;
+            if (create ? b != null : b == null) return BuildingFail(create ? BuildingUsedId : BuildingsInvalidInstanceId, id);
+            if (template == null) return BuildingFail(BuildingsInvalidTemplateId, id);
+            int Level(string key, int level) => Math.Max(0, Math.Min(level, template[key].Count() - 1));
+            int At(string key, int level) => (int)template[key][Level(key, level)];
+            string Res(string key, int level) => (string)template[key][Level(key, level)];
             int Premium(string res, int amount) => amount <= 0 ? 0 : res == PremiumId() ? amount
                 : (double?)StaticData("resources")?[res]?["premium_conversion"] is double r && r > 0 ? (int)Math.Ceiling(amount / r) : 0;
             bool Has(string res, int amount) => res == "none" || ((int?)resources[res] ?? 0) >= amount;
             int BuildPremium(int level) => Premium("time", At("build_duration", level)) + Premium(Res("build_resource_1", level), At("build_cost_1", level)) + Premium(Res("build_resource_2", level), At("build_cost_2", level));
-            int lvl = b == null ? -1 : (int)b["level"], next = lvl + 1, main0 = (int?)buildings["MAIN_BUILDING"]?["level"] ?? -1;
-            if (b != null && (int)b["bIsBoosted"] == 1 && ((int)b["bIsBuilding"] == 1 || t > (int)b["boostStartTime"] + (int)tp["boost_duration"])) b["bIsBoosted"] = 0;
+            int lvl = b == null ? -1 : (int)b["level"], next = lvl + 1, mainLevel = (int?)buildings["MAIN_BUILDING"]?["level"] ?? -1;
+            if (b != null && (int)b["bIsBoosted"] == 1 && ((int)b["bIsBuilding"] == 1 || t > (int)b["boostStartTime"] + (int)template["boost_duration"])) b["bIsBoosted"] = 0;
             switch (command)
             {
                 case "/BuildingService/CreateMainBuilding":
@@ -285,28 +285,28 @@ namespace Server
                 case "/BuildingService/LevelUp":
                 case "/BuildingService/LevelUpInstantly":
                     bool instantly = command.EndsWith("Instantly");
-                    if (!create && (int)b["bIsBuilding"] == 1) return BuildingFail(BuildingsStateInvalid, id);
+                    if (!create && (int)b["bIsBuilding"] == 1) return BuildingFail(BuildingStateInvalid, id);
                     if (id != "MAIN_BUILDING")
                     {
                         if (buildings["MAIN_BUILDING"] == null) return BuildingFail(BuildingsMainBuildingMissing, id);
-                        if (create && buildings.Properties().Count(x => (string)x.Value["templateId"] == (string)tp["id"]) >= At("max_per_main_building_level", main0)) return BuildingFail(BuildingsMaxQuantityReached, id);
-                        if (tp["main_building_requeriment"] is JArray req && req.Count > 0 && main0 < (int)req[Math.Max(0, Math.Min(next, req.Count - 1))]) return BuildingFail(BuildingsInvalidMainBuildingLevel, id);
+                        if (create && buildings.Properties().Count(x => (string)x.Value["templateId"] == (string)template["id"]) >= At("max_per_main_building_level", mainLevel)) return BuildingFail(BuildingsMaxQuantityReached, id);
+                        if (template["main_building_requeriment"] is JArray req && req.Count > 0 && mainLevel < (int)req[Math.Max(0, Math.Min(next, req.Count - 1))]) return BuildingFail(BuildingsInvalidMainBuildingLevel, id);
                     }
-                    if (next > tp["build_cost_1"].Count() - 1 || next > tp["build_duration"].Count() - 1) return BuildingFail(BuildingsMaxLevelReached, id);
+                    if (next > template["build_cost_1"].Count() - 1 || next > template["build_duration"].Count() - 1) return BuildingFail(BuildingsMaxLevelReached, id);
                     int premium = BuildPremium(next);
                     if (instantly ? !Has(PremiumId(), premium) : !Has(Res("build_resource_1", next), At("build_cost_1", next)) || !Has(Res("build_resource_2", next), At("build_cost_2", next)))
                         return BuildingFail(BuildingsNoResources, id);
                     if (instantly) Spend(resources, PremiumId(), premium);
                     else foreach (var k in new[] { "1", "2" })
                         if (Res("build_resource_" + k, next) != "none") Spend(resources, Res("build_resource_" + k, next), At("build_cost_" + k, next));
-                    if (b == null) buildings[id] = b = new JObject { ["id"] = id, ["templateId"] = tp["id"], ["level"] = -1, ["storedResources"] = 0, ["bIsBoosted"] = 0, ["boostStartTime"] = 0 };
+                    if (b == null) buildings[id] = b = new JObject { ["id"] = id, ["templateId"] = template["id"], ["level"] = -1, ["storedResources"] = 0, ["bIsBoosted"] = 0, ["boostStartTime"] = 0 };
                     b["lastProductionTime"] = b["startBuildTime"] = t;
                     b["bIsBuilding"] = 1;
                     b["bIsBoosted"] = 0;
                     if (instantly || At("build_duration", next) == 0) Finish(b, t);
                     break;
                 case "/BuildingService/CancelLevelUp":
-                    if ((int)b["bIsBuilding"] == 0) return BuildingFail(BuildingsStateInvalid, id);
+                    if ((int)b["bIsBuilding"] == 0) return BuildingFail(BuildingStateInvalid, id);
                     b["bIsBuilding"] = 0;
                     b["lastProductionTime"] = t;
                     foreach (var k in new[] { "1", "2" })
@@ -319,7 +319,7 @@ namespace Server
                     break;
                 case "/BuildingService/FinishLevelUp":
                 case "/BuildingService/FinishLevelUpInstantly":
-                    if ((int)b["bIsBuilding"] == 0) return BuildingFail(BuildingsStateInvalid, id);
+                    if ((int)b["bIsBuilding"] == 0) return BuildingFail(BuildingStateInvalid, id);
                     int left = At("build_duration", next) - (t - (int)b["startBuildTime"]);
                     if (command.EndsWith("Instantly") && !Spend(resources, PremiumId(), Premium("time", left))) return BuildingFail(BuildingsNoResources, id);
                     if (!command.EndsWith("Instantly") && left > 0) return BuildingFail(BuildingsInvalidOperation, id);
@@ -329,11 +329,11 @@ namespace Server
                 case "/BuildingService/Collect":
                     string resource = Res("resource_produced", lvl);
                     int storage = At("resource_storage", lvl), stored = (int)b["storedResources"], hourly = At("resource_production", lvl);
-                    bool whenFull = (bool?)tp["produce_when_full"] == true;
+                    bool whenFull = (bool?)template["produce_when_full"] == true;
                     if (lvl >= 0 && (int)b["bIsBuilding"] == 0 && hourly > 0)
                     {
-                        int start = (int)b["lastProductionTime"], boostStart = (int)b["boostStartTime"], boostEnd = boostStart + (int)tp["boost_duration"];
-                        double production = (t - start) / 3600.0 * hourly + (start >= boostEnd ? 0 : Math.Max(0, Math.Min(t, boostEnd) - Math.Max(start, boostStart)) / 3600.0 * hourly * ((double)tp["boost_factor"] - 1));
+                        int start = (int)b["lastProductionTime"], boostStart = (int)b["boostStartTime"], boostEnd = boostStart + (int)template["boost_duration"];
+                        double production = (t - start) / 3600.0 * hourly + (start >= boostEnd ? 0 : Math.Max(0, Math.Min(t, boostEnd) - Math.Max(start, boostStart)) / 3600.0 * hourly * ((double)template["boost_factor"] - 1));
                         int amount = Math.Min((int)Math.Floor(production), storage - stored - (whenFull ? 0 : (int?)resources[resource] ?? 0));
                         if (production > 0 && (amount > 0 || whenFull))
                         {
@@ -377,9 +377,9 @@ namespace Server
             int capacity = 0;
             foreach (var b in buildings.Properties().Select(x => (JObject)x.Value).Where(x => (int)x["level"] >= 0))
             {
-                var tp = StaticData("buildings")?[(string)b["templateId"]];
-                int l = Math.Min((int)b["level"], tp["resource_production"].Count() - 1);
-                if ((string)tp["resource_produced"][l] == resource && (int)tp["resource_production"][l] == 0) capacity += (int)tp["resource_storage"][l];
+                var template = StaticData("buildings")?[(string)b["templateId"]];
+                int level = Math.Min((int)b["level"], template["resource_production"].Count() - 1);
+                if ((string)template["resource_produced"][level] == resource && (int)template["resource_production"][level] == 0) capacity += (int)template["resource_storage"][level];
             }
             return Math.Max(capacity, (int?)StaticData("resources")?[resource]?["min_warehouse_capacity"] ?? 0);
         }
@@ -434,15 +434,15 @@ namespace Server
         static JObject Clans(string command, JObject user, JObject p)
         {
             var player = (JObject)user["player"];
-            string clanId = (string)p["clan_id"], mine = (string)player["clanId"], me = (string)user["id"];
-            var clan = clans[clanId ?? mine ?? ""] as JObject;
+            string clanId = (string)p["clan_id"], myClanId = (string)player["clanId"], me = (string)user["id"];
+            var clan = clans[clanId ?? myClanId ?? ""] as JObject;
             var found = new List<JObject>();
             switch (command)
             {
                 case "/Clans/Create":
                     var config = StaticData("config")?["config"];
                     string cost = (string)config?["clan_creation_resource"];
-                    if (mine != null) return Fail(ClanUserAlreadyBelongsToAClan);
+                    if (myClanId != null) return Fail(ClanUserAlreadyBelongsToAClan);
                     if (clans.Properties().Any(c => (string)c.Value["name"] == (string)p["name"])) return Fail(ClanCreateNameAlreadyUsed);
                     if (!string.IsNullOrEmpty(cost) && !Spend(Dict(player, "resources"), cost, (int)config["clan_creation_resource_amount"])) return Fail(ClanCreateNotEnoughResources);
                     clans[clanId] = clan = new JObject { ["id"] = clanId, ["name"] = p["name"], ["description"] = p["description"], ["visuals"] = p["visuals"], ["leader"] = me, ["members"] = new JArray() };
@@ -452,19 +452,19 @@ namespace Server
                     found.AddRange(clans.Properties().Select(c => (JObject)c.Value).Where(c => ((string)c["name"] ?? "").IndexOf((string)p["name"] ?? "", StringComparison.OrdinalIgnoreCase) >= 0));
                     break;
                 case "/Clans/FindSuggestions":
-                    found.AddRange(clans.Properties().Select(c => (JObject)c.Value).Where(c => (string)c["id"] != mine).OrderBy(c => c["members"].Count()).Take(10));
+                    found.AddRange(clans.Properties().Select(c => (JObject)c.Value).Where(c => (string)c["id"] != myClanId).OrderBy(c => c["members"].Count()).Take(10));
                     break;
                 case "/Clans/GetInfo":
                     if (clan == null) return Fail(ClanDoesNotExists);
                     break;
                 case "/Clans/Join":
-                    if (mine != null) return Fail(ClanUserAlreadyBelongsToAClan);
+                    if (myClanId != null) return Fail(ClanUserAlreadyBelongsToAClan);
                     if (clan == null) return Fail(ClanDoesNotExists);
                     Join(clan, user);
                     break;
                 case "/Clans/Leave":
                 case "/Clans/Kick":
-                    if (clan == null || mine != (string)clan["id"]) return Fail(ClanNotInClan);
+                    if (clan == null || myClanId != (string)clan["id"]) return Fail(ClanNotInClan);
                     string leaving = command == "/Clans/Leave" ? me : (string)p["member_id"];
                     if (leaving != me && (string)clan["leader"] != me) return Fail(ClanNotEnoughtPermissions);
                     ((JArray)clan["members"]).Where(m => (string)m["id"] == leaving).ToList().ForEach(m => m.Remove());
@@ -508,7 +508,7 @@ namespace Server
         // (UTC) day.
         static JObject Friends(string command, JObject user, JObject p)
         {
-            string nick = (string)p["nick"], mine = (string)user["player"]["nick"];
+            string nick = (string)p["nick"], myNick = (string)user["player"]["nick"];
             var other = users.Values.FirstOrDefault(u => u != user && (string)u["player"]["nick"] == nick);
             var friends = Dict(Dict((JObject)user["dynamicData"], "friends"), "friends");
             switch (command)
@@ -516,8 +516,8 @@ namespace Server
                 case "/Friends/Invite":
                     if (other == null) return Fail(FriendsInvalidUser);
                     if (friends[nick] != null) return Fail(FriendsUserAlreadyFriend);
-                    Dict(other, "invitations")[mine] = user["id"];
-                    Post(other, "FRIEND_REQUEST", mine, null);
+                    Dict(other, "invitations")[myNick] = user["id"];
+                    Post(other, "FRIEND_REQUEST", myNick, null);
                     Save(other);
                     return Save(user);
                 case "/Friends/Accept":
@@ -530,7 +530,7 @@ namespace Server
                     if (command == "/Friends/Accept")
                     {
                         friends[nick] = Friend(other);
-                        Dict(Dict((JObject)other["dynamicData"], "friends"), "friends")[mine] = Friend(user);
+                        Dict(Dict((JObject)other["dynamicData"], "friends"), "friends")[myNick] = Friend(user);
                         Save(other);
                     }
                     return Save(user);
@@ -539,7 +539,7 @@ namespace Server
                     {
                         if (!friends.Remove(removed)) return Fail(FriendsNotFriends);
                         var gone = users.Values.FirstOrDefault(u => (string)u["player"]["nick"] == removed);
-                        if (gone != null && Dict(Dict((JObject)gone["dynamicData"], "friends"), "friends").Remove(mine)) Save(gone);
+                        if (gone != null && Dict(Dict((JObject)gone["dynamicData"], "friends"), "friends").Remove(myNick)) Save(gone);
                     }
                     return Save(user);
                 case "/Friends/SendGift":
@@ -796,7 +796,7 @@ namespace Server
 
         static int Now() => started + (int)(UnityEngine.Time.realtimeSinceStartup - startedAt) + ClockOffset;
 
-        static string PremiumId() => (string)StaticData("resources")?.Properties().FirstOrDefault(r => (bool?)r.Value["premium"] == true)?.Name;
+        static string PremiumId() => StaticData("resources")?.Properties().FirstOrDefault(r => (bool?)r.Value["premium"] == true)?.Name;
 
         static bool Spend(JObject resources, string id, int amount)
         {
@@ -862,11 +862,11 @@ namespace Server
         static void NextQuest(JObject dynamicData, string groupId, JObject claimed, bool daily)
         {
             var ids = (Dict(dynamicData, "questGroups")[groupId] as JObject)?["quests"] as JArray;
-            var list = StaticData("questGroups")?[(string)dynamicData["questGroups"][groupId]?["template_id"] ?? groupId]?["quests"]?.Select(q => (string)q).ToList();
-            int at = ids?.Select(q => (string)q).ToList().IndexOf((string)claimed["id"]) ?? -1, next = (list?.IndexOf((string)claimed["template_id"]) ?? -1) + 1;
-            if (at < 0 || list == null) return;
-            if (next >= list.Count && !daily) { ids.RemoveAt(at); return; }
-            string id = list[next % list.Count];
+            var groupQuestIds = StaticData("questGroups")?[(string)dynamicData["questGroups"][groupId]?["template_id"] ?? groupId]?["quests"]?.Select(q => (string)q).ToList();
+            int at = ids?.Select(q => (string)q).ToList().IndexOf((string)claimed["id"]) ?? -1, next = (groupQuestIds?.IndexOf((string)claimed["template_id"]) ?? -1) + 1;
+            if (at < 0 || groupQuestIds == null) return;
+            if (next >= groupQuestIds.Count && !daily) { ids.RemoveAt(at); return; }
+            string id = groupQuestIds[next % groupQuestIds.Count];
             ids[at] = id;
             Dict(dynamicData, "quests")[id] = new JObject
             {

@@ -98,12 +98,12 @@ namespace UnityEngine
             foreach (var c in src.components)
                 if (!(c is Transform))
                 {
-                    var n = (Component)Activator.CreateInstance(c.GetType(), true);
-                    n.gameObject = go;
-                    if (n is Behaviour b) b.enabledField = ((Behaviour)c).enabledField;
-                    go.components.Add(n);
-                    if (n is MonoBehaviour m) PlayerLoop.behaviours.Add(m);
-                    map[c] = n;
+                    var copy = (Component)Activator.CreateInstance(c.GetType(), true);
+                    copy.gameObject = go;
+                    if (copy is Behaviour b) b.enabledField = ((Behaviour)c).enabledField;
+                    go.components.Add(copy);
+                    if (copy is MonoBehaviour m) PlayerLoop.behaviours.Add(m);
+                    map[c] = copy;
                 }
             foreach (var child in s.children.ToArray()) CloneTree(child.gameObject, map, made).transform.Attach(d);
             return go;
@@ -130,8 +130,7 @@ namespace UnityEngine
         internal GameObject(string name, bool asset)
         {
             this.name = name; this.asset = asset;
-            var t = new RectTransform { gameObject = this };
-            components.Add(t);
+            components.Add(new RectTransform { gameObject = this });
         }
 
         public Transform transform => (Transform)components[0];

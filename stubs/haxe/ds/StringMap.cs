@@ -7,24 +7,24 @@ namespace haxe.ds
 {
 	public class StringMap : HxObject
 	{
-		internal readonly Dictionary<string, object> h = new Dictionary<string, object>();
+		internal readonly Dictionary<string, object> entries = new Dictionary<string, object>();
 
 		public StringMap() { }
 
-		public object get(string key) => h.TryGetValue(key, out var v) ? v : null;
-		public void set(string key, object value) { h[key] = value; }
-		public bool exists(string key) => h.ContainsKey(key);
-		public bool remove(string key) => h.Remove(key);
+		public object get(string key) => entries.TryGetValue(key, out var v) ? v : null;
+		public void set(string key, object value) { entries[key] = value; }
+		public bool exists(string key) => entries.ContainsKey(key);
+		public bool remove(string key) => entries.Remove(key);
 	}
 
 	public class IntMap : HxObject
 	{
-		readonly Dictionary<int, object> h = new Dictionary<int, object>();
+		readonly Dictionary<int, object> entries = new Dictionary<int, object>();
 
 		public IntMap() { }
 
-		public object get(int key) => h.TryGetValue(key, out var v) ? v : null;
-		public void set(int key, object value) { h[key] = value; }
+		public object get(int key) => entries.TryGetValue(key, out var v) ? v : null;
+		public void set(int key, object value) { entries[key] = value; }
 	}
 }
 
@@ -36,7 +36,7 @@ namespace haxe.ds._StringMap
 		readonly object[] items;
 		int pos;
 
-		public StringMapKeyIterator(StringMap m) : this(m.h.Keys.Cast<object>().ToArray()) { }
+		public StringMapKeyIterator(StringMap m) : this(m.entries.Keys.Cast<object>().ToArray()) { }
 		protected StringMapKeyIterator(object[] items) { this.items = items; }
 
 		public bool hasNext() => pos < items.Length;
@@ -55,6 +55,6 @@ namespace haxe.ds._StringMap
 
 	public class StringMapValueIterator : StringMapKeyIterator
 	{
-		public StringMapValueIterator(StringMap m) : base(m.h.Values.ToArray()) { }
+		public StringMapValueIterator(StringMap m) : base(m.entries.Values.ToArray()) { }
 	}
 }

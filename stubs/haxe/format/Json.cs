@@ -130,7 +130,7 @@ namespace haxe.format
 				case haxe.ds.StringMap m:
 					sb.Append('{');
 					bool first = true;
-					foreach (var kv in m.h) { if (!first) sb.Append(','); first = false; quote(sb, kv.Key); sb.Append(':'); write(sb, kv.Value); }
+					foreach (var kv in m.entries) { if (!first) sb.Append(','); first = false; quote(sb, kv.Key); sb.Append(':'); write(sb, kv.Value); }
 					sb.Append('}');
 					break;
 				default:
