@@ -674,10 +674,10 @@ namespace Server
             return reply;
         }
 
-        // Items by the static data's items: crafting spends, for each of the "quantity" made, the template's crafting_cost of its crafting_currency and its
-        // crafting_materials (crafting_amount of each, from the items of that template in the crafting inventory; an emptied one
-        // goes), then adds "quantity" of the item with the client's id to that inventory's first free slot; improving spends the
-        // materials from the player's items of those templates and raises the item's level.
+        // Items by the static data's items: crafting spends, for each of the "quantity" made, the template's crafting_cost of
+        // its crafting_currency and its crafting_materials (crafting_amount of each, from the items of that template in the
+        // crafting inventory; an emptied one goes), then adds "quantity" of the item with the client's id to that inventory's
+        // first free slot; improving spends the materials from the player's items of those templates and raises the item's level.
         const int ItemsInvalidOperation = 302, ItemsInvalidTemplateId = 311, ItemsInvalidInstanceId = 313, ItemsCraftingInsufficientItems = 351,
             ItemsCraftingNotEnoughResources = 353;
 
