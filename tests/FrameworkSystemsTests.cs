@@ -241,6 +241,9 @@ namespace Tests
             Assert.Equal(990, user.resources["GOLD"].Value);                                 // nor on the client
             Assert.Equal(1, (int)record["dynamicData"]["items"]["POTION_1"]["quantity"]);
             Assert.Equal(ErrorCodes.ItemsInvalidOperation, items.ImproveItem("SWORD_1", bag));  // not craftable: "none"
+            var sword = items.CreateNewItem("SWORD");                                       // a second sword takes its own slot
+            Assert.True(bag.AddItem(sword));
+            Assert.Equal(new[] { 1, 0, 4 }, new[] { Resolve<IWarehouse<Item>>().Find("SWORD_1").Quantity, bag.GetSlotPostion("SWORD_1"), bag.GetSlotPostion(sword.Id) });
         }
 
         [Fact] // the main character, a HERO at its max level 10, evolves into HERO2 for 100 GOLD and 2 POTIONs

@@ -111,7 +111,7 @@ namespace zaltanix.corebase
 				{
 					return true;
 				}
-				else if( item.Template.id == previousItem.Template.id )
+				else if( item.Template.id == previousItem.Template.id && previousItem.IsStackable && previousItem.Quantity + Math.Max( item.Quantity, 1 ) <= previousItem.StackSize )
 				{
 					return true;
 				}
@@ -193,8 +193,8 @@ namespace zaltanix.corebase
 				return false;
 			}
 
-			Item itemFound = GetitemByTemplate( item.TemplateId );
-			if( itemFound != null )
+			Item itemFound = GetItemBySlotPosition( slotPosition ) ?? GetitemByTemplate( item.TemplateId );
+			if( itemFound != null && itemFound.IsStackable && itemFound.Quantity + Math.Max( item.Quantity, 1 ) <= itemFound.StackSize )
 			{
 				itemFound.Quantity += Math.Max( item.Quantity, 1 );
 			}
